@@ -1,0 +1,89 @@
+using System.IO;
+using System.Text;
+using Microsoft.Owin;
+
+namespace GalsaZa.WebDAV.Server.Extensibility
+{
+
+    /// <summary>
+    /// Bridges the engine's response abstraction onto an OWIN response; every value is written
+    /// straight through to the wrapped IOwinResponse, so nothing is buffered here.
+    /// </summary>
+    public class OwinDavResponse : DavResponse
+    {
+
+        /// <summary>
+        /// ContentLength property can be set only once.
+        /// </summary>
+        private bool isLengthSet = false;
+
+        /// <summary>
+        /// Reference to OWIN response.
+        /// </summary>
+        private readonly IOwinResponse response;
+
+        public OwinDavResponse(IOwinResponse response)
+        {
+            this.response = response;
+        }
+
+        public override int StatusCode
+        {
+            get { return response.StatusCode; }
+            set { response.StatusCode = value; }
+        }
+        public override string StatusDescription
+        {
+            set { response.ReasonPhrase = value; }
+        }
+        public override Encoding ContentEncoding
+        {
+            // Uses the encoding's header name as the Content-Encoding value.
+            set { response.Headers.Set("Content-Encoding", value.HeaderName); }
+        }
+        public override string ContentType
+        {
+            set { response.ContentType = value; }
+        }
+        public override long ContentLength
+        {
+            set
+            {
+                // Later assignments are silently ignored, so the first length written is the one
+                // the client receives.
+                if (!isLengthSet)
+                {
+                    response.ContentLength = value;
+                    isLengthSet = true;
+                }
+            }
+        }
+
+        public override void AddHeader(string name, string value)
+        {
+            // Set replaces any existing value for the name rather than appending a second one.
+            response.Headers.Set(name, value);
+        }
+
+        public override Stream OutputStream
+        {
+            get { return response.Body; }
+        }
+
+        public override void Clear()
+        {
+        }
+
+        public override bool IsClientConnected
+        {
+            get
+            {
+                // Reports true only when the response carries a Connection header equal to
+                // keep-alive, ignoring case.
+                return string.Equals(response.Headers.Get("Connection"), "keep-alive", System.StringComparison.InvariantCultureIgnoreCase);
+            }
+        }
+
+    }
+
+}

@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.Linq;
+using GalsaZa.Collab.Card;
+using GalsaZa.Collab;
+
+namespace CalendarModel
+{
+    /// <summary>
+    /// Represents a multi-property with any value.
+    /// </summary>
+    /// <seealso cref="GalsaZa.Collab.Card.IDate4" />
+    /// <seealso cref="GalsaZa.Collab.IDate" />
+    /// <seealso cref="GalsaZa.Collab.ITextProperty" />
+    /// <seealso cref="GalsaZa.Collab.IProperty" />
+    /// <seealso cref="GalsaZa.Collab.Card.ICardProperty4" />
+    /// <seealso cref="GalsaZa.Collab.Card.IDate3" />
+    /// <seealso cref="GalsaZa.Collab.Card.ICardProperty3" />
+    /// <seealso cref="GalsaZa.Collab.ILanguage" />
+    /// <seealso cref="GalsaZa.Collab.Card.IDate2" />
+    /// <seealso cref="GalsaZa.Collab.Card.ICardProperty2" />
+    /// <seealso cref="GalsaZa.Collab.Card.IBirthDate4" />
+    /// <seealso cref="GalsaZa.Collab.ICalendarScale" />
+    /// <seealso cref="GalsaZa.Collab.Card.ICardMultiProperty4" />
+    /// <seealso cref="GalsaZa.Collab.Card.ICardMultiProperty" />
+    /// <seealso cref="GalsaZa.Collab.Card.IAnniversary4" />
+    internal class EventDateProperty : Actions.ExtendedPropertyBase<ExtendibleEnum>, IDate4, IDate, ITextProperty, IProperty, ICardProperty4, IDate3, ICardProperty3, ILanguage, IDate2, ICardProperty2, IBirthDate4, ICalendarScale, ICardMultiProperty4, ICardMultiProperty, IAnniversary4
+    {
+        CalendarValues.DateValueAccessor date;
+        private EventDateProperty(IRawProperty prop) : base(prop)
+        {
+            // Date reads and writes go through this accessor, on the same raw property as the base
+            // wrapper; the PREF, TYPE and other parameters come from the extended base.
+            date = new CalendarValues.DateValueAccessor(prop);
+        }
+
+        /// <summary>
+        /// Creates a new instance of this class and returns it from an existing raw property.
+        /// </summary>
+        /// <param name="prop">Raw property that this typed wrapper points to.</param>
+        /// <param name="container">The component this property belongs to.</param>
+        /// <returns></returns>
+        public static EventDateProperty CreateWithContainer(IRawProperty prop, IComponent container)
+        {
+            if (prop == null) return null;
+            EventDateProperty m = new EventDateProperty(prop);
+            m.Container = container;
+            return m;
+        }
+
+        /// <summary>
+        /// Value of the contact property casted to date property.
+        /// </summary>
+        public Date Date
+        {
+            // The value is parsed on each read, so nothing is cached between the raw text and the
+            // Date.
+            get { return this.date.Date; }
+            set { this.date.Date = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the value of the contact property casted to plain text.
+        /// </summary>
+        public string TextValue
+        {
+            // Reads through the date accessor's Value rather than the raw property's TextValue.
+            get { return this.date.Value; }
+            set
+            {
+                if (value == null)
+                {
+                    // Assigning null deletes the property from its container, and throws
+                    // InvalidOperationException when there is no container.
+                    this.Remove();
+                }
+                else
+                {
+                    // Writes through the date accessor rather than the raw property, unlike the
+                    // base TextValue.
+                    this.date.TextValue = value;
+                }
+            }
+        }
+    }
+}

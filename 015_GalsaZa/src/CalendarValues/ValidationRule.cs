@@ -1,0 +1,10 @@
+namespace CalendarValues
+{
+    internal interface ValidationRule
+    {
+        /// <summary>
+        /// Applies one rule to a component for the given value.
+        /// </summary>
+        void Apply(GalsaZa.Collab.IComponent component, string value);
+    }
+}

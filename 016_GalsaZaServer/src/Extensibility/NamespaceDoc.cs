@@ -1,0 +1,9 @@
+namespace GalsaZa.Server.Extensibility
+{
+    /// <summary>
+    /// Holds the documentation of the namespace.
+    /// </summary>
+    internal class NamespaceDoc
+    {
+    }
+}

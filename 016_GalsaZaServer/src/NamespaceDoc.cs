@@ -1,0 +1,9 @@
+namespace GalsaZa.Server
+{
+    /// <summary>
+    /// Holds the documentation of the namespace.
+    /// </summary>
+    internal class NamespaceDoc
+    {
+    }
+}

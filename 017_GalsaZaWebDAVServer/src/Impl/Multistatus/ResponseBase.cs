@@ -1,0 +1,42 @@
+namespace GalsaZa.WebDAV.Server.Impl.Multistatus
+{
+    /// <summary>
+    /// Represents a response to a WebDAV method.
+    /// </summary>
+    abstract class ResponseBase
+    {
+        private readonly string itemPath;
+        private readonly string responseDescription;
+
+        /// <summary>
+        /// Initializes a new instance of Response.
+        /// </summary>
+        /// <param name="itemPath">The absolute path of the item.</param>
+        /// <param name="responseDescription">Description of the response.</param>
+        public ResponseBase(string itemPath, string responseDescription)
+        {
+            // The path is the grouping key in MultistatusResponse and must not be null; the
+            // description may be null.
+            ArgumentUtil.CheckArgumentNotNull(itemPath, "itemPath");
+
+            this.itemPath = itemPath;
+            this.responseDescription = responseDescription;
+        }
+
+        /// <summary>
+        /// Gets the path of the item this response applies to.
+        /// </summary>
+        public string ItemPath
+        {
+            get { return itemPath; }
+        }
+
+        /// <summary>
+        /// Gets the response description.
+        /// </summary>
+        public string ResponseDescription
+        {
+            get { return responseDescription; }
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using GalsaZa.Server;
+using GalsaZa.WebDAV.Server.Impl.PropertyHandlers;
+using GalsaZa.WebDAV.Server.Synchronization;
+using System.Threading.Tasks;
+using System.Xml;
+
+namespace GalsaZa.WebDAV.Server.Impl.PropertyHandlers.Synchronization
+{
+    /// <summary>
+    /// Property handler that writes resource parent id.
+    /// </summary>
+    [PropertyHandler("parent-resource-id", "DAV:")]
+    internal class ResourceParentIDHandler : PropertyHandlerBase
+    {
+        /// <summary>
+        /// Indicates wether this handler is applicable to provided <param name="item" />.
+        /// </summary>
+        public override bool AppliesTo(IHierarchyItem item)
+        {
+            return item is IBind;
+        }
+
+        /// <summary>
+        /// Writes custom properties to XmlWriter
+        /// </summary>
+        /// <param name="writer">XmlWriter to write property to</param>
+        /// <param name="item">item to write property value for</param>
+        /// <param name="context">Context.</param>
+        public override async Task WriteAsync(XmlWriter writer, IHierarchyItem item, ContextAsync<IHierarchyItem> context)
+        {
+            string value = (item as IBind).ParentId;
+            // A null parent id is written as an empty element, so the property is still present in
+            // the response.
+            if (value == null)
+                value = "";
+
+            await writer.WriteElementStringAsync(null, "parent-resource-id", nsDav, value);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using GalsaZa.WebDAV.Server.Search;
+
+namespace GalsaZa.WebDAV.Server
+{
+    /// <summary>
+    /// Helper class for correct displaying the namespace documentation in <see cref="WebDAV.Server"/> namespace.
+    /// </summary>
+    /// <exclude />
+    class NamespaceDoc
+    {
+    }
+}

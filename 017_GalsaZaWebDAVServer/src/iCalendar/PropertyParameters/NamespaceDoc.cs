@@ -1,0 +1,10 @@
+namespace GalsaZa.WebDAV.Server.iCalendar.PropertyParameters
+{
+    /// <summary>
+    /// Helper class for correct displaying the namespace documentation in <see cref="WebDAV.Server"/> namespace.
+    /// </summary>
+    /// <exclude />
+    class NamespaceDoc
+    { 
+    }
+}

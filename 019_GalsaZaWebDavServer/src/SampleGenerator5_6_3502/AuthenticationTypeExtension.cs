@@ -1,0 +1,11 @@
+namespace GalsaZa.WebDav.Server.SampleGenerator5_6_3502
+{
+    public static class AuthenticationTypeExtension
+    {
+        public static bool HasFlag(this AuthenticationType authType, AuthenticationType flag)
+        {
+            // True only if all bits of flag are set; zero always matches.
+            return (authType & flag) == flag;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace GalsaZa.WebDav.Server.SampleGenerator6_1_4285
+{
+    public static class AuthenticationTypeExtension
+    {
+        public static bool HasFlag(this AuthenticationType authType, AuthenticationType flag)
+        {
+            // True only when every bit of flag is set; a zero flag always matches.
+            return (authType & flag) == flag;
+        }
+    }
+
+}
