@@ -16,7 +16,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
         /// <param name="extensions">null  to enumerate all files.</param>
         /// <param name="includeDirectories">if to include directories.</param>
         /// <returns>List of file full paths.</returns>
-        public static IEnumerable<string> EnumerateDirectory(string directory, string[] extensions, bool includeDirectories)
+        public static IEnumerable<string> EnumerateDirectory(string directory, string[] extensions = null, bool includeDirectories = false)
         {
             // Files in the current folder.
             foreach (string file in Directory.GetFiles(directory))

@@ -14,12 +14,11 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
     public class Host : TemplateGenerator
     {
         /// <summary>
-        /// Gets or sets compiler errors that occured during code generation.
+        /// Gets compiler errors that occured during code generation (the engine logs them into the base generator).
         /// </summary>
-        public CompilerErrorCollection Errors
+        public new CompilerErrorCollection Errors
         {
-            get;
-            set;
+            get { return base.Errors; }
         }
 
         /// <summary>
@@ -28,9 +27,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
         /// <param name="errors">Errors to log.</param>
         public void LogErrors(CompilerErrorCollection errors)
         {
-            // Replaces the previous collection instead of adding to it, so only the last logged
-            // batch is kept.
-            Errors = errors;
+            Errors.AddRange(errors);
         }
 
         /// <summary>

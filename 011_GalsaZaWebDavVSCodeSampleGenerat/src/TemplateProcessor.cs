@@ -1,4 +1,3 @@
-using GalsaZa.WebDav.VSCode.SampleGenerator.DirectiveProcessors;
 using Microsoft.VisualStudio.TextTemplating;
 using Mono.TextTemplating;
 using System;
@@ -138,7 +137,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
             // The file enumeration filters by extension. Raw client app sources are skipped here
             // and copied separately at the end.
             foreach (string fileName in FileEnumerator.EnumerateDirectory(processingParams.SampleModelPath, extentions)
-                .Where(p => !p.Contains("\\ClientAppSrc\\"))) // Exclude raw ClientAppSrc files from references.
+                .Where(p => !p.Contains($"{Path.DirectorySeparatorChar}ClientAppSrc{Path.DirectorySeparatorChar}"))) // Exclude raw ClientAppSrc files from references.
             {
 
                 //On vsix implementation we do not need generate project file.
@@ -164,6 +163,20 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                 sampleData = sampleData.Replace("GalsaZa.WebDav.Server.SampleGenerator", "GalsaZa.WebDav.VSCode.SampleGenerator");
 
                 string output = engine.ProcessTemplate(sampleData, host);
+                // Errors abort the whole generation. They are checked before the output, because a
+                // template that fails to compile gives no output. Files written before this point
+                // stay listed in FilesGenerated for RollBack.
+                if (host.Errors != null && host.Errors.HasErrors)
+                {
+                    StringBuilder errors = new StringBuilder();
+                    foreach (CompilerError err in host.Errors)
+                    {
+                        errors.AppendLine(err.ToString());
+                    }
+                    logMessage(string.Format("Errors occurred during processing of template {0}\n {1}", fileName, errors));
+                    throw new Exception("Template generation failed");
+                }
+
                 if (!string.IsNullOrEmpty(output))
                 {
                     logMessage("Processing " + fileName);
@@ -203,7 +216,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                     // Remove example comments.
                     if (processingParams.RemoveExampleComments)
                     {
-                        var lines = new List<string>(output.Split(new string[] { "\r\n" }, StringSplitOptions.None));
+                        var lines = new List<string>(output.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None));
                         lines.RemoveAll(s => s.Contains("//$"));
                         output = string.Join("\r\n", lines.ToArray());
                     }
@@ -268,20 +281,6 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                         output = convertedOutput;
                     }
 
-                    // Errors are checked only after all the text processing, and they abort the
-                    // whole generation. Files written before this point stay listed in
-                    // FilesGenerated for RollBack.
-                    if (host.Errors != null && host.Errors.HasErrors)
-                    {
-                        StringBuilder errors = new StringBuilder();
-                        foreach (CompilerError err in host.Errors)
-                        {
-                            errors.AppendLine(err.ToString());
-                        }
-                        logMessage(string.Format("Errors occurred during processing of template {0}\n {1}", fileName, errors));
-                        throw new Exception("Template generation failed");
-                    }
-
                     // When processing leaves only whitespace, nothing is written. This lets a
                     // template skip itself under the chosen options.
                     if (output.Trim().Length > 0)
@@ -289,7 +288,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                         // The output path mirrors the template's path relative to the sample model
                         // folder. Its leading separator is trimmed so that Path.Combine does not
                         // treat it as a rooted path.
-                        string outFileName = fileName.Substring(processingParams.SampleModelPath.Length).Trim('\\');
+                        string outFileName = fileName.Substring(processingParams.SampleModelPath.Length).Trim('\\', '/');
                         outFileName = outFileName.Replace("GalsaZa.WebDav.Server.SampleModel", processingParams.ProjectName);
                         string outputFilePath = Path.Combine(processingParams.OutputDir, outFileName);
                         outputFilePath = fixFilePath(outputFilePath, processingParams, ref output);
@@ -338,7 +337,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
 
             if (processingParams.GenerateStorage)
             {
-                if (processingParams.Storage == StorageType.Sql && !processingParams.IsNetCore)
+                if (processingParams.Storage == StorageType.Db && !processingParams.IsNetCore)
                 {
                     DatabaseGenerator.GenerateDatabase(processingParams, logMessage);
                 }
@@ -826,7 +825,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
             try
             {
                 //Update connection string.
-                if (processingParams.Storage == StorageType.Sql && processingParams.Hosting == HostingEnvironment.Listener &&
+                if (processingParams.Storage == StorageType.Db && processingParams.Hosting == HostingEnvironment.Listener &&
                     processingParams.SqlConnectionString.Contains(processingParams.OutputDir))
                 {
                     processingParams.SqlConnectionString = processingParams.SqlConnectionString
@@ -1008,7 +1007,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                         }
                     }
 
-                    if (!processingParams.IsVisualStudio2010 && processingParams.Hosting == HostingEnvironment.AspNet)
+                    if (!processingParams.IsVisualStudio2010 && processingParams.Hosting == HostingEnvironment.IIS)
                     {
                         ((XmlElement)proj.SelectSingleNode("//x:UseIISExpress", nsmgr)).InnerText = "true";
                     }
@@ -1030,7 +1029,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                     }
 
                     // Set output as Library for web applications.
-                    ((XmlElement)proj.SelectSingleNode("//x:OutputType", nsmgr)).InnerText = processingParams.Hosting == HostingEnvironment.AspNet ? "Library" : "Exe";
+                    ((XmlElement)proj.SelectSingleNode("//x:OutputType", nsmgr)).InnerText = processingParams.Hosting == HostingEnvironment.IIS ? "Library" : "Exe";
                     ((XmlElement)proj.SelectSingleNode("//x:ProjectGuid", nsmgr)).InnerText = Guid.NewGuid().ToString().ToUpper();
                     XmlElement idTypers = (XmlElement)proj.SelectSingleNode("//x:ProjectTypeGuids", nsmgr);
                     if (processingParams.Hosting == HostingEnvironment.Listener && idTypers != null)
@@ -1039,7 +1038,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                     }
 
                     XmlElement settings = (XmlElement)proj.SelectSingleNode("//x:WebProjectProperties", nsmgr);
-                    if (!processingParams.IsVisualStudio2010 && settings != null && processingParams.Hosting == HostingEnvironment.AspNet)
+                    if (!processingParams.IsVisualStudio2010 && settings != null && processingParams.Hosting == HostingEnvironment.IIS)
                     {
                         XmlElement iisurl = (XmlElement)settings.SelectSingleNode("x:IISUrl", nsmgr);
                         if (iisurl != null)
@@ -1087,7 +1086,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
             {
                 foreach (string relPath in FilesGenerated.Values.Where(x => x.Contains(@"\App_Data\")))
                 {
-                    if (relPath.Contains(@"\DB\") && processingParams.Storage != StorageType.Sql)
+                    if (relPath.Contains(@"\DB\") && processingParams.Storage != StorageType.Db)
                         continue;
 
                     string newRelPath = relPath.Substring(relPath.IndexOf(@"App_Data\", StringComparison.InvariantCulture));
@@ -1214,7 +1213,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
 
             // Output is captured and forwarded only when a build type is set. Otherwise the
             // process writes to its own console.
-            if (processingParams.BuildType != BuildType.None)
+            if (processingParams.BuildType != default(BuildType))
             {
                 processInfo.CreateNoWindow = true;
                 processInfo.RedirectStandardError = true;
@@ -1231,7 +1230,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                 process.StandardInput.WriteLine(arguments);
             }
 
-            if (processingParams.BuildType != BuildType.None)
+            if (processingParams.BuildType != default(BuildType))
             {
                 process.OutputDataReceived += (sender, evt) => { logMessage(evt.Data); };
                 process.ErrorDataReceived += (sender, evt) => { logMessage(evt.Data); };

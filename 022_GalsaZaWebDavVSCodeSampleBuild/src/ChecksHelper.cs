@@ -64,8 +64,9 @@ namespace GalsaZa.WebDav.VSCode.SampleBuild
                     return true;
                 }
             }
-            catch (SqlException)
+            catch (Exception ex) when (ex is SqlException || ex is PlatformNotSupportedException)
             {
+                // No LocalDB outside Windows: the driver refuses it with PlatformNotSupportedException.
                 return false;
             }
         }

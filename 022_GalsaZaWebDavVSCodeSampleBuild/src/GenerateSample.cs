@@ -742,7 +742,7 @@ namespace GalsaZa.WebDav.VSCode.SampleBuild
 
 
                 processingParams.SampleModelPath = ModelDir;
-                processingParams.BuildType = BuildType.NugetPackages;
+                processingParams.BuildType = BuildType.Wizard;
                 // Both ports are overwritten here, so any SamplePort or SampleSslPort value set
                 // through the properties never reaches the templates.
                 processingParams.SamplePort = TCPPortHelper.GetFreeTcpPort(processingParams, 80);
@@ -766,9 +766,10 @@ namespace GalsaZa.WebDav.VSCode.SampleBuild
                 }
                 while (processingParams.SampleKestrelHttpsPort == processingParams.SampleSslPort);
 
-                // Only Net8 sets these versions. For any other hosting value, VisualStudioVersion
-                // keeps whatever the caller gave, and NetCoreVersion is left as it is.
-                if (processingParams.Hosting == HostingEnvironment.Net8)
+                // Only .NET Core hosting (built for .NET 8) sets these versions. For any other
+                // hosting value, VisualStudioVersion keeps whatever the caller gave, and
+                // NetCoreVersion is left as it is.
+                if (processingParams.Hosting == HostingEnvironment.NetCore)
                 {
                     processingParams.NetCoreVersion = "8.0";
                     processingParams.VisualStudioVersion = "17.0";
@@ -776,7 +777,7 @@ namespace GalsaZa.WebDav.VSCode.SampleBuild
 
                 if (processingParams.CalDav || processingParams.CardDav)
                 {
-                    processingParams.BuildType = BuildType.NugetPackages;
+                    processingParams.BuildType = BuildType.Wizard;
                 }
 
                 // Cookie sign-in runs the templates twice. The cookies model builds the host

@@ -18,9 +18,9 @@ namespace GalsaZa.WebDav.VSCode.SampleBuild
             string modelPath = GetValue(argumentDictionary, "modelPath");
             string samplePath = GetValue(argumentDictionary, "samplePath");
             string projectName = GetValue(argumentDictionary, "projectName");
-            string storageType = GetValue(argumentDictionary, "storageType");
-            string authenticationType = GetValue(argumentDictionary, "authenticationType");
-            string clientUIDemoPageType = GetValue(argumentDictionary, "clientUIDemoPageType");
+            string storageType = GetValue(argumentDictionary, "storageType") ?? default(GalsaZa.WebDav.VSCode.SampleGenerator.StorageType).ToString();
+            string authenticationType = GetValue(argumentDictionary, "authenticationType") ?? default(GalsaZa.WebDav.VSCode.SampleGenerator.AuthenticationType).ToString();
+            string clientUIDemoPageType = GetValue(argumentDictionary, "clientUIDemoPageType") ?? default(GalsaZa.WebDav.VSCode.SampleGenerator.ClientUIDemoPageType).ToString();
 
             // Initialize GenerateSample object with fixed values
             var generateSample = new GenerateSample
@@ -53,7 +53,7 @@ namespace GalsaZa.WebDav.VSCode.SampleBuild
                 WebSockets = true,
                 RemoveExampleComments = true,
                 ClientUIDemoPageType = clientUIDemoPageType,
-                SqlConnectionString = ((GalsaZa.WebDav.VSCode.SampleGenerator.StorageType)Enum.Parse(typeof(GalsaZa.WebDav.VSCode.SampleGenerator.StorageType), storageType) == GalsaZa.WebDav.VSCode.SampleGenerator.StorageType.MSSQL)
+                SqlConnectionString = ((GalsaZa.WebDav.VSCode.SampleGenerator.StorageType)Enum.Parse(typeof(GalsaZa.WebDav.VSCode.SampleGenerator.StorageType), storageType) == GalsaZa.WebDav.VSCode.SampleGenerator.StorageType.Db)
                 ? $@"Server=(localdb)\\{ChecksHelper.DefaultLocalDbInstanceName};Database=WebDav-{DateTime.Now.ToString("yyyyMMddhhmmss")};Trusted_Connection=True;MultipleActiveResultSets=true"
                 : string.Empty
             };
