@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Xml;
 using GalsaZa.Server;
-using GalsaZa.Server.Messaging;
 using GalsaZa.WebDAV.Server.Impl.MethodHandlers;
 using GalsaZa.WebDAV.Server.Impl.Util;
 

@@ -56,7 +56,7 @@ namespace GalsaZa.WebDAV.Server.Impl
         {
             get
             {
-                return this.item as ResumableUpload.IResumableUpload;
+                return this.item as GalsaZa.WebDAV.Server.ResumableUpload.IResumableUpload;
             }
         }
 

@@ -6,10 +6,8 @@ using GalsaZa.WebDAV.Server.Class1;
 using GalsaZa.WebDAV.Server.DeltaV;
 using GalsaZa.WebDAV.Server.Impl.RPCHandlers;
 using GalsaZa.WebDAV.Server.Impl.Util;
-using GalsaZa.WebDAV.Server.Methods;
 using GalsaZa.WebDAV.Server.Search;
 using GalsaZa.Server;
-using GalsaZa.Server.PerfMon;
 
 namespace GalsaZa.WebDAV.Server.RPC
 {

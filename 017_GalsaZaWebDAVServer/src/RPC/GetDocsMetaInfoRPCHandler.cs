@@ -1,13 +1,16 @@
+using System.Threading.Tasks;
+using GalsaZa.Server;
+using GalsaZa.WebDAV.Server.Impl.Util;
 using System;
 using System.Collections.Generic;
 using GalsaZa.WebDAV.Server;
 using System.Xml.XPath;
 using System.IO;
-using System.Web;
+using GalsaZa.WebDAV.Server.Class1;
 using System.Diagnostics;
 using System.Net.NetworkInformation;
 
-namespace GalsaZa.WebDAV.Server.RPC
+namespace GalsaZa.WebDAV.Server.Impl.RPCHandlers
 {
     /// <summary>RPC Handler</summary>
     /// http://msdn.microsoft.com/en-us/library/office/ms665213(v=office.12).aspx#_1_1_4_1_4
@@ -20,8 +23,8 @@ namespace GalsaZa.WebDAV.Server.RPC
         /// </summary>
         /// <param name="engine">WebDAV engine.</param>
         /// <param name="content">Request body.</param>
-        internal GetDocsMetaInfoRPCHandler(Engine engine, string content)
-            : base(engine, content)
+        internal GetDocsMetaInfoRPCHandler(DavEngineAsync engine, ContextAsync<IHierarchyItem> context, string content)
+            : base(engine, context, content)
         {
         }
 
@@ -37,11 +40,11 @@ namespace GalsaZa.WebDAV.Server.RPC
         /// return
         /// <seealso cref="IFolder.GetChildren()"/>
         /// </example>
-        public override void ProcessRequest(Request request, IResponse response, IHierarchyItem hItem)
+        public async override Task ProcessRequestAsync(ContextAsync<IHierarchyItem> context, IHierarchyItem hItem)
         {
             // Runs the base setup first, because Param, SetStatus, AddHeader and SetResponseBody
             // below depend on the state it prepares.
-            base.ProcessRequest(request, response, hItem);
+            await base.ProcessRequestAsync(context, hItem);
 
             string body;
 
@@ -51,7 +54,7 @@ namespace GalsaZa.WebDAV.Server.RPC
             // entry.
             string[] urlList = Param("url%5flist").Trim('[', ']').Split(';');
 
-            List<IResource> docs = new List<IResource>();
+            List<IFile> docs = new List<IFile>();
             List<IFolder> folders = new List<IFolder>();
 
             foreach (string u in urlList)
@@ -71,14 +74,14 @@ namespace GalsaZa.WebDAV.Server.RPC
                 {
                 }
 
-                IHierarchyItem hi = engine.GetHierarchyItem(path);
+                IHierarchyItem hi = await context.GetHierarchyItemAsync(path);
 
-                IResource doc;
+                IFile doc;
                 IFolder folder1;
 
                 // An item that is both a resource and a folder is listed only as a document,
                 // because this check comes first.
-                if ((doc = hi as IResource) != null)
+                if ((doc = hi as IFile) != null)
                 {
                     docs.Add(doc);
                 }
@@ -92,7 +95,7 @@ namespace GalsaZa.WebDAV.Server.RPC
                     // packet naming only that URL. Items that resolved earlier are dropped, and no
                     // status is set here.
                     body = GetNotFoundInfo(u);
-                    SetResponseBody(body);
+                    await SetResponseBody(body);
                     return;
                 }
             }
@@ -101,12 +104,12 @@ namespace GalsaZa.WebDAV.Server.RPC
             // always takes the OK branch.
             if (docs.Count > 0 && !(docs[0] is DeltaV.IVersionableItem))
             {
-                SetStatus(HttpStatus.NotFound, "Not Found");
+                await context.SetStatusAsync(DavStatus.NOT_FOUND);
             }
             else
             {
-                SetStatus(HttpStatus.OK, "OK");
-                AddHeader("Content-Type", "application/x-vermeer-rpc");
+                await context.SetStatusAsync(DavStatus.OK);
+                context.Response.AddHeader("Content-Type", "application/x-vermeer-rpc");
 
                 body = "<html><head><title>vermeer RPC packet</title></head>\r\n<body>\r\n<p>"
                     + MethodAndVersion + "\r\n";
@@ -114,9 +117,9 @@ namespace GalsaZa.WebDAV.Server.RPC
                 // always finds the key. The urldirs block is written only when at least one folder
                 // resolved.
                 body += "<p>document_list=\r\n<ul>\r\n";
-                foreach (IResource res in docs)
+                foreach (IFile res in docs)
                 {
-                    body += GetFileInfo(res);
+                    body += await GetFileInfoAsync(res);
                 }
                 body += "</ul>\r\n";
                 if (folders.Count > 0)
@@ -130,7 +133,7 @@ namespace GalsaZa.WebDAV.Server.RPC
                 }
                 body += "</body>\r\n</html>\r\n";
 
-                SetResponseBody(body);
+                await SetResponseBody(body);
             }
         }
 
@@ -145,7 +148,7 @@ namespace GalsaZa.WebDAV.Server.RPC
             // The URL is HTML-encoded here. Document and folder names in the success packet are
             // not encoded.
             return "<html><head><title>vermeer RPC packet</title></head>\r\n<body>\r\n<p>" + MethodAndVersion +
-                "\r\n<p>document_list=\r\n<ul>\r\n</ul>\r\n<p>failedUrls=\r\n<ul>\r\n<li>" + HttpUtility.HtmlEncode(path.Trim('/')) +
+                "\r\n<p>document_list=\r\n<ul>\r\n</ul>\r\n<p>failedUrls=\r\n<ul>\r\n<li>" + System.Net.WebUtility.HtmlEncode(path.Trim('/')) +
                 "\r\n</ul>\r\n</body>\r\n</html>";
         }
 
@@ -153,7 +156,7 @@ namespace GalsaZa.WebDAV.Server.RPC
         /// Builds one document_list entry. Without version history the author, modifier and comment
         /// are empty and the version is reported as "V1.0".
         /// </summary>
-        private static string GetFileInfo(IResource res)
+        private static async Task<string> GetFileInfoAsync(IFile res)
         {
             string resInfo;
 
@@ -168,15 +171,15 @@ namespace GalsaZa.WebDAV.Server.RPC
             if (version != null && version.VersionHistory != null)
             {   //return last version when requesting File Properties
                 //info only as the file isn't connected to WORD.
-                DeltaV.IVersion ver = version.VersionHistory.CurrentVersion;
-                author = version.VersionHistory.RootVersion.CreatorDisplayName ?? "";
-                modifiedBy = ver.CreatorDisplayName ?? "";
+                DeltaV.IVersion ver = await version.VersionHistory.GetCurrentVersionAsync();
+                author = await (await version.VersionHistory.GetRootVersionAsync()).GetCreatorDisplayNameAsync() ?? "";
+                modifiedBy = await ver.GetCreatorDisplayNameAsync() ?? "";
                 versionNumber = ver.VersionName;
-                check_comment = ver.Comment;
+                check_comment = await ver.GetCommentAsync();
             }
 
             // A non-versionable item is always described as not checked out.
-            if (version == null || !version.CheckedOut)
+            if (version == null || !version.IsCheckedOut)
             {
                 // The lock expiry is reported as 100 seconds from now and the check-out time as
                 // one minute ago. Both values are worked out again on every request and are not

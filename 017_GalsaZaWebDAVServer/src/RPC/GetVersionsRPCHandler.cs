@@ -1,6 +1,10 @@
+using System.Threading.Tasks;
+using GalsaZa.Server;
+using GalsaZa.WebDAV.Server.Impl.Util;
 using System;
+using GalsaZa.WebDAV.Server.Class1;
 
-namespace GalsaZa.WebDAV.Server.RPC
+namespace GalsaZa.WebDAV.Server.Impl.RPCHandlers
 {
     /// <summary>
     /// Handles dispatcher RPC GetVersions request.
@@ -10,20 +14,20 @@ namespace GalsaZa.WebDAV.Server.RPC
         /// <summary>
         /// Initializes a new instance of the GetVersionsRPCHandler class.
         /// </summary>
-        internal GetVersionsRPCHandler(Engine engine, string content) : base(engine, content)
+        internal GetVersionsRPCHandler(DavEngineAsync engine, ContextAsync<IHierarchyItem> context, string content) : base(engine, context, content)
         {
         }
 
         /// <summary>
         /// Handles dispatcher RPC GetVersions request.
         /// </summary>
-        public override void ProcessRequest(Request request, IResponse response, IHierarchyItem hItem)
+        public async override Task ProcessRequestAsync(ContextAsync<IHierarchyItem> context, IHierarchyItem hItem)
         {
-            base.ProcessRequest(request, response, hItem);
+            await base.ProcessRequestAsync(context, hItem);
 
-            SetStatus(200, "OK");
+            await context.SetStatusAsync(DavStatus.OK);
 
-            AddHeader("Content-Type", "text/xml; charset=utf-8");
+            context.Response.AddHeader("Content-Type", "text/xml; charset=utf-8");
 
             // A missing fileName gives 400 and a name the engine cannot resolve gives 404. Both
             // throw after the 200 status and header above were set.
@@ -31,28 +35,28 @@ namespace GalsaZa.WebDAV.Server.RPC
 
             if (requestedHierarchyItem != null)
             {
-                IHierarchyItem foundResource = engine.GetHierarchyItem(requestedHierarchyItem);
+                IHierarchyItem foundResource = await context.GetHierarchyItemAsync(requestedHierarchyItem);
 
                 if (foundResource == null)
                 {// resource does not exist
-                    throw new DavException(404, "Not Found");
+                    throw new DavException("Not Found", DavStatus.NOT_FOUND);
                 }
 
-                StartSoapResponse();
+                await StartSoapResponseAsync();
 
-                xmlWriter.WriteStartElement("GetVersionsResponse", "http://schemas.microsoft.com/sharepoint/soap/");
+                await xmlWriter.WriteStartElementAsync(null, "GetVersionsResponse", "http://schemas.microsoft.com/sharepoint/soap/");
                 // Both elements stay open here. WriteVersionsInfo writes inside GetVersionsResult
                 // before EndSoapResponse runs.
-                xmlWriter.WriteStartElement("GetVersionsResult");
+                await xmlWriter.WriteStartElementAsync(null, "GetVersionsResult", null);
 
-                WriteVersionsInfo(foundResource as IResource);
+                await WriteVersionsInfoAsync(foundResource as IFile);
 
-                EndSoapResponse();
+                await EndSoapResponseAsync();
 
                 return;
             }
             else
-                throw new DavException(400, "Bad Request"); 
+                throw new DavException("Bad Request", DavStatus.BAD_REQUEST); 
 
         }
     }

@@ -1,28 +1,28 @@
-using GalsaZa.WebDAV.Server.Results;
-using GalsaZa.WebDAV.Server.Properties;
-using System.Web;
+using System.Threading.Tasks;
+using GalsaZa.Server;
+using GalsaZa.WebDAV.Server.Impl.Util;
 
-namespace GalsaZa.WebDAV.Server.RPC
+namespace GalsaZa.WebDAV.Server.Impl.RPCHandlers
 {
     internal class OpenServiceRPCHandler : BaseRPCHandler
     {
-        internal OpenServiceRPCHandler(Engine engine, string content)
-            : base(engine, content) { }
+        internal OpenServiceRPCHandler(DavEngineAsync engine, ContextAsync<IHierarchyItem> context, string content)
+            : base(engine, context, content) { }
 
-        public override void ProcessRequest(Request request, IResponse response, IHierarchyItem hItem)
+        public async override Task ProcessRequestAsync(ContextAsync<IHierarchyItem> context, IHierarchyItem hItem)
         {
             // The base handling runs before any status, header or body is set on this response.
-            base.ProcessRequest(request, response, hItem);
+            await base.ProcessRequestAsync(context, hItem);
 
-            SetStatus(200, "OK");
+            await context.SetStatusAsync(DavStatus.OK);
             // The vermeer-rpc content type goes with the packet format in the body below.
-            AddHeader("Content-type", "application/x-vermeer-rpc");
+            context.Response.AddHeader("Content-type", "application/x-vermeer-rpc");
             // The body is a fixed packet and only MethodAndVersion changes per request. Every
             // meta_info key sits in one <li> and its value in the next, as "TYPE|value". Inside
             // values, &#59; stands for ';' and &#92; for '\', which keeps words such as "Pending\
             // Review" together as one vector element. The time zone, user name and URLs are the
             // same for every site and every caller.
-            SetResponseBody("<html><head><title>vermeer RPC packet</title></head>\r\n" +
+            await SetResponseBody("<html><head><title>vermeer RPC packet</title></head>\r\n" +
                 "<body>\r\n" +
                 "<p>" + MethodAndVersion + "\r\n" +
                 "<p>service=\r\n" +

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using GalsaZa.WebDAV.Server.Impl.RPCHandlers;
 using GalsaZa.WebDAV.Server.Impl.Util;
 using GalsaZa.Server;
-using GalsaZa.Server.PerfMon;
 
 namespace GalsaZa.WebDAV.Server.RPC
 {

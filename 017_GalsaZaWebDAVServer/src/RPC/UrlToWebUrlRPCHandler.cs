@@ -1,13 +1,11 @@
+using System.Threading.Tasks;
+using GalsaZa.Server;
+using GalsaZa.WebDAV.Server.Impl.Util;
 using System;
 
-using GalsaZa.WebDAV;
 using GalsaZa.WebDAV.Server;
-using GalsaZa.WebDAV.Server.Extensions;
-using GalsaZa.WebDAV.Server.Publishing;
-using GalsaZa.WebDAV.Server.Response;
-using GalsaZa.WebDAV.Server.Search;
 
-namespace GalsaZa.WebDAV.Server.RPC
+namespace GalsaZa.WebDAV.Server.Impl.RPCHandlers
 {
 	#region UrlToWebUrlRPCHandler
 
@@ -21,7 +19,7 @@ namespace GalsaZa.WebDAV.Server.RPC
 		/// </summary>
 		/// <param name="engine">WebDAVEngine instance that started the current handler.</param>
 		/// <param name="content">Content of the RPC request.</param>
-		internal UrlToWebUrlRPCHandler(Engine engine, string content) : base(engine, content) { }
+		internal UrlToWebUrlRPCHandler(DavEngineAsync engine, ContextAsync<IHierarchyItem> context, string content) : base(engine, context, content) { }
 
 		#region Overrides
 
@@ -31,23 +29,23 @@ namespace GalsaZa.WebDAV.Server.RPC
 		/// <param name="request">Request object.</param>
 		/// <param name="response">RPC response object.</param>
 		/// <param name="hItem">Hierarchy item, the request applies to.</param>
-		public override void ProcessRequest(Request request, IResponse response, IHierarchyItem hItem)
+		public async override Task ProcessRequestAsync(ContextAsync<IHierarchyItem> context, IHierarchyItem hItem)
 		{
 			// Call the base class' method first to initialize RPC issuer properties (Issuer, Username, LogonName).
-			base.ProcessRequest(request, response, hItem);
+			await base.ProcessRequestAsync(context, hItem);
 
 			// Replies with a fixed web root of "/" and hands the requested url back as the file
 			// path, so any url maps onto the single root web.
-			SetStatus(200, "OK");
+			await context.SetStatusAsync(DavStatus.OK);
 			// The client reads this reply as an RPC packet only when this content type is set.
-			AddHeader("Content-Type", "application/x-vermeer-rpc");
+			context.Response.AddHeader("Content-Type", "application/x-vermeer-rpc");
 			// The url parameter is trimmed of leading and trailing slashes and HTML-encoded, so
 			// "/docs/a.doc/" becomes "docs/a.doc" and markup cannot break the packet.
-			SetResponseBody("<html><head><title>vermeer RPC packet</title></head>\r\n" +
+			await SetResponseBody("<html><head><title>vermeer RPC packet</title></head>\r\n" +
 						"<body>\r\n" +
 						"<p>" + MethodAndVersion + "\r\n" +
 						"<p>webUrl=/\r\n" +
-						"<p>fileUrl=" + System.Web.HttpUtility.HtmlEncode(Param("url").Trim('/')) + "\r\n" +
+						"<p>fileUrl=" + System.Net.WebUtility.HtmlEncode(Param("url").Trim('/')) + "\r\n" +
 						"</body>\r\n" +
 						"</html>\r\n");
 		}

@@ -1,8 +1,9 @@
+using System.Threading.Tasks;
+using GalsaZa.Server;
+using GalsaZa.WebDAV.Server.Impl.Util;
 using System;
-using GalsaZa.WebDAV.Server.Paging;
-using GalsaZa.WebDAV.Server.Response;
 
-namespace GalsaZa.WebDAV.Server.RPC
+namespace GalsaZa.WebDAV.Server.Impl.RPCHandlers
 {
     /// <summary>
     /// Handles dispatcher RPC WebUelFromPageUrl request.
@@ -12,32 +13,32 @@ namespace GalsaZa.WebDAV.Server.RPC
         /// <summary>
         /// Initializes a new instance of the WebUrlFromPageUrlRPCHandler class.
         /// </summary>
-        internal WebUrlFromPageUrlRPCHandler(Engine engine, string content) : base(engine, content)
+        internal WebUrlFromPageUrlRPCHandler(DavEngineAsync engine, ContextAsync<IHierarchyItem> context, string content) : base(engine, context, content)
         {
         }
 
         /// <summary>
         /// Handles dispatcher RPC WebUelFromPageUrl request.
         /// </summary>
-        public override void ProcessRequest(Request request, IResponse response, IHierarchyItem hItem)
+        public async override Task ProcessRequestAsync(ContextAsync<IHierarchyItem> context, IHierarchyItem hItem)
         {
-            base.ProcessRequest(request, response, hItem);
+            await base.ProcessRequestAsync(context, hItem);
 
-            SetStatus(200, "OK");
+            await context.SetStatusAsync(DavStatus.OK);
 
-            AddHeader("Content-Type", "text/xml; charset=utf-8");
+            context.Response.AddHeader("Content-Type", "text/xml; charset=utf-8");
 
-            StartSoapResponse();
+            await StartSoapResponseAsync();
 
             // The answer is base.RequestHost whatever page URL the request names; the SOAP content
             // is not read.
-            xmlWriter.WriteStartElement("WebUrlFromPageUrlResponse", "http://schemas.microsoft.com/sharepoint/soap/");
+            await xmlWriter.WriteStartElementAsync(null, "WebUrlFromPageUrlResponse", "http://schemas.microsoft.com/sharepoint/soap/");
 
-            xmlWriter.WriteElementString("WebUrlFromPageUrlResult", base.RequestHost);
+            await xmlWriter.WriteElementStringAsync(null, "WebUrlFromPageUrlResult", null, base.RequestHost);
 
             // The response element opened above is not closed here and is still open when
             // EndSoapResponse runs.
-            EndSoapResponse();
+            await EndSoapResponseAsync();
 
         }
     }

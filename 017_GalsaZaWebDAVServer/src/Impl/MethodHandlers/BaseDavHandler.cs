@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using GalsaZa.Server;
 using GalsaZa.Server.Extensibility;
 using GalsaZa.WebDAV.Server.DeltaV;
 namespace GalsaZa.WebDAV.Server.Impl.MethodHandlers

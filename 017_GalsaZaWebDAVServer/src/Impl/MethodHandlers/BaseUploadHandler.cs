@@ -234,7 +234,7 @@ namespace GalsaZa.WebDAV.Server.Impl.MethodHandlers
         /// <returns>True if this handler can handle specified node, otherwise false.</returns>
         public override bool AppliesTo(IHierarchyItem item)
         {
-            return item is ResumableUpload.IResumableUpload;
+            return item is GalsaZa.WebDAV.Server.ResumableUpload.IResumableUpload;
         }
 
         public override async Task ProcessRequestAsync(ContextAsync<IHierarchyItem> context, IHierarchyItem item)
@@ -246,7 +246,7 @@ namespace GalsaZa.WebDAV.Server.Impl.MethodHandlers
 
             RequireExists(item);
 
-            ResumableUpload.IResumableUpload resumableItem = RequireItemOfType<ResumableUpload.IResumableUpload>(item);
+            GalsaZa.WebDAV.Server.ResumableUpload.IResumableUpload resumableItem = RequireItemOfType<GalsaZa.WebDAV.Server.ResumableUpload.IResumableUpload>(item);
 
             // The upload is cancelled before the version check, so the uncheckout works on the
             // item in its cancelled state.
@@ -707,7 +707,7 @@ namespace GalsaZa.WebDAV.Server.Impl.MethodHandlers
 
             // Only the discovery page is served; any other Office request under GET yields 404.
             // The body is read first because the RPC handler takes it as a string.
-            if (System.IO.Path.GetFileName(new Uri(context.Request.RawUrl).AbsolutePath) == "_vti_inf.html")
+            if (System.IO.Path.GetFileName(new Uri(new Uri(context.Request.UrlPrefix), context.Request.RawUrl).AbsolutePath) == "_vti_inf.html")
             {
                 var rpcHandler = new Impl.RPCHandlers.GetVtiInfRPCHandler(context.Engine as DavEngineAsync, context, content);
                 await rpcHandler.ProcessRequestAsync(context, item);

@@ -93,7 +93,7 @@ namespace GalsaZa.WebDAV.Server.Impl.MethodHandlers
                             new PropStat(updatedProps.Select(p => new PropertyValue(p, null)))
                         };
 
-                        ResponseBase response = new PropStatResponse(item.Path, propstats);
+                        ResponseBase response = new PropStatResponse(item.Path, propstats, null);
                         multistatus.Response.AddResponses(response);
                     }
 
@@ -154,7 +154,7 @@ namespace GalsaZa.WebDAV.Server.Impl.MethodHandlers
                 delProps.Select(p => new PropertyValue(p, null)));
 
             PropStat[] propstats = { new PropStat(allProps) };
-            PropStatResponse propStatResponse = new PropStatResponse(item.Path, propstats);
+            PropStatResponse propStatResponse = new PropStatResponse(item.Path, propstats, null);
 
             await writer.AddStatusResponseAsync(propStatResponse);
             await writer.EndMultiStatusResponseAsync();

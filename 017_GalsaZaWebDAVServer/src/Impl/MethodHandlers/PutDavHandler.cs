@@ -9,6 +9,7 @@ using GalsaZa.WebDAV.Server;
 using GalsaZa.WebDAV.Server.Impl.Util;
 using GalsaZa.WebDAV.Server.Impl.Handler.Util;
 using GalsaZa.WebDAV.Server.Impl.ResumableUpload;
+using GalsaZa.WebDAV.Server.Class1;
 
 namespace GalsaZa.WebDAV.Server.Impl.MethodHandlers
 {

@@ -40,7 +40,7 @@ namespace GalsaZa.WebDAV.Server.Impl.MethodHandlers
             }
             // Angle brackets and the opaquelocktoken: scheme are stripped, e.g.
             // "<opaquelocktoken:abc>" becomes "abc".
-            var token = DavRequestExtensions.TrimToken(value);
+            var token = Class2.DavRequestExtensions.TrimToken(value);
 
             //If the item was auto checked out - check it in.
             var verItem = item as IVersionableItem;

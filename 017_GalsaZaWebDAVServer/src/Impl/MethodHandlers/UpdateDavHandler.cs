@@ -84,7 +84,7 @@ namespace GalsaZa.WebDAV.Server.Impl.MethodHandlers
             }
             else
             {
-                await msWriter.AddStatusResponseAsync(new Multistatus.ItemResponse(item.Path, DavStatus.OK));
+                await msWriter.AddStatusResponseAsync(new Multistatus.ItemResponse(item.Path, DavStatus.OK, null, null));
             }
 
             await msWriter.EndMultiStatusResponseAsync();

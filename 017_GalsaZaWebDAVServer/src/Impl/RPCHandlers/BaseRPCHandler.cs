@@ -11,7 +11,6 @@ using GalsaZa.Server;
 using GalsaZa.WebDAV.Server.DeltaV;
 using GalsaZa.WebDAV.Server.Class1;
 using GalsaZa.WebDAV.Server.Impl;
-using GalsaZa.WebDAV.Server.Impl.DeltaV;
 using GalsaZa.WebDAV.Server.Impl.Util;
 
 namespace GalsaZa.WebDAV.Server.Impl.RPCHandlers
@@ -284,7 +283,8 @@ namespace GalsaZa.WebDAV.Server.Impl.RPCHandlers
 		protected string GetRequestedValueFromSoap(string xpath)
 		{
 			InitializeXml();
-			XElement element = soapXml.Descendants(System.Xml.Linq.XName.Get(xpath, "soap:")).FirstOrDefault();
+			// Callers pass "//s:name"; s is the SharePoint SOAP namespace.
+			XElement element = soapXml.Descendants(System.Xml.Linq.XName.Get(xpath.Substring(xpath.LastIndexOf(':') + 1), "http://schemas.microsoft.com/sharepoint/soap/")).FirstOrDefault();
 			if (element != null)
 				return element.Value;
 
