@@ -18,6 +18,10 @@ namespace Actions
 		/// </summary>
 		public IComponent Component { get; set; }
 
+		IComponent IProperty.Container { get { return Component; } set { Component = value; } }
+
+		IRawProperty IProperty.RawProperty { get { return Raw; } }
+
 		protected BaseProperty()
 		{
 		}
@@ -83,6 +87,8 @@ namespace Actions
 		#endregion
 
 		#region IInteger Members
+
+		int? IInteger.Value { get { return Integer; } set { Integer = value; } }
 
 		public virtual int? Integer
 		{

@@ -23,6 +23,8 @@ namespace Actions
 		/// <summary>
 		/// Access classification of the component.
 		/// </summary>
+		ClassificationType IClassification.Value { get { return Classification; } set { Classification = value; } }
+
 		public ClassificationType Classification
 		{
 			get

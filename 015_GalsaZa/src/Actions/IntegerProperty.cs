@@ -23,6 +23,8 @@ namespace Actions
 		/// <summary>
 		/// Access the integer value of the property.
 		/// </summary>
+		int? IInteger.Value { get { return Integer; } set { Integer = value; } }
+
 		public new int? Integer
 		{
 			get

@@ -141,7 +141,7 @@ namespace Actions
 		{
 			// global:: is needed because inside this class Attendees names the property below, not
 			// the namespace.
-			get { return global::Attendees.RecurrenceId.Wrap(GetFirstProperty("RECURRENCE-ID")); }
+			get { return global::Attendees.RecurrenceId.Create(GetFirstProperty("RECURRENCE-ID")); }
 			set { SetProperty("RECURRENCE-ID", value); }
 		}
 

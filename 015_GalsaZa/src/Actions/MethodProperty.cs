@@ -20,6 +20,8 @@ namespace Actions
 			return new MethodProperty(prop);
         }
 
+		MethodType IMethod.Method { get { return GetMethod(); } set { SetMethod(value); } }
+
 		public MethodType GetMethod()
 		{
 			// An empty METHOD value yields null rather than a MethodType with an empty name.

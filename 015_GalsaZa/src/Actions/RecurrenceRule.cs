@@ -38,6 +38,20 @@ namespace Actions
 			return new RecurrenceRule(prop);
         }
 
+		FrequencyType IRecurrenceRule.Frequency { get { return GetFrequency(); } set { SetFrequency(value); } }
+
+		Date IRecurrenceRule.Until { get { return GetUntil(); } set { SetUntil(value); } }
+
+		ushort[] IRecurrenceRule.ByMinute { get { return GetByMinute(); } set { SetByMinute(value); } }
+
+		ushort[] IRecurrenceRule.ByHour { get { return GetByHour(); } set { SetByHour(value); } }
+
+		DayRule[] IRecurrenceRule.ByDay { get { return GetByDay(); } set { SetByDay(value); } }
+
+		short[] IRecurrenceRule.ByMonthDay { get { return GetByMonthDay(); } set { SetByMonthDay(value); } }
+
+		ushort[] IRecurrenceRule.ByMonth { get { return GetByMonth(); } set { SetByMonth(value); } }
+
 		public FrequencyType GetFrequency()
         {
 			string strFreq = this.GetPart("FREQ");

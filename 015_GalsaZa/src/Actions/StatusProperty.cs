@@ -22,6 +22,8 @@ namespace Actions
 		/// <summary>
 		/// Access event's status.
 		/// </summary>
+		StatusType IStatus.Value { get { return Status; } set { Status = value; } }
+
 		public StatusType Status
 		{
 			get

@@ -21,6 +21,8 @@ namespace Actions
             return (rawProperty == null) ? null : new TimeOffsetProperty(rawProperty);
         }
 
+        TimeSpan? GalsaZa.Collab.Calendar.ITimeOffset.UtcOffset { get { return Offset; } set { Offset = value; } }
+
         public TimeSpan? Offset
         {
             get

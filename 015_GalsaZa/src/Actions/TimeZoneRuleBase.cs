@@ -41,6 +41,12 @@ namespace Actions
 		/// <summary>
 		/// Gets or sets DTSTART.
 		/// </summary>
+		IDate ITimeZoneRule.Start { get { return StartDate; } set { StartDate = value; } }
+
+		ITimeOffset ITimeZoneRule.TimeZoneOffsetFrom { get { return OffsetFrom; } set { OffsetFrom = value; } }
+
+		ITimeOffset ITimeZoneRule.TimeZoneOffsetTo { get { return OffsetTo; } set { OffsetTo = value; } }
+
 		public IDate StartDate
 		{
 			get { return CalendarDate.Wrap(GetFirstProperty("DTSTART")); }

@@ -21,6 +21,8 @@ namespace Actions
         /// Reads ignore case. Any value other than OPAQUE or TRANSPARENT reads as null, the same as
         /// empty. Writes are upper case, and null clears the value.
         /// </summary>
+        bool? GalsaZa.Collab.Calendar.ITransparency.IsTransparent { get { return Transparent; } set { Transparent = value; } }
+
         public bool? Transparent
         {
             get

@@ -51,7 +51,7 @@ namespace Actions
         {
             // Null, empty and whitespace-only names are rejected with ArgumentException.
             if (name == null || string.IsNullOrEmpty(name.Trim())) throw new ArgumentException("Delimiter string can't be empty");
-            return new CustomComponent(name);
+            return new ComponentBase2(name);
         }
 
         /// <summary>

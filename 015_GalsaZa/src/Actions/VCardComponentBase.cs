@@ -32,7 +32,22 @@ namespace Actions
 
         protected ITextPropertyList<TProperty> CreateTextPropertyList<TProperty>(string name, Func<IRawProperty, TProperty> factory) where TProperty : class, ITextMultiProperty
         {
-            return new TextPropertyList<TProperty>(base.a(name), factory, this);
+            return new GalsaZa.Collab.Card.TextPropertyList<TProperty>(base.a(name), factory, this);
+        }
+
+        protected ICardPropertyList<TProperty> GetPropertyList<TProperty>(string name, Func<IRawProperty, TProperty> factory) where TProperty : class, ICardMultiProperty
+        {
+            return CreateCardPropertyList(name, factory);
+        }
+
+        protected IMediaPropertyList<TProperty> GetMediaPropertyList<TProperty>(string name, Func<IRawProperty, TProperty> factory) where TProperty : class, IMediaMultiProperty
+        {
+            return CreateMediaPropertyList(name, factory);
+        }
+
+        protected ITextPropertyList<TProperty> GetTextPropertyList<TProperty>(string name, Func<IRawProperty, TProperty> factory) where TProperty : class, ITextMultiProperty
+        {
+            return CreateTextPropertyList(name, factory);
         }
 
         /// <summary>

@@ -16,6 +16,10 @@ using GalsaZa.Collab.Card;
         /// <summary>
         /// Gets media (sound file) mime type.
         /// </summary>
+        string IMediaMultiProperty.Base64Data { get { return GetBase64Data(); } set { SetBase64Data(value); } }
+
+        string IMediaMultiProperty.MediaType { get { return GetMediaType2(); } set { SetMediaType2(value); } }
+
         public string GetMediaType2() {
             // Mime type and data live inside the value as "data:image/png;base64,AAAA", not in
             // parameters.

@@ -27,6 +27,10 @@ namespace Attendees
 			return new RecurrenceId(prop);
 		}
 
+        bool IRecurrenceId.IsThisAndFuture { get { return ThisAndFuture; } set { ThisAndFuture = value; } }
+
+        public Date Value { get { return GetDate(); } set { SetDate(value); } }
+
         public Date GetDate()
         {
 			return CalendarDate.Wrap(Raw).GetDate();

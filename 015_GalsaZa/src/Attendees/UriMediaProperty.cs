@@ -13,6 +13,10 @@ namespace Attendees {
             return new UriMediaProperty(rp);
         }
         /// <summary>Gets the media (speech file) mime type.</summary>
+        string IMediaMultiProperty.Base64Data { get { return GetUriValue(); } set { SetUriValue(value); } }
+
+        string IMediaMultiProperty.MediaType { get { return GetMediaType(); } set { SetMediaType(value); } }
+
         public string GetMediaType() {
             // Returns null when TYPE has no values.
             return this.GetRawProperty().Parameters["TYPE"].FirstOrDefault();

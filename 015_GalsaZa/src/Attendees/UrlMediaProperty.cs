@@ -13,6 +13,10 @@ using GalsaZa.Collab.Card;
             return new UrlMediaProperty(rp);
         }
         /// <summary>Gets the media (speech file) mime type.</summary>
+        string IMediaMultiProperty.Base64Data { get { return GetUriValue(); } set { SetUriValue(value); } }
+
+        string IMediaMultiProperty.MediaType { get { return GetMediaType(); } set { SetMediaType(value); } }
+
         public string GetMediaType() {
             // Returns null when TYPE has no values.
             return GetRawProperty().Parameters["TYPE"].FirstOrDefault();

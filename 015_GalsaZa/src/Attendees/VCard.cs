@@ -88,7 +88,7 @@ namespace Attendees
         {
             get
             {
-                return BirthPlaceProperty.CreateWithContainer(base.GetRawProperty("BIRTHPLACE"), this);
+                return RawTextProperty.CreateWithContainer(base.GetRawProperty("BIRTHPLACE"), this);
             }
             set
             {
@@ -103,7 +103,7 @@ namespace Attendees
         {
             get
             {
-                return DeathPlaceProperty.CreateWithContainer(base.GetRawProperty("DEATHPLACE"), this);
+                return RawTextProperty.CreateWithContainer(base.GetRawProperty("DEATHPLACE"), this);
             }
             set
             {
@@ -287,7 +287,7 @@ namespace Attendees
         {
             get
             {
-                return base.GetTextPropertyList<GalsaZa.Collab.Card.IInstantMessenger4>("IMPP", MessengerHandleProperty.Create);
+                return base.GetTextPropertyList<GalsaZa.Collab.Card.IInstantMessenger4>("IMPP", RawTextProperty.Create);
             }
         }
 
@@ -411,7 +411,7 @@ namespace Attendees
         {
             get
             {
-                return base.GetPropertyList<GalsaZa.Collab.Card.IClientPidMap4>("CLIENTPIDMAP", ClientPidMapProperty.Create);
+                return base.GetPropertyList<GalsaZa.Collab.Card.IClientPidMap4>("CLIENTPIDMAP", RawTextProperty.Create);
             }
         }
 
@@ -434,7 +434,7 @@ namespace Attendees
         {
             get
             {
-                return base.GetPropertyList<GalsaZa.Collab.Card.IExpertise4>("EXPERTISE", ExpertiseProperty.Create);
+                return base.GetPropertyList<GalsaZa.Collab.Card.IExpertise4>("EXPERTISE", RawTextProperty.Create);
             }
         }
 
@@ -442,7 +442,7 @@ namespace Attendees
         {
             get
             {
-                return base.GetPropertyList<GalsaZa.Collab.Card.IHobby4>("HOBBY", HobbyProperty.Create);
+                return base.GetPropertyList<GalsaZa.Collab.Card.IHobby4>("HOBBY", RawTextProperty.Create);
             }
         }
 
@@ -450,7 +450,7 @@ namespace Attendees
         {
             get
             {
-                return base.GetPropertyList<GalsaZa.Collab.Card.IInterest4>("INTEREST", InterestProperty.Create);
+                return base.GetPropertyList<GalsaZa.Collab.Card.IInterest4>("INTEREST", RawTextProperty.Create);
             }
         }
 
@@ -458,7 +458,7 @@ namespace Attendees
         {
             get
             {
-                return base.GetPropertyList<GalsaZa.Collab.Card.IOrgDirectory4>("ORG-DIRECTORY", OrgDirectoryProperty.Create);
+                return base.GetPropertyList<GalsaZa.Collab.Card.IOrgDirectory4>("ORG-DIRECTORY", RawTextProperty.Create);
             }
         }
 

@@ -39,7 +39,7 @@ namespace CalendarModel
             }
         }
 
-        string ITextProperty.Value
+        string ITextProperty.Text
         {
             get
             {

@@ -8,7 +8,7 @@ namespace CalendarModel
     /// Agent property for the newer format; it offers the nested card as both ICard3 and ICard2
     /// over a single raw value.
     /// </summary>
-    internal class AgentV3Property : ParameterTypePropertyBase<ExtendibleEnum>, IAgent3
+    internal class AgentV3Property : ParameterTypePropertyBase<ExtendibleEnum>, IAgent3, IAgent2
     {
         private vFormatter formatter = new vFormatter();
 
@@ -55,7 +55,7 @@ namespace CalendarModel
             }
         }
 
-        string ITextProperty.Value
+        string ITextProperty.Text
         {
             get
             {

@@ -45,7 +45,7 @@ namespace CalendarModel
             }
         }
 
-        string ITextProperty.Value
+        string ITextProperty.Text
         {
             get
             {

@@ -17,8 +17,8 @@ namespace CalendarModel
             // The first property added is a text property; VersionProperty's setter comes next and
             // presumably depends on it already being there.
             IRawProperty raw = CreateRawProperty();
-            base.base_AddProperty(CalendarTextProperty.Create(raw));
-            this.VersionProperty.Text = Version;
+            base.SetVersion(CalendarTextProperty.Create(raw));
+            this.GetVersion().Text = Version;
         }
 
         public override IRawProperty CreateRawProperty()

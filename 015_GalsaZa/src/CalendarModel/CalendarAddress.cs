@@ -20,6 +20,10 @@ namespace CalendarModel
             return raw == null ? null : new CalendarAddress(raw);
         }
 
+        public string Uri { get { return GetAddressValue(); } set { SetAddressValue(value); } }
+
+        public string Dir { get { return DirectoryEntry; } set { DirectoryEntry = value; } }
+
         public string GetAddressValue()
         {
             return Raw.RawValue;

@@ -1,6 +1,5 @@
 using System;
 using GalsaZa.Collab;
-using GalsaZa.Collab.Simple;
 using Actions;
 
 namespace CalendarModel
@@ -27,6 +26,8 @@ namespace CalendarModel
         /// <summary>
         /// Gets the date value.
         /// </summary>
+        public Date Value { get { return GetDate(); } set { SetDate(value); } }
+
         public Date GetDate()
         {
             try

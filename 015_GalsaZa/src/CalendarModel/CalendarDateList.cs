@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GalsaZa.Collab.Calendar;
-using GalsaZa.Collab.Simple;
 using GalsaZa.Collab;
 using Actions;
 using CalendarValues;
@@ -22,6 +21,8 @@ namespace CalendarModel
         /// <summary>
         /// Gets the date list value.
         /// </summary>
+        public IList<GalsaZa.Collab.Date> Dates { get { return GetDates(); } }
+
         public IList<GalsaZa.Collab.Date> GetDates()
         {
             // The list works on top of the raw property, so changes to it write through.

@@ -40,8 +40,8 @@ namespace CalendarModel
         {
             // VERSION is added at construction, so every document carries version 2.0 before any
             // other property is set.
-            AddProperty(CreateProperty<ITextProperty>());
-            VersionProperty.Text = Version;
+            SetVersion(CreateProperty<ITextProperty>());
+            GetVersion().Text = Version;
             IsInitialized = true;
         }
 
@@ -68,13 +68,13 @@ namespace CalendarModel
         {
             // METHOD is read from and written to the raw property value, so the typed value is
             // rebuilt on each get.
-            get { return MethodProperty.Create(GetRawPropertyValue("METHOD")); }
-            set { SetRawPropertyValue("METHOD", value); }
+            get { return MethodProperty.Create(GetFirstProperty("METHOD")); }
+            set { SetProperty("METHOD", value); }
         }
 
         public IComponentList<IFreeBusy> FreeBusyList
         {
-            get { return GetComponentList<IFreeBusy, FreeBusy>(FreeBusy.Name); }
+            get { return GetComponentList<IFreeBusy, FreeBusy>(FreeBusy.ComponentName); }
         }
             
         public IComponentList<IEvent> EventList
@@ -83,10 +83,10 @@ namespace CalendarModel
             {
                 // Every event handed out gets this document as its Container, so events read from
                 // parsed data know their calendar.
-                IComponentList<IEvent> list = GetComponentList<IEvent, Event>(Event.Name);
+                IComponentList<IEvent> list = GetComponentList<IEvent, EventComponent>(EventComponent.ComponentName3);
                 foreach (IEvent evt in list)
                 {
-                    evt.Container = this;
+                    evt.Parent = this;
                 }
                 return list;
             }
@@ -94,18 +94,20 @@ namespace CalendarModel
 
         public IComponentList<IToDo> ToDoList
         {
-            get { return GetComponentList<IToDo, ToDo>(ToDo.Name); }
+            get { return GetComponentList<IToDo, ToDoComponent>(ToDoComponent.ComponentName4); }
         }
 
         public IComponentList<IJournal> JournalList
         {
-            get { return GetComponentList<IJournal, Journal>(Journal.Name); }
+            get { return GetComponentList<IJournal, Journal>(Journal.ComponentName); }
         }
         
         public IComponentList<ITimeZone> TimeZoneList
         {
-            get { return GetComponentList<ITimeZone, TimeZoneComponent>(TimeZoneComponent.Name); }
+            get { return GetComponentList<ITimeZone, TimeZoneComponent>(TimeZoneComponent.ComponentName); }
         }
+
+        public bool AutoGenerateTimeZones { get; set; }
 
         public bool IsInitialized
         {
@@ -153,7 +155,7 @@ namespace CalendarModel
                 // The bundled IANA database is tried first, and the operating system zone is only
                 // a fallback. If neither knows the TZID, nothing is added and the reference stays
                 // unresolved.
-                ITimeZone tz = TimeZoneDb.IanaDatabase.GetTimeZone(tzid);
+                ITimeZone tz = GalsaZa.Collab.TimeZoneDb.IanaDatabase.GetTimeZone(tzid);
                 if (tz == null)
                 {
                     tz = CreateTimeZoneComponentFromSystemTimeZone(tzid);
@@ -307,7 +309,7 @@ namespace CalendarModel
             else
             {
                 // should fall on x occurrence of day-of-week every year
-                rule.ByDay = new DayRule[] { new DayRule(transitionTime.DayOfWeek) };
+                rule.ByDay = new DayRule[] { new DayRule(transitionTime.DayOfWeek, null) };
 
                 // Days in the transition month for the given year. The week offset below is
                 // clamped against it, so a transition in a 28-day February gets a different window
@@ -406,8 +408,8 @@ namespace CalendarModel
             // the same calendar date wrapper. Types not listed fall through to the base component.
             if (type == typeof(IDuration)) { return (T)(IProperty)DurationProperty.Create(raw_prop); }
             else if (type == typeof(IGeo)) { return (T)(IProperty)GeoProperty.Create(raw_prop); }
-            else if (type == typeof(ITransparency)) { return (T)(IProperty)TransparencyProperty.ParseFrom(raw_prop); }
-            else if (type == typeof(ITrigger)) { return (T)(IProperty)TriggerProperty.ParseFrom(raw_prop); }
+            else if (type == typeof(ITransparency)) { return (T)(IProperty)TransparencyProperty.IsThisProperty(raw_prop); }
+            else if (type == typeof(ITrigger)) { return (T)(IProperty)TriggerProperty.IsThisProperty(raw_prop); }
             else if (type == typeof(ICalText)) { return (T)(IProperty)CalendarTextProperty.Create(raw_prop); }
             else if (type == typeof(IInteger)) { return (T)(IProperty)IntegerProperty.Create(raw_prop); }
             else if (type == typeof(IAction)) { return (T)(IProperty)ActionProperty.Wrap(raw_prop); }
@@ -418,12 +420,12 @@ namespace CalendarModel
             else if (type == typeof(IRecurrenceList)) { return (T)(IProperty)RecurrenceList.Create(raw_prop); }
             else if (type == typeof(IClassification)) { return (T)(IProperty)ClassificationProperty.Create(raw_prop); }
             else if (type == typeof(ICalAddress)) { return (T)(IProperty)CalendarAddress.Wrap(raw_prop); }
-            else if (type == typeof(IRecurrenceId)) { return (T)(IProperty)RecurrenceId.ParseFrom(raw_prop); }
+            else if (type == typeof(IRecurrenceId)) { return (T)(IProperty)RecurrenceId.Create(raw_prop); }
             else if (type == typeof(IStatus)) { return (T)(IProperty)StatusProperty.Create(raw_prop); }
-            else if (type == typeof(IUriProperty)) { return (T)(IProperty)UriPropertyFactory.ParseFrom(raw_prop); }
+            else if (type == typeof(IUriProperty)) { return (T)(IProperty)UriPropertyFactory.IsThisProperty(raw_prop); }
             else if (type == typeof(IRecurrenceRule)) { return (T)(IProperty)RecurrenceRule.Create(raw_prop); }
             else if (type == typeof(ITextProperty)) { return (T)(IProperty)CalendarTextProperty.Create(raw_prop); }
-            else if (type == typeof(ITimeOffset)) { return (T)(IProperty)TimeOffsetProperty.ParseFrom(raw_prop); }
+            else if (type == typeof(ITimeOffset)) { return (T)(IProperty)TimeOffsetProperty.IsThisProperty(raw_prop); }
             else if (type == typeof(IMethod)) { return (T)(IProperty)MethodProperty.Create(raw_prop); }
             else if (type == typeof(IMedia)) { return (T)(IProperty)Attachment.Create(raw_prop); }
 

@@ -25,10 +25,10 @@ namespace CalendarModel
         /// <exclude/>
         public CardBase(string formattedName)
         {
-            ((ComponentBase)this).AddProperty(ParameterTypePropertyBase<ExtendibleEnum>.Create(new TextListEscaper()));
+            SetVersion(ParameterTypePropertyBase<ExtendibleEnum>.Create(new TextListEscaper()));
             // The version text is written on the card itself, taken from the shared Version field
             // so every card built through this constructor carries the same value.
-            this.VCard.Text = Version;
+            GetVersion().Text = Version;
 
             // The formatted name is required on a card, so this constructor adds one from the
             // start. The property is created through the FN list, given its text, then added, so

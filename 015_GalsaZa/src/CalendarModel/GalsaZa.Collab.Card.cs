@@ -317,13 +317,13 @@ namespace CalendarModel
 
         public ICardPropertyList<ICategories3> Categories
         {
-            get { return CreateCardPropertyList<ICategories3>("CATEGORIES", CategoriesProperty.Create2); }
+            get { return CreateCardPropertyList<ICategories3>("CATEGORIES", Attendees.CategoriesProperty.Create2); }
         }
 
         public ICardPropertyList<INickname3> Nicknames
         {
             // This list is built with the same factory as Categories.
-            get { return CreateCardPropertyList<INickname3>("NICKNAME", CategoriesProperty.Create2); }
+            get { return CreateCardPropertyList<INickname3>("NICKNAME", Attendees.CategoriesProperty.Create2); }
         }
 
         public IMediaPropertyList<IMedia3> Photos
@@ -368,7 +368,7 @@ namespace CalendarModel
 
         public ITextPropertyList<IInstantMessenger3> InstantMessengers
         {
-            get { return CreateTextPropertyList<IInstantMessenger3>("IMPP", MessengerProperty.Create); }
+            get { return CreateTextPropertyList<IInstantMessenger3>("IMPP", ParameterTypePropertyBase<ExtendibleEnum>.Create); }
         }
 
         public ITextPropertyList<IRole3> Roles

@@ -31,7 +31,7 @@ namespace CalendarModel
     /// <seealso cref="GalsaZa.Collab.Card.IMailer2" />
     /// <seealso cref="GalsaZa.Collab.Card.IProfile2" />
     /// <seealso cref="GalsaZa.Collab.Card.ITextProperty2" />
-    internal class ParameterTypePropertyBase<T> : TypedPropertyBase<T>, ICardMultiProperty3, ICardMultiProperty, IProperty, ICardProperty3, ILanguage, IFormattedName3, IFormattedName, ITextMultiProperty, ITextProperty, INote3, INote, ITimeZone3, ITimeZone, IGeo3, IGeo, ITitle3, ITitle, IRole3, IRole, IClass3, IMailer3, ISourceName3, IProfile3, ITextProperty3
+    internal class ParameterTypePropertyBase<T> : TypedPropertyBase<T>, ICardMultiProperty3, ICardMultiProperty, IProperty, ICardProperty3, ILanguage, IFormattedName3, IFormattedName, ITextMultiProperty, ITextProperty, INote3, INote, ITimeZone3, ITimeZone, IGeo3, IGeo, ITitle3, ITitle, IRole3, IRole, IClass3, IMailer3, ISourceName3, IProfile3, ITextProperty3, IInstantMessenger3
         where T : ExtendibleEnum, new()
     {
         /// <summary>
@@ -47,7 +47,7 @@ namespace CalendarModel
         /// </summary>
         /// <param name="prop">Raw property that this typed wrapper points to.</param>
         /// <param name="defaultTypesList">The default types list, that will be used if property doesn't declare any TYPE.</param>
-        protected ParameterTypePropertyBase(IRawProperty prop, T[] defaultTypesList) : base(prop, defaultTypesList)
+        protected ParameterTypePropertyBase(IRawProperty prop, params T[] defaultTypesList) : base(prop, defaultTypesList)
         {
         }
 

@@ -8,7 +8,8 @@ namespace CalendarModel
     /// Text property stored as the raw value, created with an empty default type list.
     /// </summary>
     internal class RawTextProperty : ExtendedPropertyBase<ExtendibleEnum>,
-        IXml4, ITextMultiProperty, ITextProperty, IProperty, ICardMultiProperty, ICardMultiProperty4
+        IXml4, ITextMultiProperty, ITextProperty, IProperty, ICardMultiProperty, ICardMultiProperty4,
+        IBirthPlace4, IDeathPlace4, IInstantMessenger4, IClientPidMap4, IExpertise4, IHobby4, IInterest4, IOrgDirectory4
     {
         protected RawTextProperty(IRawProperty rawProperty)
             : base(rawProperty, new ExtendibleEnum[] { })
@@ -18,6 +19,15 @@ namespace CalendarModel
         public static RawTextProperty Create(IRawProperty rawProperty)
         {
             return new RawTextProperty(rawProperty);
+        }
+
+        public static RawTextProperty CreateWithContainer(IRawProperty rawProperty, IComponent container)
+        {
+            if (rawProperty == null)
+                return null;
+            RawTextProperty property = new RawTextProperty(rawProperty);
+            property.SetContainer(container);
+            return property;
         }
 
         public string GetTextValue()

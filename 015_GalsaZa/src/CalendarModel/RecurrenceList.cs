@@ -62,6 +62,8 @@ namespace CalendarModel
 			}
         }
 
+        public IList<Date> Dates { get { return GetDates(); } }
+
         public IList<Date> GetDates()
         {
 			string valueType = Raw.Parameters["VALUE"].FirstOrDefault();

@@ -125,7 +125,7 @@ namespace CalendarModel
             }
             // Removing VALUE turns an absolute trigger back into a relative one.
             base.Raw.Parameters.Remove("VALUE");
-            base.Raw.RawValue = CalendarValues.ValueConverter.FormatDateTime(new TimeSpan?(value.Value));
+            base.Raw.RawValue = CalendarValues.ValueConverter.FormatDuration(new TimeSpan?(value.Value));
         }
 
         private void SetAbsoluteValue(DateTime? value)

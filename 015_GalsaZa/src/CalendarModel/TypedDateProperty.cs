@@ -43,6 +43,8 @@ namespace CalendarModel
         /// <summary>
         /// Value of the contact property casted to date property.
         /// </summary>
+        Date IDate.Value { get { return Date; } set { Date = value; } }
+
         public Date Date
         {
             // The value is parsed on each read, so nothing is cached between the raw text and the

@@ -66,7 +66,7 @@ namespace CalendarModel
         /// </summary>
         /// <param name="prop">Raw property that this typed wrapper points to.</param>
         /// <param name="defaultTypesList">The default types list, that will be used if property doesn't declare any TYPE.</param>
-        protected TypedPropertyBase(IRawProperty prop, T[] defaultTypesList)
+        protected TypedPropertyBase(IRawProperty prop, params T[] defaultTypesList)
         {
             if (prop == null) throw new System.ArgumentNullException("prop");
             this.rawProperty = prop;
@@ -104,6 +104,16 @@ namespace CalendarModel
         /// </summary>
         /// <value>The raw property.</value>
         public virtual IRawProperty RawProperty { get { return rawProperty; } }
+
+        public IRawProperty GetRawProperty() { return RawProperty; }
+
+        public T[] GetTypes() { return Types; }
+
+        public void SetTypes(T[] types) { Types = types; }
+
+        public IComponent GetContainer() { return Container; }
+
+        public void SetContainer(IComponent container) { Container = container; }
 
 
         /// <summary>
@@ -220,6 +230,8 @@ namespace CalendarModel
         /// <summary>
         /// Gets or sets text value of the property
         /// </summary>
+	    string ITextProperty.Text { get { return TextValue; } set { TextValue = value; } }
+
 	    public virtual string TextValue
 	    {
 		    get { return this.RawProperty.TextValue; }

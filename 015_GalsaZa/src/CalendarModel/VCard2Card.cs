@@ -239,10 +239,10 @@ namespace CalendarModel {
                 return (T)(object)DeathDateProperty.CreateWithContainer(rawProp, this);
 
             else if (typeof(IBirthPlace4).IsAssignableFrom(t))
-                return (T)(object)BirthPlaceProperty.CreateWithContainer(rawProp, this);
+                return (T)(object)RawTextProperty.CreateWithContainer(rawProp, this);
 
             else if (typeof(IDeathPlace4).IsAssignableFrom(t))
-                return (T)(object)DeathPlaceProperty.CreateWithContainer(rawProp, this);
+                return (T)(object)RawTextProperty.CreateWithContainer(rawProp, this);
 
             else if (typeof(IAnniversary4).IsAssignableFrom(t))
                 return (T)(object)AnniversaryProperty.CreateWithContainer(rawProp, this);

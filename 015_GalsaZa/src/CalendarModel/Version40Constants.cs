@@ -174,7 +174,7 @@ namespace CalendarModel {
 
         public ITextPropertyList<IInstantMessenger3> ReadInstantMessengers() {
             return CreateTextPropertyList<IInstantMessenger3>("IMPP",
-                (p) => { return MessengerHandleProperty.Create(p); });
+                (p) => { return RawTextProperty.Create(p); });
         }
 
         public new ITextPropertyList<IRole3> GetRoles() {

@@ -22,6 +22,8 @@ namespace CalendarValues
             ExpectedCount = count;
         }
 
+        public void Validate(IComponent component, string propertyName) { ValidateComponentCount(component, propertyName); }
+
         public void ValidateComponentCount(IComponent component, string propertyName)
         {
             // Throws when the property is absent, because the default pair's Value is null.

@@ -15,6 +15,8 @@ namespace CalendarValues
         /// When a repeated property has no ALTID on any value, it is reduced to the preferred
         /// one(s). If any value has an ALTID, all values are kept.
         /// </summary>
+        public void Validate(IComponent component, string propertyName) { EnforceAltId(component, propertyName); }
+
         public void EnforceAltId(IComponent component, string propertyName)
         {
             KeyValuePair<string, IList<IRawProperty>> property = component.Properties.FirstOrDefault(x => x.Key == propertyName);

@@ -63,6 +63,20 @@ namespace CalendarValues {
             parameters = value;
         }
         protected readonly char[] separators = new char[] {';', ':', ','};
+
+        public GalsaZa.Collab.ParameterList Parameters { get { return GetParameters(); } set { SetParameters(value); } }
+
+        public string RawValue { get { return GetRawValue(); } set { SetRawValue(value); } }
+
+        public string TextValue { get { return GetValue(); } set { SetValue(value); } }
+
+        public string[] StructuredValue { get { return GetStructuredValues(); } set { SetStructuredValues(value); } }
+
+        public string[] ListValue { get { return GetCommaValues(); } set { SetCommaValues(value); } }
+
+        public string[][] CompoundValue { get { return GetCompoundValues(); } set { SetCompoundValues(value); } }
+
+        public int SortIndex { get { return GetIndex(); } set { SetIndex(value); } }
         [System.Runtime.CompilerServices.SpecialName]
         public string GetRawValue() {
             return rawValue;

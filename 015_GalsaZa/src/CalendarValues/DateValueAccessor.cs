@@ -19,6 +19,28 @@ namespace CalendarValues {
             rawProperty.RawValue = p.A();
         }
 
+        public GalsaZa.Collab.Date Date { get { return GetDateValue(); } set { SetDateValue(value); } }
+
+        public string Value { get { return GetRawText(); } set { SetRawText(value); } }
+
+        public string TextValue { get { return GetRawText(); } set { SetRawText(value); } }
+
+        public GalsaZa.Collab.Date GetDate() { return GetDateValue(); }
+
+        public void SetDate(GalsaZa.Collab.Date p) { SetDateValue(p); }
+
+        public GalsaZa.Collab.Date A() { return GetDateValue(); }
+
+        public void A(GalsaZa.Collab.Date p) { SetDateValue(p); }
+
+        public void A(string p) { SetRawText(p); }
+
+        public string a() { return GetRawText(); }
+
+        public string GetText() { return GetRawText(); }
+
+        public void SetText(string p) { SetRawText(p); }
+
         public String GetRawText() {
             return rawProperty.RawValue;
         }

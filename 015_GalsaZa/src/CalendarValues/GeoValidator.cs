@@ -7,6 +7,8 @@ namespace CalendarValues
 {
     internal class GeoValidator : ValidationRule
     {
+        public void Validate(IComponent component, string propertyName) { ValidateGeoProperty(component, propertyName); }
+
         public void ValidateGeoProperty(IComponent component, string propertyName)
         {
             // Throws if the property is absent, because the default pair has a null Value, and

@@ -10,6 +10,8 @@ namespace CalendarValues
         /// Adds an empty value list under the name, so later lookups find the key even though it
         /// holds no values.
         /// </summary>
+        public void Validate(IComponent component, string propertyName) { EnsureProperty(component, propertyName); }
+
         public void EnsureProperty(IComponent component, string propertyName)
         {
             //if there is no such property let's create it.

@@ -15,6 +15,8 @@ namespace CalendarValues
         /// Keeps only the PREF-marked values of a repeated property, or the first value when none
         /// is marked. Nothing changes when the property is absent or occurs once.
         /// </summary>
+        public void Validate(IComponent component, string propertyName) { MergePreferredProperty(component, propertyName); }
+
         public void MergePreferredProperty(IComponent component, string propertyName)
         {
             if (component.Properties.Any(x => x.Key == propertyName))

@@ -5,6 +5,6 @@ namespace CalendarValues
         /// <summary>
         /// Applies one rule to a component for the given value.
         /// </summary>
-        void Apply(GalsaZa.Collab.IComponent component, string value);
+        void Validate(GalsaZa.Collab.IComponent component, string value);
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace GalsaZa.Collab
 {
     /// <summary>
@@ -11,5 +13,20 @@ namespace GalsaZa.Collab
         IComponent CreateCustomComponent(string delimiter);
 
         void AddProperty(string propName, IRawProperty prop);
+
+        /// <summary>
+        /// Component name written on the BEGIN and END lines, e.g. VCARD or VEVENT.
+        /// </summary>
+        string Delimiter { get; }
+
+        /// <summary>
+        /// Raw properties by name.
+        /// </summary>
+        IDictionary<string, IList<IRawProperty>> Properties { get; }
+
+        /// <summary>
+        /// Child components by name.
+        /// </summary>
+        IDictionary<string, IList<IComponent>> Components { get; }
     }
 }

@@ -11,5 +11,9 @@ namespace GalsaZa.Collab
         void Init();
 
         void Remove();
+
+        IComponent Container { get; set; }
+
+        IRawProperty RawProperty { get; }
     }
 }

@@ -348,7 +348,7 @@ namespace GalsaZa.Collab
             var compnentlist = new List<IComponent>();
             // commonComponent is an empty VCARD 3.0 passed into every per-card CreateComponent
             // call.
-            var commonComponent = componentFactory.CreateComponent(componentName, componentVersion, new DefaultComponent(""));
+            var commonComponent = componentFactory.ResolveComponent(componentName, componentVersion, new DefaultComponent(""));
             IComponent component = new DefaultComponent("");
             var hDocument = new HtmlDocument();
 
@@ -362,7 +362,7 @@ namespace GalsaZa.Collab
 
             foreach (var hCard in hCards)
             {
-                component = componentFactory.CreateComponent(componentName, componentVersion, commonComponent);
+                component = componentFactory.ResolveComponent(componentName, componentVersion, commonComponent);
 
                 // Make sure version is defined.
                 IRawProperty rawProperty = component.CreateRawProperty();

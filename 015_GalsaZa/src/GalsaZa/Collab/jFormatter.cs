@@ -192,7 +192,7 @@ namespace GalsaZa.Collab
             var type = "VCARD";
             var jVersion = "4.0";
 
-            var parentComponent = componentFactory.A(type, jVersion, new DefaultComponent(type));
+            var parentComponent = componentFactory.ResolveComponent(type, jVersion, new DefaultComponent(type));
             IComponent vCard = new DefaultComponent(String.Empty);
             var jContent = string.Empty;
 
@@ -216,7 +216,7 @@ namespace GalsaZa.Collab
             // Index 3 of a property array is its value, e.g. ["version",{},"text","4.0"] gives
             // "4.0".
             jVersion = jParameters[3].ToString(); 
-            vCard = componentFactory.A(type, jVersion, parentComponent);
+            vCard = componentFactory.ResolveComponent(type, jVersion, parentComponent);
 
             // Properties start at index 2, because the version array at index 1 was already
             // consumed and is not added as a property.

@@ -343,7 +343,7 @@ namespace GalsaZa.Collab
             }
 
             // Create the component
-            var component = componentFactory.Create(componentType, currentVersion, parentComponent);
+            var component = componentFactory.ResolveComponent(componentType, currentVersion, parentComponent);
 
             // Set it's properties
             while (n < contentLines.Length - 1)

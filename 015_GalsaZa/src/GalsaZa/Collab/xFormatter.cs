@@ -310,7 +310,7 @@ namespace GalsaZa.Collab
                                 version = infoArr[infoArr.Length - 1];
                                 delimiter = infoArr[0];
 
-                                iC = componentFactory.Create(delimiter, version, new DefaultComponent(string.Empty));
+                                iC = componentFactory.ResolveComponent(delimiter, version, new DefaultComponent(string.Empty));
                                 reader.Read();
                             }
                             else
@@ -327,7 +327,7 @@ namespace GalsaZa.Collab
                             }
                             else
                             {
-                                davComponent = componentFactory.Create(delimiter, version, iC);
+                                davComponent = componentFactory.ResolveComponent(delimiter, version, iC);
 
                                 {
                                     string propName = string.Empty;

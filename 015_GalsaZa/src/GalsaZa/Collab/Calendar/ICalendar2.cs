@@ -9,6 +9,11 @@ namespace GalsaZa.Collab.Calendar
     {
         IMethod Method { get; set; }
 
+        /// <summary>
+        /// When set, serializing the calendar first adds a VTIMEZONE for every TZID it uses.
+        /// </summary>
+        bool AutoGenerateTimeZones { get; set; }
+
         void GenerateTimeZones();
 
         /// <summary>

@@ -1,0 +1,7 @@
+namespace GalsaZa.Collab.Calendar
+{
+    public interface ICalDate : IDate, IProperty
+    {
+        string TimeZoneId { get; set; }
+    }
+}

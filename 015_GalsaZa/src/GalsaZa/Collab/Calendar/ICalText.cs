@@ -1,0 +1,7 @@
+namespace GalsaZa.Collab.Calendar
+{
+    public interface ICalText : ITextProperty
+    {
+        string Language { get; set; }
+    }
+}

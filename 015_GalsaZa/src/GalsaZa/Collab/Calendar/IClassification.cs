@@ -1,0 +1,7 @@
+namespace GalsaZa.Collab.Calendar
+{
+    public interface IClassification : IProperty
+    {
+        ClassificationType Value { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GalsaZa.Collab.Calendar
+{
+    public interface IInteger : IProperty
+    {
+        int? Value { get; set; }
+    }
+}

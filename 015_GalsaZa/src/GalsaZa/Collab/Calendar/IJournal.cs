@@ -1,0 +1,7 @@
+namespace GalsaZa.Collab.Calendar
+{
+    public interface IJournal : IComponent
+    {
+        IComponent Parent { get; set; }
+    }
+}

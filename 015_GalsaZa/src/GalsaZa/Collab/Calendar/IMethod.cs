@@ -1,0 +1,7 @@
+namespace GalsaZa.Collab.Calendar
+{
+    public interface IMethod : IProperty
+    {
+        MethodType Method { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GalsaZa.Collab.Calendar
+{
+    public interface IRecurrenceId : ICalDate
+    {
+        bool IsThisAndFuture { get; set; }
+    }
+}

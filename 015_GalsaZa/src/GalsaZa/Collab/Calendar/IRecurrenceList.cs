@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Calendar
+{
+    public interface IRecurrenceList : ICalDateList
+    {
+    }
+}

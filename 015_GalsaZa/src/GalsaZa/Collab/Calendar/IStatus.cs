@@ -1,0 +1,7 @@
+namespace GalsaZa.Collab.Calendar
+{
+    public interface IStatus : IProperty
+    {
+        StatusType Value { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace GalsaZa.Collab.Calendar
+{
+    public interface ITimeOffset : IProperty
+    {
+        TimeSpan? UtcOffset { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GalsaZa.Collab.Calendar
+{
+    public interface ITransparency : IProperty
+    {
+        bool? IsTransparent { get; set; }
+    }
+}

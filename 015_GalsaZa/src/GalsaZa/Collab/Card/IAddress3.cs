@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface IAddress3 : IAddress2, IAddress, ICardMultiProperty
+    {
+    }
+}

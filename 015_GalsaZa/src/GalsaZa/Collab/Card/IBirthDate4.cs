@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface IBirthDate4 : IDate4, ITextProperty
+    {
+    }
+}

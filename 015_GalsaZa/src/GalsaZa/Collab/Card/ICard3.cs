@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface ICard3 : ICard2
+    {
+    }
+}

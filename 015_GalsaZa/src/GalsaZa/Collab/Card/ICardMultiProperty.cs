@@ -1,0 +1,7 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface ICardMultiProperty : IProperty
+    {
+        bool IsPrefered { get; set; }
+    }
+}

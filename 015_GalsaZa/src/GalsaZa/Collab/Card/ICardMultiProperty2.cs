@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface ICardMultiProperty2 : ICardMultiProperty
+    {
+    }
+}

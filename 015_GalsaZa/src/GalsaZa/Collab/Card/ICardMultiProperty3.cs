@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface ICardMultiProperty3 : ICardMultiProperty2, ICardMultiProperty
+    {
+    }
+}

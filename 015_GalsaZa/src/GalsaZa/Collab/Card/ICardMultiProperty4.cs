@@ -1,0 +1,7 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface ICardMultiProperty4 : ICardMultiProperty3, ICardMultiProperty
+    {
+        uint? PreferenceLevel { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface ICardUriProperty2 : ICardMultiProperty, ICardUriProperty
+    {
+    }
+}

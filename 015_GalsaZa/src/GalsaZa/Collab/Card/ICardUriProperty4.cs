@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface ICardUriProperty4 : ICardUriProperty3, ICardMultiProperty
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface IContactLanguage4 : ITextMultiProperty
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface IEmail4 : IEmail3, ITextMultiProperty, ITypedProperty<EmailType>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface IFormattedName4 : IFormattedName3, ITextMultiProperty
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface IGeo4 : IGeo3, ITextMultiProperty
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface IHobby4 : ICardMultiProperty
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface IInstantMessenger4 : IInstantMessenger3, ITextMultiProperty
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface IKind4 : IProperty
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface IMedia4 : IMedia3, IMediaMultiProperty
+    {
+    }
+}

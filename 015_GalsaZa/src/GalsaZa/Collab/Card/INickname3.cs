@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface INickname3 : ICardMultiProperty, INickname
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface INickname4 : INickname3, ICardMultiProperty
+    {
+    }
+}

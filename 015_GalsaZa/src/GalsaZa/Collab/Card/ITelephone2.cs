@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface ITelephone2 : ITelephone, ITextMultiProperty
+    {
+    }
+}

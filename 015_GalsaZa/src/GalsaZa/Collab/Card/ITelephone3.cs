@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface ITelephone3 : ITelephone2, ITelephone, ITextMultiProperty
+    {
+    }
+}

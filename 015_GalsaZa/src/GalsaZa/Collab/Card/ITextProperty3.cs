@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface ITextProperty3 : ITextProperty2, ITextProperty
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface ITextProperty4 : ITextProperty3
+    {
+    }
+}

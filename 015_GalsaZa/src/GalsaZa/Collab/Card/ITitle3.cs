@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab.Card
+{
+    public interface ITitle3 : ITitle2, ITextMultiProperty, ITitle
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace GalsaZa.Collab
+{
+    public interface ICalendarScale
+    {
+    }
+}

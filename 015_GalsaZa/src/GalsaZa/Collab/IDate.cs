@@ -1,0 +1,7 @@
+namespace GalsaZa.Collab
+{
+    public interface IDate : IProperty
+    {
+        Date Value { get; set; }
+    }
+}

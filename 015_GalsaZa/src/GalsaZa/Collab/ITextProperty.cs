@@ -1,0 +1,7 @@
+namespace GalsaZa.Collab
+{
+    public interface ITextProperty : IProperty
+    {
+        string Text { get; set; }
+    }
+}

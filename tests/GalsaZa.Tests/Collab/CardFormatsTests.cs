@@ -1,0 +1,32 @@
+using System.Linq;
+using GalsaZa.Collab;
+using Xunit;
+
+namespace GalsaZa.Tests.Collab
+{
+    public class CardFormatsTests
+    {
+        private const string Card =
+            "BEGIN:VCARD\r\nVERSION:4.0\r\nFN:Ann Lee\r\nN:Lee;Ann;;;\r\n" +
+            "TEL;TYPE=work:+1-555-0300\r\nEMAIL:ann@example.com\r\nEND:VCARD\r\n";
+
+        [Theory]
+        [InlineData(typeof(xFormatter))]
+        [InlineData(typeof(jFormatter))]
+        [InlineData(typeof(hFormatter))]
+        public void CardGoesOutAndBackIn(System.Type formatterType)
+        {
+            IComponent card = Formatters.Create<vFormatter>().Deserialize(Card).Single();
+            Formatter formatter = Formatters.Create(formatterType);
+
+            string text = formatter.Serialize(card);
+            IComponent back = formatter.Deserialize(text).Single();
+
+            Assert.Equal("Ann Lee", back.Properties["FN"][0].TextValue);
+            Assert.Equal("Ann", back.Properties["N"][0].StructuredValue[1]);
+            Assert.Equal("+1-555-0300", back.Properties["TEL"][0].TextValue);
+            Assert.Equal("work", back.Properties["TEL"][0].Parameters["TYPE"].Single(), ignoreCase: true);
+            Assert.Equal("ann@example.com", back.Properties["EMAIL"][0].TextValue);
+        }
+    }
+}
