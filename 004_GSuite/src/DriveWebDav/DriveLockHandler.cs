@@ -1,8 +1,9 @@
 using GSuite.Locking;
-using ObviRia;
+using GalsaZa.GSuite.Server;
 using GalsaZa.Server;
 using GalsaZa.WebDAV.Server;
 using GalsaZa.WebDAV.Server.Class2;
+using GalsaZa.WebDAV.Server.Impl.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +12,7 @@ using System.Xml.Linq;
 
 namespace DriveWebDav
 {
-    class DriveLockHandler : GSuiteMethod
+    class DriveLockHandler : DriveHandlerBase
     {
         public DriveLockHandler(string mountPath, string driveEmail, string galsazaId)
             : base(mountPath, driveEmail, galsazaId)
@@ -28,11 +29,11 @@ namespace DriveWebDav
         {
             // The privilege check sets its own response status, so processing just stops when it
             // fails.
-            if (!await PrivilegeChecker.CanCreateEditAsync(ContextConverter.ConvertToDavContext(context), item, DavStatus.PRECONDITION_FAILED))
+            if (!await HeaderUtil.ProcessIfHeadersAsync(ContextConverter.ConvertToDavContext(context), item, DavStatus.PRECONDITION_FAILED))
             {
                 return;
             }
-            CheckLocked(item);
+            EnsureExists(item);
 
             string lockToken = null;
             // Without a Lock-Token header the request fails with 400 before any Drive call is
@@ -46,9 +47,9 @@ namespace DriveWebDav
 
             IContent content = item as IContent;
 
-            string token = lockToken.TrimToken();
+            string token = GalsaZa.WebDAV.Server.Class2.DavRequestExtensions.TrimToken(lockToken);
             // Get file ID.
-            string fileId = (await GetFileIdAsync(context, item));
+            string fileId = (await FindItemIdAsync(context, item));
 
             // An empty or null file ID skips unlocking entirely and no status is set.
             if (!string.IsNullOrEmpty(fileId))
@@ -56,20 +57,20 @@ namespace DriveWebDav
                 string newRevisionId = null;
 
 
-                var xDoc = await RequestResolver.ReadAsXmlAsync(context.Request, context.Engine.Logger);
-                newRevisionId = xDoc.Root.Descendants(XName.Get("grevisionid", "galsaza:")).FirstOrDefault()?.Value;
+                var xDoc = await context.Request.GetXmlContentAsync(context.Engine.Logger);
+                newRevisionId = xDoc.Root.Descendants(XName.Get("grevisionid", "https://www.galsaza.com/geditschema/")).FirstOrDefault()?.Value;
 
 
                 // Only a supplied revision ID that equals the last entry of the Drive revision
                 // list counts as head; a missing grevisionid element or an empty list leaves it
                 // false.
-                bool isHeadRevision = newRevisionId != null && (await driveService.Revisions.List(fileId).ExecuteAsync()).Revisions.LastOrDefault()?.Id == newRevisionId;
+                bool isHeadRevision = newRevisionId != null && (await DriveService.Revisions.List(fileId).ExecuteAsync()).Revisions.LastOrDefault()?.Id == newRevisionId;
 
                 // When the client's revision is not the head, the lock is released only if
-                // HasChangesAsync reports changes; otherwise no status is set here.
+                // DownloadExportAsync reports changes; otherwise no status is set here.
                 if (!isHeadRevision)
                 {
-                    bool hasChanges = await HasChangesAsync(content, fileId);
+                    bool hasChanges = await DownloadExportAsync(content, fileId);
                     if (hasChanges)
                     {
                         await UnlockAsync(context, item, fileId, token);
@@ -104,7 +105,7 @@ namespace DriveWebDav
                 // other lock remains it is kept.
                 if (locks.Count() == 0)
                 {
-                    var request = driveService.Files.Delete(fileId);
+                    var request = DriveService.Files.Delete(fileId);
                     await request.ExecuteAsync();
                 }
             }

@@ -2,7 +2,7 @@ using GalsaZa.Server;
 using GalsaZa.WebDAV.Server;
 using GSuite.Locking;
 
-namespace ObviRia
+namespace GalsaZa.GSuite.Server
 {
     /// <summary>
     /// Provides methods for converting contexts between <see cref="IHierarchyItemBase"/> and WebDAV hierarchy item types.

@@ -1,4 +1,4 @@
-namespace ObviRia
+namespace GalsaZa.GSuite.Server
 {
     /// <summary>
     /// Pairs a locked file's URL with the revision it had, so later changes can be noticed.

@@ -3,7 +3,7 @@ using GalsaZa.WebDAV.Server;
 using GalsaZa.WebDAV.Server.Class2;
 using GalsaZa.WebDAV.Server.Paging;
 using GalsaZa.WebDAV.Server.Search;
-using GalsaZa.WebDAV.Server.Versions;
+using GalsaZa.WebDAV.Server.DeltaV;
 using System;
 using System.Threading.Tasks;
 

@@ -12,11 +12,12 @@ using Google.Apis.Download;
 using Google.Apis.Http;
 using Google.Apis.Services;
 using Google.Apis.Upload;
-using ObviRia;
+using GalsaZa.GSuite.Server;
 using GalsaZa.Server;
 using GalsaZa.Server.Extensibility;
 using GalsaZa.WebDAV.Server;
 using GalsaZa.WebDAV.Server.Class2;
+using GalsaZa.WebDAV.Server.Impl.Util;
 using Newtonsoft.Json;
 using File = Google.Apis.Drive.v3.Data.File;
 
@@ -164,7 +165,7 @@ namespace GSuite.Locking
         protected async Task<string> FindItemIdAsync(ContextAsync<IHierarchyItemBase> context, IHierarchyItemBase item)
         {
             string path = null;
-            string parentPath = HierarchyItemResolver.A(context.Request, Path.GetDirectoryName(item.Path).Replace("\\", "/"), true);
+            string parentPath = UrlUtil.CreateUrl(context.Request, Path.GetDirectoryName(item.Path).Replace("\\", "/"), true);
             string parentId = await FindFolderIdAsync(parentPath);
 
             if (!string.IsNullOrEmpty(parentId))
@@ -219,7 +220,7 @@ namespace GSuite.Locking
                     Id = ((IContent)hierarchyItem).Etag, // Change Id on the file content update to create new watch channel.
                     Type = "web_hook",
                     Expiration = (long)(DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).Add(TimeSpan.FromDays(1)).TotalMilliseconds),
-                    Address = HierarchyItemResolver.A(context.Request) + this.NotificationBaseUrl,
+                    Address = UrlUtil.GetRequestHost(context.Request) + this.NotificationBaseUrl,
                     Token = JsonConvert.SerializeObject(new GNotificationToken(hierarchyItem.Path, driveRevisionId)) // Token associates notification with specific file. We send path to the file and revision id to process notification.
                 }, driveFileId);
                 Channel channel = await watchRequest.ExecuteAsync();
@@ -307,7 +308,7 @@ namespace GSuite.Locking
         /// <returns>ID of the corresponding folder in Google Drive.</returns>
         protected async Task<string> CreateFolderAsync(ContextAsync<IHierarchyItemBase> context, IHierarchyItemBase hierarchyItem)
         {
-            string folderPath = HierarchyItemResolver.A(context.Request, Path.GetDirectoryName(hierarchyItem.Path).Replace("\\", "/"), true);
+            string folderPath = UrlUtil.CreateUrl(context.Request, Path.GetDirectoryName(hierarchyItem.Path).Replace("\\", "/"), true);
             string folderId = await FindFolderIdAsync(folderPath);
 
             // Creates Google Drive folder.

@@ -5,14 +5,15 @@ using GalsaZa.Server;
 using GalsaZa.Server.Extensibility;
 using GalsaZa.WebDAV.Server;
 using GalsaZa.WebDAV.Server.Class2;
-using ObviRia;
+using GalsaZa.WebDAV.Server.Impl.Util;
+using GalsaZa.GSuite.Server;
 
 namespace GSuite.Locking
 {
     /// <summary>
     /// Deletes the preview file from the Google Drive when the item has no active locks.
     /// </summary>
-    class FileDeleteHandler : GSuiteHandlerBase
+    class FileDeleteHandler : DriveHandlerBase
     {
         public override bool AppliesTo(IHierarchyItemBase item)
         {
@@ -25,18 +26,18 @@ namespace GSuite.Locking
         }
 
         /// <summary>
-        /// The order is unlock check, lock handling, token lookup, then preview delete.
+        /// The order is If-header check, existence check, token lookup, then preview delete.
         /// </summary>
         public override async Task ProcessRequestAsync(ContextAsync<IHierarchyItemBase> context, IHierarchyItemBase item)
         {
             // Check if file is locked by another user.                    
-            if (!await LockHelper.HandleUnlockRequestAsync(ContextConverter.ConvertToDavContext(context), item, DavStatus.PRECONDITION_FAILED))
+            if (!await HeaderUtil.ProcessIfHeadersAsync(ContextConverter.ConvertToDavContext(context), item, DavStatus.PRECONDITION_FAILED))
             {
                 return;
             }
-            HandleLockRequest(item);
+            EnsureExists(item);
 
-            string documentToken = await GetOrCreateDocumentTokenAsync(context, item);
+            string documentToken = await FindItemIdAsync(context, item);
 
             // With no token there is no preview to delete, yet the request still ends with No
             // Content.
@@ -57,7 +58,7 @@ namespace GSuite.Locking
                 if (!isItemLocked)
                 {
                     // Delete a preview file from the Google Drive.
-                    Google.Apis.Drive.v3.FilesResource.DeleteRequest deleteRequest = service.Files.Delete(documentToken);
+                    Google.Apis.Drive.v3.FilesResource.DeleteRequest deleteRequest = DriveService.Files.Delete(documentToken);
                     // If the delete call throws, the No Content status below is never set.
                     await deleteRequest.ExecuteAsync();
                 }

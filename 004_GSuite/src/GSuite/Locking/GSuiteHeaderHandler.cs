@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using GalsaZa.Server.Extensibility;
 using GalsaZa.Server;
 using GalsaZa.WebDAV.Server;
-using ObviRia;
+using GalsaZa.GSuite.Server;
 
 namespace GSuite.Locking
 {

@@ -4,14 +4,15 @@ using GalsaZa.Server;
 using GalsaZa.Server.Extensibility;
 using GalsaZa.WebDAV.Server;
 using GalsaZa.WebDAV.Server.Class2;
-using ObviRia;
+using GalsaZa.WebDAV.Server.Impl.Util;
+using GalsaZa.GSuite.Server;
 
 namespace GSuite.Locking
 {
     /// <summary>
-    /// Locks an item and, when a document token is available, responds with OK.
+    /// Answers a read-only Google Drive preview of the item, uploading the item when Drive has no copy yet.
     /// </summary>
-    class LockRemovalHandler : GSuiteHandlerBase
+    class LockRemovalHandler : DriveHandlerBase
     {
         public override bool AppliesTo(IHierarchyItemBase item)
         {
@@ -30,31 +31,31 @@ namespace GSuite.Locking
         public override async Task ProcessRequestAsync(ContextAsync<IHierarchyItemBase> context, IHierarchyItemBase item)
         {
             // Check if file is locked by another user.                    
-            if (!await LockHelper.HandleUnlockRequestAsync(ContextConverter.ConvertToDavContext(context), item, DavStatus.PRECONDITION_FAILED))
+            if (!await HeaderUtil.ProcessIfHeadersAsync(ContextConverter.ConvertToDavContext(context), item, DavStatus.PRECONDITION_FAILED))
             {
                 // The helper has already written the failure response, so nothing more is sent
                 // here.
                 return;
             }
 
-            HandleLockRequest(item);
+            EnsureExists(item);
 
-            // The token may come back null or empty; that case takes the plain lock path below.
-            string documentToken = await GetOrCreateDocumentTokenAsync(context, item);
+            // The token may come back null or empty; that case takes the upload path below.
+            string documentToken = await FindItemIdAsync(context, item);
 
-            // Only the token path sets OK explicitly; the other overload is left to write its own
+            // Only the token path sets OK explicitly; the upload is left to write its own
             // response.
             if (!string.IsNullOrEmpty(documentToken))
             {
-                // Lock file.
-                await LockAsync(context, documentToken, null, item, null, false);
+                // Write preview properties.
+                await WritePropertiesAsync(context, documentToken, null, item, null, false);
                 // Set status.
                 await ResponseStatusExtensions.SetStatusAsync(ContextConverter.ConvertToDavContext(context), DavStatus.OK);
             }
             else
             {
-                // Lock file.
-                await LockAsync(context, null, item, false, false);
+                // Upload file for preview.
+                await UploadContentAsync(context, null, item, false, false);
             }
         }
     }

@@ -4,10 +4,11 @@ using System.Threading.Tasks;
 
 using Google.Apis.Drive.v3.Data;
 
-using ObviRia;
+using GalsaZa.GSuite.Server;
 using GalsaZa.Server;
 using GalsaZa.WebDAV.Server;
 using GalsaZa.WebDAV.Server.Class2;
+using GalsaZa.WebDAV.Server.Impl.Util;
 
 namespace GSuite.Locking
 {
@@ -43,11 +44,11 @@ namespace GSuite.Locking
         {
             // Stops on a failed If or lock precondition; the validation answers with 412
             // Precondition Failed.
-            if (!(await LockValidation.CheckLockIfMatchAsync(ContextConverter.ConvertToDavContext(context), item, DavStatus.PRECONDITION_FAILED)))
+            if (!(await HeaderUtil.ProcessIfHeadersAsync(ContextConverter.ConvertToDavContext(context), item, DavStatus.PRECONDITION_FAILED)))
                 return;
 
-            // Must run before any Google_DriveFileService use below.
-            CreateGoogleDriveFileService(item);
+            // Must run before any DriveService use below.
+            EnsureExists(item);
 
             IContent resource = item as IContent;
 
@@ -67,22 +68,22 @@ namespace GSuite.Locking
                 lockResult = lr;
             }
 
-            string fileId = await GetFileId(context, item);
+            string fileId = await FindItemIdAsync(context, item);
 
             string revisionId = null;
             if (!string.IsNullOrEmpty(fileId))
             {
-                RevisionList rvl = await Google_DriveFileService.Revisions.List(fileId).ExecuteAsync();
+                RevisionList rvl = await DriveService.Revisions.List(fileId).ExecuteAsync();
                 // The last listed revision is taken as the latest; it is null when the list is
                 // empty.
                 revisionId = rvl.Revisions.LastOrDefault()?.Id;
 
                 // The revision id read before the update is passed along and reused below, so
                 // revision properties refer to the revision seen at lock time.
-                await MakeRequestAsync(context, fileId, revisionId, item, lockResult, true);
+                await WritePropertiesAsync(context, fileId, revisionId, item, lockResult, true);
 
                 // After file got successfully modified - update revisions properties.
-                await UpdateRevisionsValues(context, item, fileId, revisionId);
+                await SubscribeToChangesAsync(context, item, fileId, revisionId);
 
                 // Finally return successful HTTP response to WebDAV client.
                 await ResponseStatusExtensions.SetStatusAsync(ContextConverter.ConvertToDavContext(context), DavStatus.OK);
@@ -91,7 +92,7 @@ namespace GSuite.Locking
             {
                 // No file id means the document is not stored yet, so it is created instead of
                 // updated and no revision lookup happens.
-                await UploadNewFileAsync(context, lockResult, item, true, true);
+                await UploadContentAsync(context, lockResult, item, true, true);
             }
         }
 

@@ -4,6 +4,8 @@ using GalsaZa.Server;
 using GalsaZa.Server.Extensibility;
 using GalsaZa.WebDAV.Server;
 using GalsaZa.WebDAV.Server.Class2;
+using GalsaZa.WebDAV.Server.Impl;
+using GalsaZa.WebDAV.Server.Impl.Util;
 using GalsaZa.WebDAV.Server.Logger;
 using System;
 using System.Collections.Generic;
@@ -116,8 +118,8 @@ namespace GalsaZa.GSuite.Server
             int tick = Environment.TickCount;
 
             Logger.LogDebug(string.Format("----------------- GSuite Started: {0} -----------------", DateTime.Now));
-            EngineResponse responseLog = null;
-            LoggingRequest requestLog = null;
+            FilterResponse responseLog = null;
+            FilterRequest requestLog = null;
 
             try
             {
@@ -132,8 +134,8 @@ namespace GalsaZa.GSuite.Server
                     }
 
                     // Creating logging request and response decorators
-                    requestLog = new LoggingRequest(context.Request, false);
-                    responseLog = new EngineResponse(
+                    requestLog = new FilterRequest(context.Request, false);
+                    responseLog = new FilterResponse(
                         requestLog,
                         context.Response, 
                         this.CalculateContentLength && methodHandler.EnableOutputBuffering, 
@@ -145,7 +147,7 @@ namespace GalsaZa.GSuite.Server
 
                     this.InjectResponseHeaders(responseLog);
 
-                    requestLog.LogRequest(this.Logger);
+                    requestLog.LogHeaders(this.Logger);
 
                     // Adding headers for CORS 
                     this.AddCorsHeaders(context);
@@ -156,7 +158,7 @@ namespace GalsaZa.GSuite.Server
                     try
                     {
                         hierarchyItem = await context.GetHierarchyItemAsync(
-                            HierarchyItemResolver.ResolvePath(ContextConverter.ConvertToDavContext(context), RequestResolver.GetRequestPath(context.Request)));
+                            UrlUtil.GetPathByUrl(ContextConverter.ConvertToDavContext(context), context.Request.GetRequestPath()));
 
                         if (methodHandler.AppliesTo(hierarchyItem) && !currentMethodName.Equals("POST", StringComparison.InvariantCultureIgnoreCase) || 
                             currentMethodName.Equals("POST", StringComparison.InvariantCultureIgnoreCase) &&
@@ -192,7 +194,7 @@ namespace GalsaZa.GSuite.Server
                         if (responseLog != null)
                         {
                             byte[] buffer = ContentEncoding.GetBytes(ex.ToString());
-                            await responseLog.GetOutputStream().WriteAsync(buffer, 0, buffer.Length);                                
+                            await responseLog.OutputStream.WriteAsync(buffer, 0, buffer.Length);                                
                         }
                     }
                     catch (Exception finishingResponseException)
@@ -211,7 +213,7 @@ namespace GalsaZa.GSuite.Server
             finally
             {
                 if (hierarchyItem is ILock)
-                    LicenseValidator.CheckLicenseModule(LicenseModule.LOCKS);
+                    LicenseValidator.CheckLicenseModule(LicenseModule.Class2);
             }
 
             await FlushRequestAndResponseLogs(responseLog, requestLog, tick);
@@ -250,12 +252,12 @@ namespace GalsaZa.GSuite.Server
         /// <param name="response">Logging response.</param>
         /// <param name="request">Logging request.</param>
         /// <param name="startTicks">Tick count at the start of the request.</param>
-        private async Task FlushRequestAndResponseLogs(EngineResponse response, LoggingRequest request, int startTicks)
+        private async Task FlushRequestAndResponseLogs(FilterResponse response, FilterRequest request, int startTicks)
         {
             try
             {
-                response.LogResponse();
-                await response.CompleteAsync(response);
+                response.LogBody();
+                await response.FinishWriting(response);
             }
             catch (Exception ex)
             {
@@ -269,7 +271,7 @@ namespace GalsaZa.GSuite.Server
         /// Adds environment headers to the response when debug logging is enabled.
         /// </summary>
         /// <param name="response">Logging response.</param>
-        private void InjectResponseHeaders(EngineResponse response)
+        private void InjectResponseHeaders(FilterResponse response)
         {
             if (Logger.IsDebugEnabled)
             {
@@ -311,10 +313,10 @@ namespace GalsaZa.GSuite.Server
         /// Validates the license and adds the engine header to the response.
         /// </summary>
         /// <param name="response">Logging response.</param>
-        private async Task CheckLicenseAsync(EngineResponse response)
+        private async Task CheckLicenseAsync(FilterResponse response)
         {
             await LicenseValidator.CheckLicenseIsValidAsync(License, new string[] { "GalsaZa GSuite Server .Net", "GalsaZa WebDAV Server .Net" });
-            LicenseValidator.CheckLicenseModule(LicenseModule.GSUITE);
+            LicenseValidator.CheckLicenseModule(LicenseModule.GSuite);
 
             string version = typeof(GSuiteEngineAsync).GetTypeInfo().Assembly.GetName().Version.ToString();
             string engineHeader = "GalsaZa Server for GSuite .Net v" + version;
