@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using GalsaZa.WebDav.Server.SampleGenerator5_6_3502;
+using GalsaZa.WebDav.Server.SampleGenerator;
 using GalsaZa.WebDAV.Server.Wizard;
 using Microsoft.VisualStudio.CommandBars;
 using Microsoft.VisualStudio.Shell.Interop;
 using Extensibility;
 using EnvDTE;
 using EnvDTE80;
-using GalsaZa.WebDAV.Server.Wizard5_6_3502_12.Forms;
-using GalsaZa.WebDAV.Server.Wizard5_6_3502_12.Generator;
+using GalsaZa.WebDAV.Server.Wizard.Forms;
+using GalsaZa.WebDAV.Server.Wizard.Generator;
 using LicenseManager = GalsaZa.WebDAV.Server.Wizard.RegistrationWizard.LicenseManager;
 
 namespace GalsaZa.WebDAV.Server.Wizard5_6_3502_12
@@ -234,9 +234,9 @@ namespace GalsaZa.WebDAV.Server.Wizard5_6_3502_12
 
                     // Both name forms contain the command id. The WebDAV id selects WebDav and any
                     // other name selects CalDAVCardDAV.
-                    WizardForm frm = new WizardForm(cmdName.IndexOf(addWebDAVServerCommandId) != -1 ? WizardType.WebDav : WizardType.CalDAVCardDAV);
+                    WizardForm frm = new WizardForm(cmdName.IndexOf(addWebDAVServerCommandId) != -1 ? WizardType.WebDAVServer : WizardType.CalDAVCardDAVServer);
                     frm.ProjectFile = currentProject.GetFullPath();
-                    frm.Generator = new AddToExistingProjectGenerator(currentProject, license);
+                    frm.Generator = new AddToExistingProjectGenerator(currentProject, license, cmdName.IndexOf(addWebDAVServerCommandId) == -1);
                     frm.Project = currentProject;
 
                     // This is a culture-sensitive string comparison, not a numeric one: "4.5"
@@ -268,7 +268,7 @@ namespace GalsaZa.WebDAV.Server.Wizard5_6_3502_12
         {
             // Rewrites the ".Net 4.0" folder in each DLL path to the first three characters of
             // TargetFramework, e.g. "4.6.1" gives ".Net 4.6". If that file is absent, the WebDav
-            // DLL falls back to ".Net 4.5.1" and the Collab DLL to ".Net 4.6". TargetFramework
+            // DLL falls back to ".Net 4.5.1" (the Collab library now comes as a package). TargetFramework
             // needs at least three characters, and paths without ".Net 4.0" stay unchanged.
             string BinPath = param.PathToGalsaZaWebDavDll.Replace(".Net 4.0", ".Net " + param.TargetFramework.Substring(0, 3));
             if (System.IO.File.Exists(BinPath))
@@ -276,11 +276,6 @@ namespace GalsaZa.WebDAV.Server.Wizard5_6_3502_12
             else
                 param.PathToGalsaZaWebDavDll = param.PathToGalsaZaWebDavDll.Replace(".Net 4.0", ".Net 4.5.1");
 
-            BinPath = param.PathToGalsaZaCollabDll.Replace(".Net 4.0", ".Net " + param.TargetFramework.Substring(0, 3));
-            if (System.IO.File.Exists(BinPath))
-                param.PathToGalsaZaCollabDll = BinPath;
-            else
-                param.PathToGalsaZaCollabDll = param.PathToGalsaZaCollabDll.Replace(".Net 4.0", ".Net 4.6");
         }
 
         /// <summary>Implements the QueryStatus method of the IDTCommandTarget interface. This is called when the command's availability is updated</summary>

@@ -1,11 +1,11 @@
 using System;
 using EnvDTE;
 using System.Windows.Forms;
-using GalsaZa.WebDav.Server.SampleGenerator5_6_3502;
+using GalsaZa.WebDav.Server.SampleGenerator;
 using GalsaZa.WebDAV.Server.Wizard;
 using System.Runtime.InteropServices;
-using GalsaZa.WebDAV.Server.Wizard5_6_3502_12.Forms;
-using GalsaZa.WebDAV.Server.Wizard5_6_3502_12.Generator;
+using GalsaZa.WebDAV.Server.Wizard.Forms;
+using GalsaZa.WebDAV.Server.Wizard.Generator;
 using LicenseManager = GalsaZa.WebDAV.Server.Wizard.RegistrationWizard.LicenseManager;
 
 namespace GalsaZa.WebDAV.Server.Wizard5_6_3502_12
@@ -21,14 +21,14 @@ namespace GalsaZa.WebDAV.Server.Wizard5_6_3502_12
         [
             ComVisible(true)
         ]
-        public void Execute(object Application, int hwndOwner, ref object[] ContextParams, ref object[] CustomParams, ref wizardResult retval)
+        public void Execute(object Application, IntPtr hwndOwner, ref object[] ContextParams, ref object[] CustomParams, ref wizardResult retval)
         {
             try
             {
                 // Defaults used when the template passes no custom parameters: web site, C#, full
                 // WebDAV.
-                HostingEnvironment environment = HostingEnvironment.WebSite;
-                LanguageType language = LanguageType.CSHARP;
+                HostingEnvironment environment = HostingEnvironment.IIS;
+                LanguageType language = LanguageType.CSharp;
                 bool calDavOnly = false;
              
                 if (CustomParams.Length > 0)
@@ -37,11 +37,11 @@ namespace GalsaZa.WebDAV.Server.Wizard5_6_3502_12
                     // any other value selects WebSite. The two CalDav values also limit the form
                     // to CalDAV/CardDAV.
                     environment = CustomParams[0].Equals("Listener") || CustomParams[0].Equals("CalDav.Listener") ? 
-                        HostingEnvironment.Web : (CustomParams[0].Equals("NetCore") ? HostingEnvironment.NetCore : HostingEnvironment.WebSite);
+                        HostingEnvironment.IIS : (CustomParams[0].Equals("NetCore") ? HostingEnvironment.NetCore : HostingEnvironment.IIS);
                     calDavOnly  = CustomParams[0].Equals("CalDav") || CustomParams[0].Equals("CalDav.Listener");
                     // Only "VB" as the second parameter switches the language.
                     if (CustomParams.Length > 1 && CustomParams[1].Equals("VB"))
-                        language = LanguageType.VB;
+                        language = LanguageType.VisualBasic;
                 }
 
                 string license = LicenseManager.GetLicense(false);
@@ -52,7 +52,7 @@ namespace GalsaZa.WebDAV.Server.Wizard5_6_3502_12
                     return;
                 }
 
-                WizardForm frm = new WizardForm(calDavOnly ? WizardType.CalDAVCardDAV : WizardType.WebDav);
+                WizardForm frm = new WizardForm(calDavOnly ? WizardType.CalDAVCardDAVServer : WizardType.WebDAVServer);
                 //Fill form fields with wizard data
                 string projectName = ContextParams[1].ToString();
                 // ContextParams positions 1, 2, 5 and 7 are read as project name, location,

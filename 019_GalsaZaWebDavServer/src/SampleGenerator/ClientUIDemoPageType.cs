@@ -14,5 +14,10 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
         /// React.js.
         /// </summary>
         ReactJs,
+
+        /// <summary>
+        /// jQuery (the page the generator's default branch keeps).
+        /// </summary>
+        jQuery,
     }
 }

@@ -16,7 +16,7 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
         /// <param name="extensions">File extensions to include in enumeration. This parameter can be <b>null</b>.</param>
         /// <param name="includeDirectories">Whether to include directories to result.</param>
         /// <returns>Enumerates all the files for given directory.</returns>
-        public static IEnumerable<string> EnumerateDirectory(string directory, string[] extensions, bool includeDirectories)
+        public static IEnumerable<string> EnumerateDirectory(string directory, string[] extensions, bool includeDirectories = false)
         {
             foreach (string file in Directory.GetFiles(directory))
             {

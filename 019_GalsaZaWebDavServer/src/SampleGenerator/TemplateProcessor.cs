@@ -1005,7 +1005,7 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
 
                     // Update output type.
                     XmlElement outputTypeNode = (XmlElement)doc.SelectSingleNode("//x:OutputType", namespaceManager);
-                    outputTypeNode.InnerText = processingParams.Hosting == HostingEnvironment.Web ? "Library" : "Exe";
+                    outputTypeNode.InnerText = processingParams.Hosting == HostingEnvironment.IIS ? "Library" : "Exe";
 
                     // Update project guid.
                     XmlElement projectGuidNode = (XmlElement)doc.SelectSingleNode("//x:ProjectGuid", namespaceManager);

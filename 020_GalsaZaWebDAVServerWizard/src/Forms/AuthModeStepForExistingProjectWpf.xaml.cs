@@ -129,15 +129,15 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
         {
             if (rbAnonymous.IsChecked.Value)
             {
-                pParams.AuthenticationType = AuthenticationType.Anonymous;
+                pParams.AuthenticationType = AuthenticationType.None;
             }
             else if (rbWindows.IsChecked.Value)
             {
-                pParams.AuthenticationType = AuthenticationType.NTLM;
+                pParams.AuthenticationType = AuthenticationType.Ntlm;
             }
             else if (rbFormsCookies.IsChecked.Value)
             {
-                pParams.AuthenticationType = AuthenticationType.FormsCookies;
+                pParams.AuthenticationType = AuthenticationType.Cookies;
                 // Basic and Digest are mutually exclusive here: if both were somehow checked, only
                 // Basic is added. MS-OFBA combines with either one.
                 if (cbBasic.IsChecked.Value)
@@ -155,7 +155,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
                 }
                 if (cbMsofba.IsChecked.Value)
                 {
-                    pParams.AuthenticationType |= AuthenticationType.MsOfbaSsoClient;
+                    pParams.AuthenticationType |= AuthenticationType.Msofba;
                 }
             }
             else

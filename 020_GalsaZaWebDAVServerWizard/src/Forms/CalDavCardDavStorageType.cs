@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using GalsaZa.WebDav.Server.SampleGenerator;
-using GalsaZa.WebDav.Server.SampleGenerator.Properties;
 
 
 namespace GalsaZa.WebDAV.Server.Wizard.Forms
@@ -11,13 +10,13 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
     /// <summary>
     /// Step one control for CalDAV and CardDAV samples.
     /// </summary>
-    public class CalDavCardDavStorageType : Step1Control
+    public class CalDavCardDavStorageTypeWpf : Step1ControlWpf
     {
         /// <summary>
         /// Sets this step to default to SQL database storage, so the folder path, browse button and
         /// label start disabled until file storage is chosen.
         /// </summary>
-        public CalDavCardDavStorageType(ProcessingParams processingParams, string projectPath, Uri helpUrl) : base(processingParams, projectPath, helpUrl)
+        public CalDavCardDavStorageTypeWpf(ProcessingParams processingParams, string projectPath, Uri helpUrl) : base(processingParams, projectPath, helpUrl)
         {
             this.notDetectSqlMessage = "The wizard could not detect SQL Express instance installed.\n" +
                 "You will need to run DB.sql manually and specify connection string in configuration file";

@@ -23,13 +23,13 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
         /// Project folder.
         /// </summary>
         private string projectPath;
-        private System.Windows.Forms.RadioButton rbStoreInNtfs;
-        private System.Windows.Forms.RadioButton rbStoreInDataBase;
-        private System.Windows.Forms.RadioButton rbLeaveBlank;
-        private System.Windows.Forms.Label lblFileStorage;
-        private System.Windows.Forms.TextBox tbFileStorageLocation;
-        private System.Windows.Forms.Button btnBrowse;
-        private System.Windows.Forms.CheckBox cbPopulateWithSampleData;
+        protected System.Windows.Forms.RadioButton rbStoreInNtfs;
+        protected System.Windows.Forms.RadioButton rbStoreInDataBase;
+        protected System.Windows.Forms.RadioButton rbLeaveBlank;
+        protected System.Windows.Forms.Label lblFileStorage;
+        protected System.Windows.Forms.TextBox tbFileStorageLocation;
+        protected System.Windows.Forms.Button btnBrowse;
+        protected System.Windows.Forms.CheckBox cbPopulateWithSampleData;
         private System.Windows.Forms.ErrorProvider errorProvider;
         private System.Windows.Forms.Label lblPathError;
 
@@ -85,16 +85,16 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
                 if (!CanGoWithNtfs())
                     return false;
 
-                pParams.Storage = GalsaZa.WebDav.Server.SampleGenerator.StorageType.FileSystem;
+                pParams.Storage = GalsaZa.WebDav.Server.SampleGenerator.StorageType.Ntfs;
             }
             else if (rbStoreInDataBase.Checked)
-                pParams.Storage = GalsaZa.WebDav.Server.SampleGenerator.StorageType.MsSql;
+                pParams.Storage = GalsaZa.WebDav.Server.SampleGenerator.StorageType.Db;
             else if (rbLeaveBlank.Checked)
-                pParams.Storage = GalsaZa.WebDav.Server.SampleGenerator.StorageType.Empty;
+                pParams.Storage = GalsaZa.WebDav.Server.SampleGenerator.StorageType.Blank;
 
             // Without a detected SQL Express instance the storage is not generated, so the
             // database script and connection string are left to the user.
-            if (pParams.Storage == GalsaZa.WebDav.Server.SampleGenerator.StorageType.MsSql && !checkSqlExpressInstalled())
+            if (pParams.Storage == GalsaZa.WebDav.Server.SampleGenerator.StorageType.Db && !checkSqlExpressInstalled())
             {
                 MessageBox.Show("The wizard could not detect SQL Express instance installed.\nYou will need to run DB.sql manually and specify connection string in configuration file");
                 pParams.GenerateStorage = false;

@@ -38,15 +38,15 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
                 pParams.AutoPutUnderVersionControl = rbAutoPutVerControl.IsChecked.Value;
                 // If no auto-versioning mode is checked, AutoVersionMode keeps its previous value.
                 if (rbExplicitCheckOut.IsChecked.Value)
-                    pParams.AutoVersionMode = AutoVersionMode.ExplicitCheckOut;
+                    pParams.AutoVersionMode = AutoVersionMode.NoAutoVersioning;
                 else if (rbCheckOutUpdateCheckin.IsChecked.Value)
-                    pParams.AutoVersionMode = AutoVersionMode.CheckOutUpdateCheckIn;
+                    pParams.AutoVersionMode = AutoVersionMode.CheckOutCheckIn;
                 else if (rbCheckOutUpdateCheckinIfNotLocked.IsChecked.Value)
-                    pParams.AutoVersionMode = AutoVersionMode.CheckoutUpdateCheckinIfNotLocked;
+                    pParams.AutoVersionMode = AutoVersionMode.CheckOutUnlockedCheckIn;
                 else if (rbCheckOutUpdate.IsChecked.Value)
-                    pParams.AutoVersionMode = AutoVersionMode.CheckOutUpdate;
+                    pParams.AutoVersionMode = AutoVersionMode.CheckOut;
                 else if (rbCheckOutIfLocked.IsChecked.Value)
-                    pParams.AutoVersionMode = AutoVersionMode.CheckOutIfLocked;
+                    pParams.AutoVersionMode = AutoVersionMode.LockedCheckOut;
 
                 pParams.EnableVersionControlOnInitialFiles = cbEnableVersionControlOnInitialFiles.IsChecked.Value;
             }

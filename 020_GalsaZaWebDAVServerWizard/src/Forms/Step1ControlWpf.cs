@@ -62,16 +62,16 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
             {
                 if (!CanGoWithNtfs())
                     return false;
-                pParams.Storage = StorageType.FileSystem;
+                pParams.Storage = StorageType.Ntfs;
             }
             else if (rbStoreInDataBase.IsChecked.Value)
-                pParams.Storage = StorageType.MsSql;
+                pParams.Storage = StorageType.Db;
             else if (rbLeaveBlank.IsChecked.Value)
-                pParams.Storage = StorageType.Undefined;
+                pParams.Storage = StorageType.Blank;
 
             // A missing SQL instance does not block the step. The user is warned and
             // GenerateStorage becomes false, so DB.sql has to be run by hand.
-            if (pParams.Storage == StorageType.MsSql && !checkSqlExpressInstalled())
+            if (pParams.Storage == StorageType.Db && !checkSqlExpressInstalled())
             {
                 System.Windows.MessageBox.Show(notDetectSqlMessage);
                 pParams.GenerateStorage = false;

@@ -60,7 +60,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
 
             // File system storage rules out DeltaV and allows synchronization collection. ACL
             // stays available only when CalDAV or CardDAV is also chosen.
-            if (pParams.Storage == StorageType.FileSystem)
+            if (pParams.Storage == StorageType.Ntfs)
             {
                 ckBoxDeltav.IsChecked = false;
                 ckBoxDeltav.IsEnabled = false;
@@ -72,7 +72,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
                 }
             }
 
-            if (pParams.Storage == StorageType.MsSql)
+            if (pParams.Storage == StorageType.Db)
             {
                 ckBoxAcl.IsChecked = false;
                 ckBoxAcl.IsEnabled = false;

@@ -43,7 +43,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
             // Both labels are stored before they are cleared; the Forms variants apply only to a
             // VSIX project with no hosting.
             string basic = this.rbBasic.Text, dig = this.rbDigest.Text;
-            if (processingParams.VsixImplementation && processingParams.Hosting == HostingEnvironment.None)
+            if (processingParams.VsixImplementation && processingParams.Hosting == HostingEnvironment.IIS)
             {
                 basic = basic.Replace("Basic.", "Forms + Basic.");
                 dig = dig.Replace("Digest.", "Forms + Digest.");
@@ -85,7 +85,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
             }
             else if (rbAnonymous.Checked)
             {
-                pParams.AuthenticationType = AuthenticationType.Anonymous;
+                pParams.AuthenticationType = AuthenticationType.None;
             }
             else if (rbDigest.Checked)
             {
@@ -96,7 +96,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
             }
             else if (rbWindows.Checked)
             {
-                pParams.AuthenticationType = AuthenticationType.Windows;
+                pParams.AuthenticationType = AuthenticationType.Ntlm;
             }
             else 
             {
@@ -193,7 +193,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
             }
 
             // Custom hosting modification.
-            if (pParams.Hosting == HostingEnvironment.WcfServiceCreateNew)
+            if (pParams.Hosting == HostingEnvironment.IIS)
             {
                 lblAspNetForms.Visible = lblAspNetWindows.Visible = lblNoteAspNetForms.Visible = false;
                 

@@ -19,7 +19,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
             pParams = processingParams;
             // Under Cassini with the VSIX implementation, the Basic and Digest labels show that
             // Forms login is used together with them.
-            if (processingParams.VsixImplementation && processingParams.Hosting == HostingEnvironment.Cassini)
+            if (processingParams.VsixImplementation && processingParams.Hosting == HostingEnvironment.IIS)
             {
                 nameBasic.Text = "Forms + Basic.";
                 nameDigest.Text = "Forms + Digest.";
@@ -40,7 +40,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
             }
             else if (rbAnonymous.IsChecked.Value)
             {
-                pParams.AuthenticationType = AuthenticationType.Anonymous;
+                pParams.AuthenticationType = AuthenticationType.None;
             }
             else if (rbDigest.IsChecked.Value)
             {
@@ -51,7 +51,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
             }
             else if (rbWindows.IsChecked.Value)
             {
-                pParams.AuthenticationType = AuthenticationType.Windows;
+                pParams.AuthenticationType = AuthenticationType.Ntlm;
             }
             else
             {
@@ -127,7 +127,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
             }
 
             //override IIS Express settings to guide user toward most secure settings
-            if (pParams.Hosting == HostingEnvironment.IISExpress)
+            if (pParams.Hosting == HostingEnvironment.IIS)
             {
                 lblAspNetForms.Visibility = lblAspNetWindows.Visibility = Visibility.Collapsed ;
                 lblNoteAspNetForms.Visibility = Visibility.Collapsed;

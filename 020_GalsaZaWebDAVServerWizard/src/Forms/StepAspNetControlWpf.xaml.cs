@@ -1,4 +1,5 @@
 using System;
+using Window = System.Windows.Window;
 using System.Linq;
 using System.Windows;
 using GalsaZa.WebDav.Server.SampleGenerator;

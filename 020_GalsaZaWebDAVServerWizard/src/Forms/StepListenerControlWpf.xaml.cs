@@ -29,7 +29,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
 			cmbServiceAccount.SelectedIndex = 0;
 
             // "+" makes the listener prefix match any host name.
-            tbServerUrl.Text = "http://+:" + WizardUtil.GetFreeTcpPort(pParams, 80);
+            tbServerUrl.Text = "http://+:" + WizardUtil.GetFreeTcpPort(pParams);
 			tbServiceName.Text = GetFreeServiceName();
 			
 		}
@@ -39,7 +39,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
 		/// Returns the first unused "WebDAV Service N" name, counting from 1. Each probe runs a
 		/// full WMI service enumeration.
 		/// </summary>
-		private static string GetFreeServiceName()
+		internal static string GetFreeServiceName()
 		{
 			int n = 1;
 			while (IsServiceExists(serviceName + n))
@@ -82,7 +82,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
 		/// <summary>
 		/// This is an exact, case-sensitive match on the Name of every local Win32_Service.
 		/// </summary>
-		private static bool IsServiceExists(string serviceName)
+		internal static bool IsServiceExists(string serviceName)
 		{
 			string NETWORK_PATH = "root\\cimv2";
 			string QUERY = "select * from Win32_Service";
@@ -110,7 +110,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
 		public override bool SetSettings()
 		{
 			lblServiceError.Visibility = Visibility.Collapsed;
-			pParams.Hosting = HostingEnvironment.Net;
+			pParams.Hosting = HostingEnvironment.Listener;
 			pParams.RunAsConsole = cbRunAsConsoleApp.IsChecked.Value;
 			pParams.RunAsService = cbRunAsWinService.IsChecked.Value;
 			pParams.ListenerPrefix = tbServerUrl.Text;

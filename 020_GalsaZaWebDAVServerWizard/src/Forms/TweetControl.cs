@@ -111,7 +111,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
             // 
             // btnTweet
             // 
-            this.btnTweet.Image = global::GalsaZa.WebDAV.Server.Wizard.Forms.RS.twitter_bird32;
+            this.btnTweet.Image = global::GalsaZa.WebDAV.Server.Wizard.RS.twitter_bird32;
             this.btnTweet.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.btnTweet.Location = new System.Drawing.Point(21, 109);
             this.btnTweet.Name = "btnTweet";

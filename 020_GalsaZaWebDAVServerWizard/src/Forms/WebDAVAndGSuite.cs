@@ -6,7 +6,7 @@ using GalsaZa.WebDav.Server.SampleGenerator;
 
 namespace GalsaZa.WebDAV.Server.Wizard.Forms
 {
-    public class WebDAVAndGSuite : Xstep
+    public class EngineAndGSuite : Xstep
     {
         private Label lbGoogleServiceAccountID;
         private TextBox tbGoogleServiceAccountID;
@@ -18,7 +18,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
         // Required designer variable.
         private System.ComponentModel.IContainer components = null;
 
-        public WebDAVAndGSuite(ProcessingParams processingParams, Uri helpUrl) : base(helpUrl)
+        public EngineAndGSuite(ProcessingParams processingParams, Uri helpUrl) : base(helpUrl)
         {
             InitializeComponent();
 

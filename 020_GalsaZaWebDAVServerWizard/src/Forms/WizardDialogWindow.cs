@@ -230,7 +230,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
                         labels.Add(lblStartAction);
                 }
 
-                if (ProcessingParams.Hosting == GalsaZa.WebDav.Server.SampleGenerator.HostingEnvironment.Core)
+                if (ProcessingParams.Hosting == GalsaZa.WebDav.Server.SampleGenerator.HostingEnvironment.NetCore)
                 {
                     cbNetCoreVersions.Visibility = Visibility.Visible;
                     Dictionary<string, string> comboSource = new Dictionary<string, string>();

@@ -145,7 +145,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
                         
                         views.Add(new StepAspNetControl(ProcessingParams, Project, new Uri(helpUrl, "#WebDAVServerFolder")));
                     }
-                    else if (ProcessingParams.Hosting == HostingEnvironment.ConsoleListener)
+                    else if (ProcessingParams.Hosting == HostingEnvironment.Listener)
                     {
                         views.Add(new StepListenerControl(ProcessingParams, new Uri(helpUrl, "#Listener")));
                     }
@@ -177,7 +177,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
                         labels.Add(lblStepAspNet);
                         labels.Add(lblEngineAndGSuite);
                     }
-                    else if (ProcessingParams.Hosting == HostingEnvironment.ConsoleListener)
+                    else if (ProcessingParams.Hosting == HostingEnvironment.Listener)
                     {
                         labels.Add(lblStepAspNet);
                         lblStepAspNet.Text = "General";
@@ -210,7 +210,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
                 else
                 {
                     FormHeader = "GalsaZa CalDAV / CardDAV Server Wizard";
-                    if (ProcessingParams.Hosting == HostingEnvironment.ConsoleListener)
+                    if (ProcessingParams.Hosting == HostingEnvironment.Listener)
                     {
                         views.Add(new StepListenerControl(ProcessingParams, new Uri(helpUrl, "#Listener")));
                         labels.Add(lblStepAspNet);
@@ -259,7 +259,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
                     HideEveryNotUsedLabel();
                 }
 
-                if (ProcessingParams.Hosting == HostingEnvironment.AspNetWebApi)
+                if (ProcessingParams.Hosting == HostingEnvironment.NetCore)
                 {
                     cbNetCoreVersions.Visible = true;
                     Dictionary<string, string> comboSource = new Dictionary<string, string>();

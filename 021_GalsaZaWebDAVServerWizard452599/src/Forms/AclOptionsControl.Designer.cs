@@ -1,4 +1,4 @@
-namespace GalsaZa.WebDAV.Server.Wizard4_5_2599.Forms {
+namespace GalsaZa.WebDAV.Server.Wizard.Forms {
 	partial class AclOptionsControl {
 		/// <summary> 
 		/// Required designer variable.

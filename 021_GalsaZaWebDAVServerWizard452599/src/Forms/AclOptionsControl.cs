@@ -5,11 +5,11 @@ using System.Management;
 using System.Collections.Generic;
 using System.DirectoryServices;
 using CubicOrange.Windows.Forms.ActiveDirectory;
-using GalsaZa.WebDav.Server.SampleGenerator4_5_2599;
+using GalsaZa.WebDav.Server.SampleGenerator;
 using MessageBox = System.Windows.Forms.MessageBox;
 using DirectoryServicesAccountManagement = System.DirectoryServices.AccountManagement;
 
-namespace GalsaZa.WebDAV.Server.Wizard4_5_2599.Forms {
+namespace GalsaZa.WebDAV.Server.Wizard.Forms {
 	public partial class AclOptionsControl : Xstep
 	{
 		private const string defaultUserName = "WebDAV_anonymous";

@@ -4,10 +4,10 @@ using System.Windows.Forms;
 using System.Xml;
 using System.IO;
 using System.Linq;
-using GalsaZa.WebDav.Server.SampleGenerator4_5_2599;
+using GalsaZa.WebDav.Server.SampleGenerator;
 using System.Drawing;
 
-namespace GalsaZa.WebDAV.Server.Wizard4_5_2599.Forms
+namespace GalsaZa.WebDAV.Server.Wizard.Forms
 {
     /// <summary>
     /// This is the step of the wizard form where Authentication mode should be selected.
@@ -108,7 +108,7 @@ namespace GalsaZa.WebDAV.Server.Wizard4_5_2599.Forms
            // IdentityModels.cs is also needed, except for web site projects.
            if (pParams.IsOwinAuthMode )
             {
-                var b = rbFormsCookies.Checked && pParams.IsStartupAuthCsFound && pParams.IsIdentityConfigCsFound  && (pParams.IsIdentityModelsCsFound || pParams.IsWebSite );
+                var b = rbFormsCookies.Checked && pParams.IsStartupAuthFound && pParams.IsIdentityConfigFound  && (pParams.IsIdentityModelsFound || pParams.IsWebSite );
                 cbBasic.Enabled = b;
                 cbDigest.Enabled = b;
                 cbMsofba.Enabled = b;
@@ -128,7 +128,7 @@ namespace GalsaZa.WebDAV.Server.Wizard4_5_2599.Forms
             // The warning shows only in OWIN mode with Forms/Cookies selected, under the same file
             // conditions that disable the sub-options above.
             if (rbFormsCookies.Checked && (
-                    !pParams.IsStartupAuthCsFound || !pParams.IsIdentityConfigCsFound || (!pParams.IsIdentityModelsCsFound && !pParams.IsWebSite)) && pParams.IsOwinAuthMode)
+                    !pParams.IsStartupAuthFound || !pParams.IsIdentityConfigFound || (!pParams.IsIdentityModelsFound && !pParams.IsWebSite)) && pParams.IsOwinAuthMode)
             {
                 lblNecessaryConfigFilesNotFound.Visible = true;
             }
@@ -153,15 +153,15 @@ namespace GalsaZa.WebDAV.Server.Wizard4_5_2599.Forms
         {
             if (rbAnonymous.Checked)
             {
-                pParams.AuthenticationType = AuthenticationType.Anonymous;
+                pParams.AuthenticationType = AuthenticationType.None;
             }
             else if (rbWindows.Checked)
             {
-                pParams.AuthenticationType = AuthenticationType.Windows;
+                pParams.AuthenticationType = AuthenticationType.Ntlm;
             }
             else if (rbFormsCookies.Checked)
             {
-                pParams.AuthenticationType = AuthenticationType.FormsCookies;
+                pParams.AuthenticationType = AuthenticationType.Cookies;
 
                 if (cbBasic.Checked)
                 {
@@ -180,7 +180,7 @@ namespace GalsaZa.WebDAV.Server.Wizard4_5_2599.Forms
 
                 if (cbMsofba.Checked)
                 {
-                    pParams.AuthenticationType |= AuthenticationType.MsOfficeFba;
+                    pParams.AuthenticationType |= AuthenticationType.Msofba;
                 }
             }
             else

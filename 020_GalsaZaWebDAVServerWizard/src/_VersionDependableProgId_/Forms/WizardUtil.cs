@@ -1,6 +1,6 @@
 using System.Linq;
 
-namespace _VersionDependableProgId_.Forms
+namespace GalsaZa.WebDAV.Server.Wizard.Forms
 {
     using System;
     using System.Net.NetworkInformation;

@@ -1,4 +1,4 @@
-namespace _VersionDependableProgId_.Forms
+namespace GalsaZa.WebDAV.Server.Wizard.Forms
 {
     using System;
     using GalsaZa.WebDav.Server.SampleGenerator;

@@ -9,9 +9,9 @@ using System.Xml;
 using Microsoft.VisualStudio.ComponentModelHost;
 using NuGet.VisualStudio;
 using System.Windows.Forms;
-using _VersionDependableProgId_.Forms;
+using GalsaZa.WebDAV.Server.Wizard.Forms;
 
-namespace _VersionDependableProgId_.Generator
+namespace GalsaZa.WebDAV.Server.Wizard.Generator
 {
 
     public class AddToExistingProjectGenerator : GeneratorBase
@@ -73,7 +73,7 @@ namespace _VersionDependableProgId_.Generator
 
         public AddToExistingProjectGenerator(Project project, string license, bool isCalDav)
         {
-            Params.BuildType = BuildType.AadWandonProGuid;
+            Params.BuildType = BuildType.Wizard;
             Params.PackageVersionName = "9.1.5460-Beta";
             this.project = project;
             Params.IsWebSite = project.Kind == EnvDTEProjectKind.WebSite;
@@ -97,8 +97,8 @@ namespace _VersionDependableProgId_.Generator
             Params.PathToGalsaZaWebDavDll = Config.PathToGalsaZaWebDavDll;
             Params.PathToRefactoringEssentialsDll = Config.PathToRefactoringEssentialsDll;
             Params.ProjectRootFolder = Path.GetDirectoryName(project.GetFullPath());
-            Params.AuthStorage = AuthenticationStorage.StorageDatabase;
-            Params.Hosting = HostingEnvironment.InIIS;
+            Params.AuthStorage = AuthenticationStorage.Custom;
+            Params.Hosting = HostingEnvironment.IIS;
             Params.SampleModelPath = Config.SampleModelPath;
             Params.GenerateStorage = true;
             Params.DualModeAuthentication = true;
@@ -318,7 +318,7 @@ namespace _VersionDependableProgId_.Generator
                 installer.InstallPackage(null, project, "GalsaZa.WebDAV.Server", Params.PackageVersionName, false);
 
 
-                if (Params.Hosting == HostingEnvironment.InCustomHost)
+                if (Params.Hosting == HostingEnvironment.Listener)
                 {
                     logMessage("Adding package GalsaZa.WebDAV.Server.HttpListener");
                     installer.InstallPackage(null, project, "GalsaZa.WebDAV.Server.HttpListener", Params.PackageVersionName, false);
@@ -346,7 +346,7 @@ namespace _VersionDependableProgId_.Generator
                 if (project.Object is VsWebSite.VSWebSite)
                 {
                     VsWebSite.VSWebSite webSite = this.project.Object as VsWebSite.VSWebSite;
-                    if (Params.ACL && Params.AuthenticationType.HasFlag(AuthenticationType.ActiveDirectory))
+                    if (Params.ACL && Params.AuthenticationType.HasFlag(AuthenticationType.Ntlm))
                     {
                         logMessage("Adding references to System.DirectoryServices.*");
                         webSite.References.AddFromGAC("System.DirectoryServices, Version=4.0.0.0, Culture=neutral, PublicKeyToken=B03F5F7F11D50A3A");
@@ -370,7 +370,7 @@ namespace _VersionDependableProgId_.Generator
                 {
 
                     VSLangProj.VSProject proj = (VSLangProj.VSProject)project.Object;
-                    if (Params.ACL && Params.AuthenticationType.HasFlag(AuthenticationType.ActiveDirectory))
+                    if (Params.ACL && Params.AuthenticationType.HasFlag(AuthenticationType.Ntlm))
                     {
                         logMessage("Adding references to System.DirectoryServices.*");
                         proj.References.Add("System.DirectoryServices, Version=4.0.0.0, Culture=neutral, PublicKeyToken=B03F5F7F11D50A3A");
@@ -498,7 +498,7 @@ namespace _VersionDependableProgId_.Generator
 
 
                 // Merging the Code to StartupAuth
-                if (Params.IsOwinAuthMode && !Params.AuthenticationType.HasFlag(AuthenticationType.DigestOnly))
+                if (Params.IsOwinAuthMode && !Params.AuthenticationType.HasFlag(AuthenticationType.Digest))
                 {
                     string startupAuthFile = Params.Language == LanguageType.VisualBasic ? StartupVbAuthFilePath : StartupCsAuthFilePath;
                     if (File.Exists(startupAuthFile))
@@ -552,7 +552,7 @@ namespace _VersionDependableProgId_.Generator
 
                             MergeIdentityConfigFile();
                         }
-                        if (Params.AuthenticationType.HasFlag(AuthenticationType.MSOFBA))
+                        if (Params.AuthenticationType.HasFlag(AuthenticationType.Msofba))
                         {
                             AddAuthCodeToStartupAuthFile(startupAuthFile, "MSOFBAuthentication", Params.Language == LanguageType.VisualBasic ?
                                 RS.VbMsofbaCodePattern : RS.CsMsofbaCodePattern);
@@ -572,7 +572,7 @@ namespace _VersionDependableProgId_.Generator
 
 
 
-                if (Params.Storage == StorageType.Custom)
+                if (Params.Storage == StorageType.Blank)
                 {
                     logMessage("Collapsing project tree");
                     CollapseAllOpenedHierarhyItems(project);
@@ -705,7 +705,7 @@ namespace _VersionDependableProgId_.Generator
 
         private bool MakeWriatableFilesForOwinAuthentication()
         {
-            if (!Params.IsOwinAuthMode || Params.AuthenticationType.HasFlag(AuthenticationType.DigestOnly))
+            if (!Params.IsOwinAuthMode || Params.AuthenticationType.HasFlag(AuthenticationType.Digest))
             {
                 return true;
             }

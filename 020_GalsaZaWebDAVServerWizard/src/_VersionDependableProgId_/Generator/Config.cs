@@ -1,7 +1,7 @@
 using System.IO;
 using System.Reflection;
 
-namespace _VersionDependableProgId_.Generator
+namespace GalsaZa.WebDAV.Server.Wizard.Generator
 {
     /// <summary>
     /// Generator config

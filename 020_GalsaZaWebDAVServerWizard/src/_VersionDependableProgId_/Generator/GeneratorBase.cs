@@ -1,6 +1,6 @@
 using GalsaZa.WebDav.Server.SampleGenerator;
 
-namespace _VersionDependableProgId_.Generator
+namespace GalsaZa.WebDAV.Server.Wizard.Generator
 {
     /// <summary>
     /// Base class for project generators

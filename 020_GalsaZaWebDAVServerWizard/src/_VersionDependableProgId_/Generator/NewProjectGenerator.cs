@@ -9,9 +9,9 @@ using GalsaZa.WebDav.Server.SampleGenerator;
 
 using System.Xml;
 using System.Linq;
-using _VersionDependableProgId_.Forms;
+using GalsaZa.WebDAV.Server.Wizard.Forms;
 
-namespace _VersionDependableProgId_.Generator
+namespace GalsaZa.WebDAV.Server.Wizard.Generator
 {
     /// <summary>
     /// New project generator
@@ -52,15 +52,15 @@ namespace _VersionDependableProgId_.Generator
             Params.PathToNugetExe = String.Format("{0}\\Tools\\nuget.exe", Config.PathToCallingAssembly);
             Params.PathToConverterExe = String.Format("{0}\\Tools\\GalsaZa.ConvertToVB.exe", Config.PathToCallingAssembly);
             Params.ProjectRootFolder = projectPath;
-            Params.AuthStorage = AuthenticationStorage.Storage;
+            Params.AuthStorage = AuthenticationStorage.Custom;
             Params.SampleModelPath = Config.SampleModelPath;
             Params.LogPath = Path.Combine(projectPath, @"App_Data\WebDav\Logs"); ;
             Params.GenerateStorage = true;
             Params.TargetFramework = targetFramework;
             Params.VisualStudioVersion = dte.Version;      
-            Params.BuildType = BuildType.NuGetPackages;
+            Params.BuildType = BuildType.Wizard;
 
-            if (hosting == HostingEnvironment.LocalDb)
+            if (hosting == HostingEnvironment.NetCore)
             {
                 // LocalDb hosting gets a free TCP port chosen at generation time for the sample
                 // server.
@@ -96,8 +96,8 @@ namespace _VersionDependableProgId_.Generator
                 // Dasl storage with integrated authentication.
                 Params.Class2 = false;
                 Params.MicrosoftExtensions = false;
-                Params.Storage = StorageType.Dasl;
-                Params.AuthenticationType = AuthenticationType.Integrated;
+                Params.Storage = StorageType.Db;
+                Params.AuthenticationType = AuthenticationType.Ntlm;
                 Params.RepositoryPath = Path.Combine(Params.OutputDir, @"App_Data\WebDav\Repository");
                 Params.PopulateWithSampleData = false;
                 Params.AddCustomGetHandler = true;
@@ -193,7 +193,7 @@ namespace _VersionDependableProgId_.Generator
                     AddNewProject(solutFile, projectFile, Params.ProjectName);
                 }
 
-                if (Params.Hosting == HostingEnvironment.Local)
+                if (Params.Hosting == HostingEnvironment.IIS)
                 {
                     // Assumes the new project is the first in the solution, which holds when the
                     // solution was just created.

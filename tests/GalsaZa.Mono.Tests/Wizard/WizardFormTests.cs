@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using EnvDTE;
+using GalsaZa.WebDav.Server.SampleGenerator;
+using GalsaZa.WebDAV.Server.Wizard;
+using GalsaZa.WebDAV.Server.Wizard.Forms;
+using GalsaZa.WebDAV.Server.Wizard.Generator;
+using Xunit;
+
+namespace GalsaZa.Mono.Tests.Wizard
+{
+    public class WizardFormTests
+    {
+        /// <summary>
+        /// Generator handed to the form by the test: it records the view it gets at Finish.
+        /// </summary>
+        class RecordingGenerator : GeneratorBase
+        {
+            public object View;
+
+            public RecordingGenerator()
+            {
+                Params.ProjectRootFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "wizard-" + Guid.NewGuid())).FullName;
+                Params.PathToGalsaZaWebDavDll = typeof(GalsaZa.WebDAV.Server.License.LicenseValidator).Assembly.Location;
+            }
+
+            public override bool Generate(object view)
+            {
+                View = view;
+                return true;
+            }
+        }
+
+        static WizardForm Open(WizardType type, RecordingGenerator generator)
+        {
+            WizardForm form = new WizardForm(type) { Generator = generator };
+            form.Show();
+            Ui.Pump(700);
+            return form;
+        }
+
+        static Xstep Current(WizardForm form)
+        {
+            return Ui.Get<List<Xstep>>(form, "views")[Ui.Get<int>(form, "current")];
+        }
+
+        static Xstep Next(WizardForm form)
+        {
+            Ui.Get<Button>(form, "btnNext").PerformClick();
+            Ui.Pump(100);
+            return Current(form);
+        }
+
+        [Fact]
+        public void NewWebDavProjectWalksEveryStepAndHandsTheChoicesToTheGenerator()
+        {
+            Ui.Run(() =>
+            {
+                RecordingGenerator generator = new RecordingGenerator();
+                WizardForm form = Open(WizardType.WebDAVServer, generator);
+
+                Xstep step = Current(form);
+                Assert.IsType<EngineAndGSuite>(step);
+                Ui.Get<CheckBox>(step, "cbGSuite").Checked = false;
+
+                step = Next(form);
+                Assert.IsType<Step1Control>(step);
+                Ui.Get<RadioButton>(step, "rbLeaveBlank").Checked = true;
+
+                step = Next(form);
+                Assert.IsType<Step2Control>(step);
+                Ui.Get<CheckBox>(step, "ckBoxQuota").Checked = true;
+                Ui.Get<CheckBox>(step, "ckBoxDeltav").Checked = true;
+
+                step = Next(form);
+                Assert.IsType<DeltaVOptionsControl>(step);
+                Ui.Get<RadioButton>(step, "rbAllowAutoVersioning").Checked = true;
+                Ui.Get<RadioButton>(step, "rbCheckOutUpdate").Checked = true;
+
+                step = Next(form);
+                Assert.IsType<Step3Control>(step);
+                Ui.Get<CheckBox>(step, "ckBoxResumableUpload").Checked = false;
+
+                step = Next(form);
+                Assert.IsType<Step4Control>(step);
+                Ui.Get<RadioButton>(step, "rbDigest").Checked = true;
+
+                step = Next(form);
+                Assert.IsType<Step5Control>(step);
+                Assert.Equal("&Finish", Ui.Get<Button>(form, "btnNext").Text);
+                Ui.Get<RadioButton>(step, "rbVueJs").Checked = true;
+
+                Assert.IsType<TweetControl>(Next(form));
+                Assert.IsType<StepFinal>(generator.View);
+                Assert.Equal(wizardResult.wizardResultSuccess, form.Result);
+
+                ProcessingParams p = form.ProcessingParams;
+                Assert.False(p.GSuite);
+                Assert.Equal(StorageType.Blank, p.Storage);
+                Assert.False(p.PopulateWithSampleData);
+                Assert.True(p.Quota && p.DeltaV && p.Class2);
+                Assert.Equal(AutoVersionMode.CheckOut, p.AutoVersionMode);
+                Assert.False(p.ResumableUpload);
+                Assert.True(p.MicrosoftExtensions);
+                Assert.Equal(AuthenticationType.Digest, p.AuthenticationType);
+                Assert.Equal(ClientUIDemoPageType.VueJs, p.ClientUIDemoPageType);
+                form.Close();
+            });
+        }
+
+        [Fact]
+        public void NewCalDavCardDavProjectWalksEveryStepAndHandsTheChoicesToTheGenerator()
+        {
+            Ui.Run(() =>
+            {
+                RecordingGenerator generator = new RecordingGenerator();
+                WizardForm form = Open(WizardType.CalDAVCardDAVServer, generator);
+
+                Xstep step = Current(form);
+                Assert.IsType<StepCalDavCardDav>(step);
+                Ui.Get<CheckBox>(step, "cbxCardDav").Checked = false;
+
+                step = Next(form);
+                Assert.IsType<CalDavCardDavStorageTypeControl>(step);
+                Ui.Get<RadioButton>(step, "rbLeaveBlank").Checked = true;
+
+                step = Next(form);
+                Assert.IsType<CalDavCardAuthModeStep>(step);
+                Ui.Get<RadioButton>(step, "rbDigest").Checked = true;
+
+                Assert.IsType<TweetControl>(Next(form));
+                Assert.IsType<StepFinal>(generator.View);
+
+                ProcessingParams p = form.ProcessingParams;
+                Assert.True(p.CalDav);
+                Assert.False(p.CardDav);
+                Assert.Equal(StorageType.Blank, p.Storage);
+                Assert.True(p.ACL && p.AddCustomGetHandler);
+                Assert.False(p.Class2 || p.DeltaV || p.MicrosoftExtensions);
+                Assert.Equal(AuthenticationType.Digest, p.AuthenticationType);
+                form.Close();
+            });
+        }
+
+        [Fact]
+        public void StorageStepWithoutAFolderKeepsTheWizardOnThatStep()
+        {
+            Ui.Run(() =>
+            {
+                WizardForm form = Open(WizardType.WebDAVServer, new RecordingGenerator());
+                Xstep step = Next(form);
+                Assert.IsType<Step1Control>(step);
+                Ui.Get<TextBox>(step, "tbFileStorageLocation").Text = "";
+
+                Assert.Same(step, Next(form));
+                Assert.Equal(RS.SpecifyFolder, Ui.Get<Label>(step, "lblPathError").Text);
+                form.Close();
+            });
+        }
+    }
+}
