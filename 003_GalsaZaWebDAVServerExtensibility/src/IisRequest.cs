@@ -9,7 +9,7 @@ namespace GalsaZa.WebDAV.Server.Extensibility
     /// <summary>
     /// Wraps <see cref="HttpRequest"/> and provides data in the format required by GalsaZa WebDAV Server Engine.
     /// </summary>
-    public class IisRequest : DavRequest
+    public class IisRequest : GalsaZa.Server.RequestAsync
     {
         private readonly HttpRequest request;
         private readonly IDictionary<string, string> headers;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 
 using GalsaZa;
+using GalsaZa.Server;
 using GalsaZa.WebDAV.Server;
 
 using Microsoft.AspNetCore.Http;
@@ -17,7 +18,7 @@ namespace GalsaZa.WebDAV.Server.Core
     /// ASP.NET DavContext (without using <c>System.Web</c>)
     /// </summary>
     [Obsolete("This Context is obsolete. Use Context from GalsaZa.Server.Core package.")]
-    public abstract class DavContextCoreBaseAsync : ContextAsync<IHierarchyItemAsync>
+    public abstract class DavContextCoreBaseAsync : ContextAsync<IHierarchyItem>
     {
         /// <summary>Creates <see cref="DavContextCoreBaseAsync"/> object.</summary>
         /// <param name="context">HttpContext with the request and response properties.</param>
@@ -28,6 +29,7 @@ namespace GalsaZa.WebDAV.Server.Core
     }
 
 }
+#if false // repeats 007's Adapters.RequestAdapter/ResponseAdapter, which are built there (README)
 namespace Adapters
 {
     class AdapterRoot
@@ -312,3 +314,4 @@ namespace Adapters
         }
     }
 }
+#endif

@@ -8,8 +8,8 @@ namespace GalsaZa.Server
     /// <summary>
     /// Provides the object model for the current WebDAV context on .NET Core - implements <see cref="ContextAsync.Request"/>, <see cref="ContextAsync.Response"/>, <see cref="ContextAsync.RequestAsync"/> and <see cref="ContextAsync.ResponseAsync"/> methods using WebDAV context wrappers.
     /// </summary>
-    /// <typeparam name="THierarchyItemAsync"><see cref="IHierarchyItemAsync"/> that represents a folder or a file in a hierarchy.  Must implement <see cref="IHierarchyItemBaseAsync"/>.</typeparam>
-    public abstract class ContextWebListenerAsync<THierarchyItemAsync> : ContextAsync<THierarchyItemAsync> where THierarchyItemAsync : IHierarchyItemBaseAsync
+    /// <typeparam name="THierarchyItemAsync"><see cref="IHierarchyItemAsync"/> that represents a folder or a file in a hierarchy.  Must implement <see cref="IHierarchyItemBase"/>.</typeparam>
+    public abstract class ContextWebListenerAsync<THierarchyItemAsync> : ContextAsync<THierarchyItemAsync> where THierarchyItemAsync : IHierarchyItemBase
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="ContextWebListenerAsync&lt;THierarchyItem&gt;" /> class.

@@ -13,7 +13,7 @@ namespace GalsaZa.WebDAV.Server
     /// This Context is obsolete. Use Context from GalsaZa.Server.Owin package.
     /// </remarks>
     [Obsolete("This Context is obsolete. Use Context from GalsaZa.Server.Owin package.")]
-    public abstract class DavContextOwinBaseAsync : ContextAsync<IHierarchyItemAsync>
+    public abstract class DavContextOwinBaseAsync : ContextAsync<IHierarchyItem>
     {
         /// <summary>
         /// Creates instance of the <see cref="ContextAsync{T}"/>.

@@ -8,7 +8,7 @@ namespace GalsaZa.WebDAV.Server
     /// Implements WebDAV request context for HttpListener. 
     /// </summary>
     [Obsolete("This Context is obsolete. Use Context from GalsaZa.Server.HttpListener package.")]
-    public abstract class DavContextHttpListenerBaseAsync : GalsaZa.Server.ContextAsync<IHierarchyItemAsync>
+    public abstract class DavContextHttpListenerBaseAsync : GalsaZa.Server.ContextAsync<IHierarchyItem>
     {
         /// <param name="context"><see cref="GalsaZa.Server.ContextAsync{T}"/></param>
         public DavContextHttpListenerBaseAsync(HttpListenerContext context, HttpListenerPrefixCollection prefixes) : 

@@ -7,9 +7,9 @@ using System.Net;
 namespace GalsaZa.WebDAV.Server.Extensibility
 {
     /// <summary>
-    /// Implements <see cref="DavRequest" /> using  <see cref="HttpListenerRequest" />.
+    /// Implements <see cref="GalsaZa.Server.RequestAsync" /> using  <see cref="HttpListenerRequest" />.
     /// </summary>
-    public class ListenerRequest : DavRequest
+    public class ListenerRequest : GalsaZa.Server.RequestAsync
     {
         private readonly HttpListenerRequest request;
 
@@ -62,7 +62,7 @@ namespace GalsaZa.WebDAV.Server.Extensibility
                 // it is recomputed on every call.
                 if (null == cachedAppPath)
                 {
-                    cachedAppPath = Helper.extractAppPath(request.RawUrl, listenedPrefixes);
+                    cachedAppPath = HttpListenerAdapters.ApplicationPathResolver.ResolveApplicationPath(request.RawUrl, listenedPrefixes);
                 }
 
                 return cachedAppPath;
