@@ -37,15 +37,15 @@ namespace GalsaZa.WebDAV.Server.Impl.ReportHandlers
         /// <param name="reportElement">Report element.</param>
         public override async Task HandleReportAsync(ContextAsync<IHierarchyItem> context, IHierarchyItem item, XElement reportElement)
         {
-            // read Depth header
-            Depth depth = context.Request.GetDepth(Depth.One);
+            // read Depth header (a missing header means "0", RFC 3253 3.6)
+            Depth depth = context.Request.GetDepth(Depth.Zero);
 
-            // The multistatus body is opened before the Depth check, so a non-One depth throws
+            // The multistatus body is opened before the Depth check, so a non-zero depth throws
             // after the response has started.
             var msWriter = new MultistatusResponseWriter(context.Engine, context);
             await msWriter.StartMultiStatusResponseAsync(false);
             // get nresults
-            if (depth == Depth.One)
+            if (depth == Depth.Zero)
             {
                 long? nResults = null;
                 IList<PropertyName> props = PropertyReader.ReadProps(reportElement);
@@ -117,7 +117,6 @@ namespace GalsaZa.WebDAV.Server.Impl.ReportHandlers
             }
             else
             {
-                // The message says "0", but the check above accepts only Depth One.
                 throw new DavException($"This report is only defined when the Depth header has value \"0\"", DavStatus.BAD_REQUEST);
             }
             await msWriter.EndMultiStatusResponseAsync();
