@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
-using GalsaZa.WebDAV.Server.Wizard4_5_2599;
+using GalsaZa.WebDAV.Server.Wizard5_6_3502_12;
 
 namespace SetGalsaZaWebDAVServerLicense
 {

@@ -22,31 +22,7 @@ namespace GalsaZa.Mono.Tests.Wizard
 
             Ui.Run(() =>
             {
-                Func<Button> next = () => Ui.Get<Button>(Ui.OpenForm<RegistrationForm>(), "btnNext");
-                Timer driver = Ui.Drive(
-                    () => Ui.OpenForm<RegistrationForm>() != null && Click(next()),
-                    () =>
-                    {
-                        Step3Control step = Ui.OpenForm<RegistrationForm>() == null ? null : FindStep3();
-                        if (step == null)
-                            return false;
-                        Ui.Get<TextBox>(step, "tbPath").Text = licenceFile;
-                        return Click(next());
-                    },
-                    () =>
-                    {
-                        UrlMessageBox box = Ui.OpenForm<UrlMessageBox>();
-                        if (box == null)
-                            return false;
-                        shown = box.Message;
-                        box.Close();
-                        return true;
-                    },
-                    () =>
-                    {
-                        Ui.OpenForm<RegistrationForm>()?.Close();
-                        return true;
-                    });
+                Timer driver = DriveToRefusal(licenceFile, message => shown = message);
                 license = LicenseManager.GetLicense(true);
                 driver.Stop();
             });
@@ -55,6 +31,39 @@ namespace GalsaZa.Mono.Tests.Wizard
             Assert.Equal(expected, shown);
             using (RegistryKey stored = Registry.CurrentUser.OpenSubKey(key))
                 Assert.Null(stored?.GetValue("License"));
+        }
+
+        /// <summary>
+        /// Answers the registration dialog: "I have a license file", the given file, Next; hands on
+        /// the message shown, then closes the dialog.
+        /// </summary>
+        internal static Timer DriveToRefusal(string licenceFile, Action<string> shown)
+        {
+            Func<Button> next = () => Ui.Get<Button>(Ui.OpenForm<RegistrationForm>(), "btnNext");
+            return Ui.Drive(
+                () => Ui.OpenForm<RegistrationForm>() != null && Click(next()),
+                () =>
+                {
+                    Step3Control step = Ui.OpenForm<RegistrationForm>() == null ? null : FindStep3();
+                    if (step == null)
+                        return false;
+                    Ui.Get<TextBox>(step, "tbPath").Text = licenceFile;
+                    return Click(next());
+                },
+                () =>
+                {
+                    UrlMessageBox box = Ui.OpenForm<UrlMessageBox>();
+                    if (box == null)
+                        return false;
+                    shown(box.Message);
+                    box.Close();
+                    return true;
+                },
+                () =>
+                {
+                    Ui.OpenForm<RegistrationForm>()?.Close();
+                    return true;
+                });
         }
 
         static Step3Control FindStep3()
