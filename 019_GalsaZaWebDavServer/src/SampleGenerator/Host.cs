@@ -151,7 +151,8 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                 return new string[]
                   {
                         typeof(Uri).Assembly.Location,
-                        typeof(Host).Assembly.Location
+                        typeof(Host).Assembly.Location,
+                        typeof(TextTransformation).Assembly.Location
                   };
             }
         }

@@ -267,7 +267,7 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                 if (output.Trim().Length > 0)
                 {
                     // Calculate path to file.
-                    string relativeOutputFileName = file.Substring(processingParams.SampleModelPath.Length).Trim('\\');
+                    string relativeOutputFileName = file.Substring(processingParams.SampleModelPath.Length).Trim('\\', Path.DirectorySeparatorChar);
                     // The sample project name inside the relative path becomes the chosen project
                     // name. This same string is also the key used later to match .csproj Include
                     // entries.
@@ -888,7 +888,7 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                         }
                         else
                         {
-                            string relativePath = FilesGenerated[item.GetAttribute("Include")].Substring(projectDir.Length).Trim('\\');
+                            string relativePath = FilesGenerated[item.GetAttribute("Include")].Substring(projectDir.Length).Trim('\\', Path.DirectorySeparatorChar);
                             item.SetAttribute("Include", relativePath);
                         }
                     }
