@@ -39,11 +39,12 @@ namespace GalsaZa.Tests.EngineExtensions
             Log.Add((Log.Count + 1, file));
         }
 
-        public new Task<IFile> CreateFileAsync(string name, Stream content, string contentType, long totalFileSize)
+        public new async Task<IFile> CreateFileAsync(string name, Stream content, string contentType, long totalFileSize)
         {
             var file = new StoreFile(name, "");
             Add(file);
-            return Task.FromResult<IFile>(file);
+            if (content != null) await file.WriteAsync(content, contentType, 0, totalFileSize);
+            return file;
         }
 
         public Task<long> GetUsedBytesAsync() => Task.FromResult(Children.OfType<MemFile>().Sum(f => (long)f.Data.Length));

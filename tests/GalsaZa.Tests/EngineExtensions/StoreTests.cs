@@ -84,11 +84,8 @@ namespace GalsaZa.Tests.EngineExtensions
         public async Task ResumableUpload_ChunksProgressReportAndCancel()
         {
             var (root, store) = Tree();
-            var created = await Dav.Send(root, "PUT", "/store/big.bin", "");
-            Assert.Equal(201, created.Response.StatusCode);
+            Assert.Equal(201, (await Dav.Send(root, "PUT", "/store/big.bin", "hello", "Content-Range", "bytes 0-4/10")).Response.StatusCode);
             var big = (StoreFile)store.Children.Single(c => c.Name == "big.bin");
-
-            Assert.Equal(200, (await Dav.Send(root, "PUT", "/store/big.bin", "hello", "Content-Range", "bytes 0-4/10")).Response.StatusCode);
             var progress = await Dav.Send(root, "REPORT", "/store/big.bin", "<u:upload-progress xmlns:u='" + G + "'/>");
             Assert.Equal(207, progress.Response.StatusCode);
             var r = progress.Response.Xml.Response("/store/big.bin");

@@ -184,7 +184,9 @@ namespace GalsaZa.WebDAV.Server.Impl.MethodHandlers
                 {
                     folder = await itemInfo.GetParentAsync();
                     RequireParentExists(folder);
-                    item = await CreateUtil.CreateItemAsync(folder, name, itemInfo.Stream, itemInfo.ContentType, itemInfo.ContentLength);
+                    // The total file size comes from Content-Range when the upload starts with a chunk.
+                    ContentRange range = context.Request.GetContentRange();
+                    item = await CreateUtil.CreateItemAsync(folder, name, itemInfo.Stream, itemInfo.ContentType, range != null ? range.Length : itemInfo.ContentLength);
                 }
                 finally
                 {
