@@ -1,7 +1,8 @@
 // Stand-in for Google Drive itself (the server cannot be had here): keeps Drive files, their content
 // revisions, permissions and watch channels in a folder on this machine. The folder is
 // $GALSAZA_GOOGLE_DRIVE_DIR, or "GalsaZa.GoogleDrive" in the temp folder. Layout:
-//   files/<id>/file.json          metadata, content type of the upload, permissions
+//   files/<id>/file.json          metadata, content type of the upload (of a Docs Editors file made without
+//                                 one: its own Office type), permissions
 //   files/<id>/revisions/<n>      content of revision n (1, 2, ...); the highest is the current content;
 //                                 an edit made in Google Docs is a new revision file
 //   channels/<channel id>.json    watch channel and the file it watches
@@ -19,6 +20,14 @@ namespace Google.Apis.Drive.v3
     internal class DriveStore
     {
         internal const string FolderMimeType = "application/vnd.google-apps.folder";
+
+        /// <summary>Office type of each Docs Editors type, which a file made without an upload is exported to.</summary>
+        private static readonly Dictionary<string, string> OfficeTypes = new Dictionary<string, string>
+        {
+            ["application/vnd.google-apps.document"] = "application/vnd.openxmlformats-officedocument.wordprocessingml.document",
+            ["application/vnd.google-apps.spreadsheet"] = "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet",
+            ["application/vnd.google-apps.presentation"] = "application/vnd.openxmlformats-officedocument.presentationml.presentation"
+        };
 
         internal class StoredFile
         {
@@ -107,7 +116,8 @@ namespace Google.Apis.Drive.v3
                         throw Error(HttpStatusCode.BadRequest, "invalidParent", "Parent " + parent + " is not a folder.");
                 }
                 Directory.CreateDirectory(FileDir(file.Id));
-                Save(new StoredFile { File = file, ContentType = contentType });
+                OfficeTypes.TryGetValue(file.MimeType, out string officeType);
+                Save(new StoredFile { File = file, ContentType = contentType ?? officeType });
                 if (file.MimeType != FolderMimeType)
                 {
                     Directory.CreateDirectory(RevisionDir(file.Id));
@@ -175,7 +185,11 @@ namespace Google.Apis.Drive.v3
                 Load(fileId);
                 if (string.IsNullOrEmpty(channel.Id) || string.IsNullOrEmpty(channel.Address))
                     throw Error(HttpStatusCode.BadRequest, "required", "Channel id and address are required.");
-                if (System.IO.File.Exists(ChannelPath(channel.Id)))
+                StoredChannel existing = System.IO.File.Exists(ChannelPath(channel.Id))
+                    ? JsonConvert.DeserializeObject<StoredChannel>(System.IO.File.ReadAllText(ChannelPath(channel.Id))) : null;
+                // A channel whose file was deleted or whose expiration has passed no longer holds its id.
+                if (existing != null && System.IO.File.Exists(Path.Combine(FileDir(existing.FileId), "file.json"))
+                    && (existing.Channel.Expiration ?? long.MaxValue) > DateTimeOffset.UtcNow.ToUnixTimeMilliseconds())
                     throw Error(HttpStatusCode.BadRequest, "channelIdNotUnique", "Channel id " + channel.Id + " not unique.");
                 Channel created = new Channel
                 {

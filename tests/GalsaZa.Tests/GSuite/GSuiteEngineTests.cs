@@ -210,6 +210,19 @@ namespace GalsaZa.Tests.GSuite
         }
 
         [Fact]
+        public async Task GunlockWritesDriveEditOfEmptyDocument()
+        {
+            doc.Content = new byte[0];
+            (string id, string token) = await Gedit();
+            EditInDrive(id, "2", "v2");
+
+            HttpResponse response = await Run("GUNLOCK", doc.Path, new Dictionary<string, string> { ["Lock-Token"] = "<opaquelocktoken:" + token + ">" }, Unlock("1"));
+
+            Assert.Equal(204, response.StatusCode);
+            Assert.Equal("v2", doc.Text);
+        }
+
+        [Fact]
         public async Task GunlockAtHeadRevisionLeavesContentAsItIs()
         {
             (string id, string token) = await Gedit();
