@@ -1,8 +1,11 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using GalsaZa.WebDAV.Server;
+using GalsaZa.WebDAV.Server.Class1;
 using Xunit;
 
 namespace GalsaZa.Tests.Engine
@@ -46,6 +49,18 @@ namespace GalsaZa.Tests.Engine
 
             Assert.Equal(204, (await Dav.Send(root, "UNLOCK", "/c.txt", null, "Lock-Token", "<opaquelocktoken:" + token + ">")).Response.StatusCode);
             Assert.Empty(file.Locks);
+        }
+
+        [Fact]
+        public async Task Lock_UnmappedUrlInAFolderThatHoldsNoLocks_Refused405WithNothingCreated()
+        {
+            var root = Dav.Tree();
+            var request = new TestRequest { Method = "LOCK", Url = "/ghost.txt", Type = "text/xml", Body = Encoding.UTF8.GetBytes("<d:lockinfo xmlns:d='DAV:'><d:lockscope><d:exclusive/></d:lockscope><d:locktype><d:write/></d:locktype></d:lockinfo>") };
+
+            var ctx = await Dav.Send(new DavEngineAsync(), new LockFreeRootContext(root, request));
+
+            Assert.Equal(405, ctx.Response.StatusCode);
+            Assert.DoesNotContain(root.Children, c => c.Name == "ghost.txt");
         }
 
         [Fact]
@@ -97,6 +112,27 @@ namespace GalsaZa.Tests.Engine
             var versions = (await Rpc("<?xml version='1.0'?><soap:Envelope xmlns:soap='http://schemas.xmlsoap.org/soap/envelope/'><soap:Body><GetVersions xmlns='http://schemas.microsoft.com/sharepoint/soap/'><fileName>/docs/a.txt</fileName></GetVersions></soap:Body></soap:Envelope>")).Response;
             var result = versions.Xml.Descendants(XName.Get("result", "http://schemas.microsoft.com/sharepoint/soap/")).Single();
             Assert.Equal(("@V1.0", "http://127.0.0.1:8080/docs/a.txt", "11"), (result.Attribute("version").Value, result.Attribute("url").Value, result.Attribute("size").Value));
+        }
+
+        /// <summary>Hands the tree's root out as a folder that holds no locks (IFolder, not ILock), as the example server's DiskFolder.</summary>
+        private class LockFreeRootContext : TestContext
+        {
+            public LockFreeRootContext(MemFolder root, TestRequest request) : base(root, request) { }
+
+            public override async Task<IHierarchyItem> GetHierarchyItemAsync(string path)
+            {
+                IHierarchyItem item = await base.GetHierarchyItemAsync(path);
+                if (item != Root) return item;
+                IFolder folder = DispatchProxy.Create<IFolder, LockFreeFolder>();
+                ((LockFreeFolder)(object)folder).Folder = Root;
+                return folder;
+            }
+        }
+
+        public class LockFreeFolder : DispatchProxy
+        {
+            internal MemFolder Folder;
+            protected override object Invoke(MethodInfo method, object[] args) => method.Invoke(Folder, args);
         }
     }
 }

@@ -236,18 +236,24 @@ namespace GalsaZa.Tests.Engine
         public static Task<TestContext> Send(MemFolder root, string method, string url, string body = null, params string[] headers) =>
             Send(new DavEngineAsync(), root, method, url, body, headers);
 
-        public static async Task<TestContext> Send(DavEngineAsync engine, MemFolder root, string method, string url, string body = null, params string[] headers)
+        public static Task<TestContext> Send(DavEngineAsync engine, MemFolder root, string method, string url, string body = null, params string[] headers)
         {
-            var probe = new NoHandler();
-            IMethodHandler<IHierarchyItem> handler = engine.RegisterMethodHandler(method, probe);
-            Assert.Same(probe, engine.RegisterMethodHandler(method, handler));
-
             var request = new TestRequest { Method = method, Url = url, Body = body == null ? new byte[0] : Encoding.UTF8.GetBytes(body) };
             for (int i = 0; i < headers.Length; i += 2) request.HeaderMap[headers[i]] = headers[i + 1];
             request.Type = request.HeaderMap.TryGetValue("Content-Type", out var t) ? t : "text/xml";
-            var context = new TestContext(root, request) { Engine = engine };
+            return Send(engine, new TestContext(root, request));
+        }
 
-            IHierarchyItem item = await context.GetHierarchyItemAsync(url);
+        /// <summary>The same for a context of the test's own, holding its request.</summary>
+        public static async Task<TestContext> Send(DavEngineAsync engine, TestContext context)
+        {
+            string method = context.Request.HttpMethod;
+            var probe = new NoHandler();
+            IMethodHandler<IHierarchyItem> handler = engine.RegisterMethodHandler(method, probe);
+            Assert.Same(probe, engine.RegisterMethodHandler(method, handler));
+            context.Engine = engine;
+
+            IHierarchyItem item = await context.GetHierarchyItemAsync(context.Request.RawUrl);
             try
             {
                 Assert.True(handler.AppliesTo(item));

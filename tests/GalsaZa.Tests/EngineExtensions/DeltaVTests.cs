@@ -70,5 +70,18 @@ namespace GalsaZa.Tests.EngineExtensions
             Assert.EndsWith("/w.txt.history/2", doc.Response("/w.txt.history/1").Prop("successor-set"));
             Assert.EndsWith("/w.txt.history/1", doc.Response("/w.txt.history/").Prop("root-version"));
         }
+
+        [Fact]
+        public async Task Propfind_SupportedLivePropertySet_NamesEachPropertyInItsOwnNamespace()
+        {
+            var root = new MemFolder("", new HomeFolder("home"));
+
+            var ctx = await Dav.Send(root, "PROPFIND", "/home/", "<d:propfind xmlns:d='DAV:'><d:prop><d:supported-live-property-set/></d:prop></d:propfind>", "Depth", "0");
+
+            var names = ctx.Response.Xml.Descendants(XName.Get("supported-live-property", Dav.Ns)).Select(p => p.Element(XName.Get("prop", Dav.Ns)).Elements().Single().Name).ToList();
+            Assert.Contains(XName.Get("calendar-home-set", "urn:ietf:params:xml:ns:caldav"), names);
+            Assert.Contains(XName.Get("addressbook-home-set", "urn:ietf:params:xml:ns:carddav"), names);
+            Assert.Contains(XName.Get("resourcetype", Dav.Ns), names);
+        }
     }
 }

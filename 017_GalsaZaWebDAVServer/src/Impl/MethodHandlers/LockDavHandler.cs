@@ -54,6 +54,7 @@ namespace GalsaZa.WebDAV.Server.Impl.MethodHandlers
                         {
                             parent = await UrlUtil.GetParentItemByUrlAsync(context, path);
                             RequireParentExists(parent);
+                            RequireItemOfType<ILock>(parent);
                             item = newItem = await CreateUtil.CreateItemAsync(parent, UrlUtil.GetItemNameByUrl(context, path), System.IO.Stream.Null, null, 0);
                         }
                         finally
@@ -103,7 +104,12 @@ namespace GalsaZa.WebDAV.Server.Impl.MethodHandlers
             foreach (string timeType in timeout.ToLower().Split(','))
             {
                 if (timeType.Contains("second-"))
-                    return TimeSpan.FromSeconds(Convert.ToInt64(timeType.Split('-')[1].Trim()));
+                {
+                    long seconds;
+                    if (!long.TryParse(timeType.Split('-')[1].Trim(), out seconds))
+                        throw new DavException("Invalid TimeOut value.", DavStatus.BAD_REQUEST);
+                    return TimeSpan.FromSeconds(seconds);
+                }
                 if (timeType.Contains("infinite"))
                     return TimeSpan.MaxValue;
             }

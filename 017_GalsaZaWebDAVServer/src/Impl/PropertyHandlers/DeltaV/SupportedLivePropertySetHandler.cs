@@ -26,9 +26,7 @@ namespace GalsaZa.WebDAV.Server.Impl.PropertyHandlers.DeltaV
             {
                 await writer.WriteStartElementAsync(null, "supported-live-property", nsDav);
                 await writer.WriteStartElementAsync(null, "prop", nsDav);
-                // Every name is emitted in the DAV: namespace, whatever namespace the property
-                // has.
-                await writer.WriteElementStringAsync(null, name.Name, nsDav, string.Empty);
+                await writer.WriteElementStringAsync(null, name.Name, name.Namespace, string.Empty);
                 await writer.WriteEndElementAsync();
                 await writer.WriteEndElementAsync();
             }
