@@ -99,7 +99,10 @@ namespace HttpListenerServer
 
         public override Task MoveToAsync(IItemCollection destFolder, string destName, MultistatusException multistatus)
         {
-            Directory.MoveTo(Target(destFolder, destName));
+            string target = Target(destFolder, destName);
+            if (System.IO.Directory.Exists(target))
+                System.IO.Directory.Delete(target, true);
+            Directory.MoveTo(target);
             return Task.CompletedTask;
         }
 
