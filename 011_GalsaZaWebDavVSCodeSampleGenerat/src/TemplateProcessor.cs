@@ -938,7 +938,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                         // Item entries for files that were not generated are dropped, except for
                         // wwwroot and SPA items, which are matched by wildcard. Generated entries
                         // are rewritten to the path relative to the project directory.
-                        if (!FilesGenerated.ContainsKey(ce.GetAttribute("Include")))
+                        if (!FilesGenerated.ContainsKey(ce.GetAttribute("Include").Replace('\\', Path.DirectorySeparatorChar)))
                         {
                             if (ce.ParentNode != null && !ce.GetAttribute("Include").StartsWith("wwwroot") && !ce.GetAttribute("Include").StartsWith("$(SpaRoot)"))
                             {
@@ -947,7 +947,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                         }
                         else
                         {
-                            string newPath = FilesGenerated[ce.GetAttribute("Include")].Substring(projectDir.Length).Trim(Path.DirectorySeparatorChar);
+                            string newPath = FilesGenerated[ce.GetAttribute("Include").Replace('\\', Path.DirectorySeparatorChar)].Substring(projectDir.Length).Trim(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '\\');
                             ce.SetAttribute("Include", newPath);
                         }
                     }
@@ -1084,7 +1084,7 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
             XmlElement contentInclude = doc.SelectNodes("//x:Content[@Include][1]", nsmgr).Cast<XmlElement>().FirstOrDefault();
             if (contentInclude != null && contentInclude.ParentNode != null)
             {
-                foreach (string relPath in FilesGenerated.Values.Where(x => x.Contains(@"\App_Data\")))
+                foreach (string relPath in FilesGenerated.Values.Select(x => x.Replace(Path.DirectorySeparatorChar, '\\')).Where(x => x.Contains(@"\App_Data\")))
                 {
                     if (relPath.Contains(@"\DB\") && processingParams.Storage != StorageType.Db)
                         continue;

@@ -136,7 +136,7 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
 
             // Generation Model source
             string[] extensions = { ".cs", ".resx", ".config", ".csproj", ".html", ".sql", ".aspx", ".bat", ".manifest", ".asax", ".mobileconfig", ".json", ".js", ".css", ".cshtml", ".svg" };
-            foreach (var file in FileEnumerator.EnumerateDirectory(processingParams.SampleModelPath, extensions).Where(p => !p.Contains("\\ClientAppSrc\\")))
+            foreach (var file in FileEnumerator.EnumerateDirectory(processingParams.SampleModelPath, extensions).Where(p => !p.Contains($"{Path.DirectorySeparatorChar}ClientAppSrc{Path.DirectorySeparatorChar}")))
             {
                 // In VSIX mode a C# project keeps its host project, so template project files are
                 // skipped. Visual Basic still needs them as input for conversion.
@@ -153,6 +153,18 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                 input = input.Replace("&lt;#", "<#").Replace("#&gt;", "#>");
                 // Transform the text template.
                 string output = engine.ProcessTemplate(input, host);
+
+                // Push errors to console output.
+                if (host.Errors.HasErrors)
+                {
+                    var errorBuilder = new StringBuilder();
+                    foreach (var err in host.Errors)
+                    {
+                        errorBuilder.AppendLine(err.ToString());
+                    }
+                    logMessage(string.Format("Errors occurred during processing of template {0}\n {1}", file, errorBuilder));
+                    throw new Exception("Template generation failed");
+                }
 
                 // Remove empty templates.
                 if (string.IsNullOrEmpty(output))
@@ -196,9 +208,8 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                 // Remove comments
                 if (processingParams.RemoveExampleComments)
                 {
-                    List<string> outputSplit = new List<string>(output.Split(new[] { "\r\n" }, StringSplitOptions.None));
-                    // Whole lines carrying the "//$" marker are dropped. Splitting on CRLF assumes
-                    // Windows line endings in the templates.
+                    List<string> outputSplit = new List<string>(output.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None));
+                    // Whole lines carrying the "//$" marker are dropped.
                     outputSplit.RemoveAll(s => s.Contains("//$"));
                     output = String.Join("\r\n", outputSplit.ToArray());
                 }
@@ -248,18 +259,6 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                         buf += currLine + Environment.NewLine;
                     }
                     output = buf;
-                }
-
-                // Push errors to console output.
-                if (host.Errors.HasErrors)
-                {
-                    var errorBuilder = new StringBuilder();
-                    foreach (var err in host.Errors)
-                    {
-                        errorBuilder.AppendLine(err.ToString());
-                    }
-                    logMessage(string.Format("Errors occurred during processing of template {0}\n {1}", file, errorBuilder));
-                    throw new Exception("Template generation failed");
                 }
 
                 // Output that is only whitespace is not written, for example when template
@@ -879,7 +878,7 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                         // Project items whose Include does not match a generated relative path are
                         // removed, except wwwroot and SPA root items, which the templates do not
                         // generate. Matched items are rewritten relative to the project folder.
-                        if (!FilesGenerated.ContainsKey(item.GetAttribute("Include")))
+                        if (!FilesGenerated.ContainsKey(item.GetAttribute("Include").Replace('\\', Path.DirectorySeparatorChar)))
                         {
                             if (item.ParentNode != null && !item.GetAttribute("Include").StartsWith("wwwroot") && !item.GetAttribute("Include").StartsWith("$(SpaRoot)"))
                             {
@@ -888,7 +887,7 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                         }
                         else
                         {
-                            string relativePath = FilesGenerated[item.GetAttribute("Include")].Substring(projectDir.Length).Trim('\\', Path.DirectorySeparatorChar);
+                            string relativePath = FilesGenerated[item.GetAttribute("Include").Replace('\\', Path.DirectorySeparatorChar)].Substring(projectDir.Length).Trim('\\', Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '\\');
                             item.SetAttribute("Include", relativePath);
                         }
                     }
@@ -1067,7 +1066,7 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
             XmlElement firstContentElement = doc.SelectNodes("//x:Content[@Include][1]", nsmgr).Cast<XmlElement>().FirstOrDefault();
             if (firstContentElement != null && firstContentElement.ParentNode != null)
             {
-                foreach (var file in FilesGenerated.Values.Where(x => x.Contains("\\App_Data\\")))
+                foreach (var file in FilesGenerated.Values.Select(x => x.Replace(Path.DirectorySeparatorChar, '\\')).Where(x => x.Contains("\\App_Data\\")))
                 {
                     // Database files are skipped when Db storage is chosen.
                     if (file.Contains(@"\DB\") && processingParams.Storage == StorageType.Db)

@@ -31,12 +31,15 @@ namespace GalsaZa.Mono.Tests.VisualStudio
                 Assert.Contains("namespace MyDav", settings);
                 Assert.Contains("License = @\"licence-text\"", settings);
                 Assert.Contains("Repository = @\"~/Storage\"", settings);
+                Assert.DoesNotContain("ExampleOnly", settings);
+                Assert.False(Directory.Exists(Path.Combine(location, "ClientAppSrc")));
                 Assert.True(Directory.Exists(Path.Combine(location, "Storage")));
                 Assert.Contains("MyDav.DavHandler, MyDav", File.ReadAllText(Path.Combine(location, "Web.config")));
 
                 XNamespace x = "http://schemas.microsoft.com/developer/msbuild/2003";
                 XDocument project = XDocument.Load(Path.Combine(location, "MyDav.csproj"));
-                Assert.Equal(new[] { "DavSettings.cs", "Web.config" }, project.Descendants().Where(e => e.Name == x + "Compile" || e.Name == x + "Content").Select(e => (string)e.Attribute("Include")).Take(2));
+                Assert.Equal(new[] { "DavSettings.cs", @"Settings\SampleInfo.cs", "Web.config", @"App_Data\WebDav\Logs\WebDAVlog.txt" },
+                    project.Descendants().Where(e => e.Name == x + "Compile" || e.Name == x + "Content").Select(e => (string)e.Attribute("Include")));
                 Assert.Equal("v4.6.1", project.Descendants(x + "TargetFrameworkVersion").Single().Value);
                 Assert.Equal("Library", project.Descendants(x + "OutputType").Single().Value);
                 Assert.Contains(@"..\packages\GalsaZa.WebDAV.Server.9.1.5460-Beta\lib\", project.Descendants(x + "HintPath").Select(h => h.Value).First());

@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Xml.Linq;
 using GalsaZa.WebDav.VSCode.SampleBuild;
 using Xunit;
 
@@ -65,6 +67,34 @@ namespace GalsaZa.Tests.Generators
             Assert.True(File.Exists(Path.Combine(project, "App_Data", "WebDav", "Storage", "Welcome.txt")));
             Assert.True(File.Exists(Path.Combine(project, "ClientAppSrc", "App.js")));
             Assert.True(File.Exists(Path.Combine(project, "ClientAppSrc", "src", "styles", "site.css")));
+        }
+
+        /// <summary>
+        /// The builder's GenerateSample over 011 for a Web (IIS) project, which keeps the model's
+        /// project file: its items in subfolders and the App_Data files are listed.
+        /// </summary>
+        [Fact]
+        public void WebProjectFileListsSubfolderAndAppDataItems()
+        {
+            string project = Path.Combine(NewDir(), "MyDav");
+            GenerateSample sample = new GenerateSample
+            {
+                ModelDir = ModelDir(),
+                OutputDir = project,
+                ProjectRootFolder = project,
+                ProjectName = "MyDav",
+                Hosting = "IIS",
+                Storage = "Ntfs",
+                RepositoryPath = Path.Combine(project, "App_Data", "WebDav", "Storage"),
+                SqlConnectionString = string.Empty,
+                GenerateStorage = true,
+                PopulateWithSampleData = true
+            };
+            Assert.True(sample.Execute());
+
+            XNamespace x = "http://schemas.microsoft.com/developer/msbuild/2003";
+            Assert.Equal(new[] { "DavSettings.cs", @"Settings\SampleInfo.cs", "web.config", @"App_Data\WebDav\Storage\Welcome.txt", @"App_Data\WebDav\Logs\WebDAVlog.txt" },
+                XDocument.Load(Path.Combine(project, "MyDav.csproj")).Descendants().Where(e => e.Name == x + "Compile" || e.Name == x + "Content").Select(e => (string)e.Attribute("Include")));
         }
 
         [Fact]

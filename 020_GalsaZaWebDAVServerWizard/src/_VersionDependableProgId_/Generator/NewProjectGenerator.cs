@@ -54,7 +54,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Generator
             Params.ProjectRootFolder = projectPath;
             Params.AuthStorage = AuthenticationStorage.Custom;
             Params.SampleModelPath = Config.SampleModelPath;
-            Params.LogPath = Path.Combine(projectPath, @"App_Data\WebDav\Logs"); ;
+            Params.LogPath = Path.Combine(projectPath, "App_Data", "WebDav", "Logs"); ;
             Params.GenerateStorage = true;
             Params.TargetFramework = targetFramework;
             Params.VisualStudioVersion = dte.Version;      

@@ -1,0 +1,4 @@
+namespace GalsaZa.WebDav.Server.SampleModel.Settings
+{
+    public static class SampleInfo { }
+}
