@@ -141,9 +141,7 @@ namespace GalsaZa.Collab.Calendar
             {
                 string standardName = timeZoneDbInfo.TimeZoneId;
                 string daylightName = timeZoneDbInfo.TimeZoneId + " Daylight";
-                // Every zone built here gets a base offset of four hours, whatever the source data
-                // says.
-                TimeSpan baseUtcOffset = TimeSpan.FromHours(4);
+                TimeSpan baseUtcOffset = GetOffsetFrom(timeZoneDbInfo);
 
                 // Now get the rules.
                 TimeZoneInfo.AdjustmentRule[] rules = GetAdjustmentRules(timeZoneDbInfo);
@@ -202,8 +200,8 @@ namespace GalsaZa.Collab.Calendar
         {
             List<TimeZoneInfo.AdjustmentRule> rules = new List<TimeZoneInfo.AdjustmentRule>();
 
-            // Rules from a list of explicit dates are built one by one; the branch for a
-            // recurrence rule computes an end date but adds no rule.
+            // Rules from a list of explicit dates are built one by one; a recurrence rule gives one
+            // rule from its start to its end, ending with the standard rule of the same index.
             for (int i = 0; i < timeZoneSimple.DaylightRules.Count; i++)
             {
                 ZoneRuleSimple daylight = timeZoneSimple.DaylightRules[i];
@@ -251,6 +249,11 @@ namespace GalsaZa.Collab.Calendar
                 {
                     // Parameter Timezone Until Entries (Local): http://tools.ietf.org/html/rfc5545#section-3.3.10
                     daylightEnd = daylight.RecurrenceRule.Until == null ? DateTime.MaxValue.Date : daylight.RecurrenceRule.Until.Value.Date;
+                    // Rules must not overlap: one that starts on the day the previous one ends starts
+                    // the day after, and is left out if that is past its end.
+                    daylightStart = rules.Count > 0 && rules[rules.Count - 1].DateEnd >= daylight.Start.Date ? rules[rules.Count - 1].DateEnd.AddDays(1) : daylight.Start.Date;
+                    if (daylightStart <= daylightEnd)
+                        rules.Add(TimeZoneInfo.AdjustmentRule.CreateAdjustmentRule(daylightStart, daylightEnd, baseUtcOffsetDelta, GetTransition(daylight), GetTransition(timeZoneSimple.StandardRules[i])));
                 }
 
             }
@@ -302,6 +305,15 @@ namespace GalsaZa.Collab.Calendar
 
             // Use the latest rule that starts after the daylight date.
             return lastStandardDate.Start;
+        }
+
+        /// <summary>
+        /// Gets the transition of a recurrence rule: its WeekDay in the week of the month that
+        /// holds DayOfMonth, at the time of day of Start.
+        /// </summary>
+        private static TimeZoneInfo.TransitionTime GetTransition(ZoneRuleSimple rule)
+        {
+            return TimeZoneInfo.TransitionTime.CreateFloatingDateRule(DateTime.MinValue.Date + rule.Start.TimeOfDay, rule.RecurrenceRule.Month, (rule.RecurrenceRule.DayOfMonth + 6) / 7, rule.RecurrenceRule.WeekDay);
         }
 
         /// <summary>

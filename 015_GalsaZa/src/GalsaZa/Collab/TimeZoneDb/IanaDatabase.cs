@@ -70,7 +70,7 @@ namespace GalsaZa.Collab.TimeZoneDb
                 Until = end.Year == DateTime.MaxValue.Year ? (DateTime?)null : end,
                 Month = transition.Month,
                 DayOfMonth = transition.IsFixedDateRule ? transition.Day : Math.Min((transition.Week - 1) * 7 + 1, 22),
-                WeekDay = transition.DayOfWeek
+                WeekDay = transition.IsFixedDateRule ? new DateTime(transition.Month < start.Month ? end.Year : start.Year, transition.Month, transition.Day).DayOfWeek : transition.DayOfWeek
             };
             return new ZoneRuleSimple { Start = start.Date + transition.TimeOfDay.TimeOfDay, OffsetFrom = from, OffsetTo = to, RecurrenceRule = recurrence };
         }
