@@ -28,5 +28,18 @@ namespace GalsaZa.Tests.Collab
             Assert.Equal("work", back.Properties["TEL"][0].Parameters["TYPE"].Single(), ignoreCase: true);
             Assert.Equal("ann@example.com", back.Properties["EMAIL"][0].TextValue);
         }
+
+        [Fact]
+        public void XCardIsWrittenAsVCard()
+        {
+            const string xCard = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><vcards xmlns=\"urn:ietf:params:xml:ns:vcard-4.0\">" +
+                "<vcard><fn><text>Ann Lee</text></fn><email><text>ann@example.com</text></email></vcard></vcards>";
+            IComponent card = Formatters.Create<xFormatter>().Deserialize(xCard).Single();
+
+            string text = Formatters.Create<vFormatter>().Serialize(card);
+
+            Assert.StartsWith("BEGIN:VCARD\r\nVERSION:4.0\r\nFN:Ann Lee\r\n", text);
+            Assert.Contains("EMAIL:ann@example.com\r\n", text);
+        }
     }
 }

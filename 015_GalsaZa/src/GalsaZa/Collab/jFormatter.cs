@@ -217,9 +217,12 @@ namespace GalsaZa.Collab
             // "4.0".
             jVersion = jParameters[3].ToString(); 
             vCard = componentFactory.ResolveComponent(type, jVersion, parentComponent);
+            IRawProperty versionProperty = vCard.CreateRawProperty();
+            versionProperty.TextValue = jVersion;
+            vCard.AddProperty("VERSION", versionProperty);
 
             // Properties start at index 2, because the version array at index 1 was already
-            // consumed and is not added as a property.
+            // consumed and added as VERSION above.
             for (int i = 2; i < jComponent.Count(); i++)
             {
                 var rawProperty = vCard.CreateRawProperty();

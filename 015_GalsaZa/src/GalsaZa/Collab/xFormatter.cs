@@ -328,6 +328,9 @@ namespace GalsaZa.Collab
                             else
                             {
                                 davComponent = componentFactory.ResolveComponent(delimiter, version, iC);
+                                IRawProperty versionProperty = davComponent.CreateRawProperty();
+                                versionProperty.TextValue = version;
+                                davComponent.AddProperty("VERSION", versionProperty);
 
                                 {
                                     string propName = string.Empty;
