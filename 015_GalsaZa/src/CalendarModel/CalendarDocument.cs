@@ -333,7 +333,7 @@ namespace CalendarModel
                 List<short> daysToAdd = new List<short>();
                 for (short d = 1; d <= 7; d++)
                 {
-                    var day = (DayOfWeek)(d + daysAdded + (int)transitionTime.DayOfWeek);
+                    var day = (DayOfWeek)(d + daysAdded);
                     if ((short)day > daysInMonth)
                     {
                         break;

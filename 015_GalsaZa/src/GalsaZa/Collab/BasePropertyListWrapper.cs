@@ -37,11 +37,11 @@ namespace GalsaZa.Collab
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return list.GetEnumerator();
+            return ((IEnumerable<object>)this).GetEnumerator();
         }
 
         /// <summary>
-        /// Enumerates the raw properties; derived enumerators wrap Current into typed properties.
+        /// Enumerates the raw properties; Current is the typed property of the derived enumerator.
         /// </summary>
         public abstract class BasePropertyListEnumeratorWrapper : IEnumerator
         {
@@ -54,7 +54,7 @@ namespace GalsaZa.Collab
 
             public object Current
             {
-                get { return enumerator.Current; }
+                get { return ((IEnumerator<object>)this).Current; }
             }
 
             public bool MoveNext()
