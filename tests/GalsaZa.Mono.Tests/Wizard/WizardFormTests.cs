@@ -7,6 +7,8 @@ using GalsaZa.WebDav.Server.SampleGenerator;
 using GalsaZa.WebDAV.Server.Wizard;
 using GalsaZa.WebDAV.Server.Wizard.Forms;
 using GalsaZa.WebDAV.Server.Wizard.Generator;
+using GalsaZa.Mono.Tests.VisualStudio;
+using VisualStudio.StandIn;
 using Xunit;
 
 namespace GalsaZa.Mono.Tests.Wizard
@@ -33,9 +35,27 @@ namespace GalsaZa.Mono.Tests.Wizard
             }
         }
 
-        static WizardForm Open(WizardType type, RecordingGenerator generator)
+        /// <summary>
+        /// What Connect.Exec hands the form for an existing project: it records the view it gets at Finish.
+        /// </summary>
+        class RecordingExistingProjectGenerator : AddToExistingProjectGenerator
         {
-            WizardForm form = new WizardForm(type) { Generator = generator };
+            public object View;
+
+            public RecordingExistingProjectGenerator(Project project) : base(project, "licence-text", false)
+            {
+            }
+
+            public override bool Generate(object view)
+            {
+                View = view;
+                return true;
+            }
+        }
+
+        static WizardForm Open(WizardType type, GeneratorBase generator, Project project = null)
+        {
+            WizardForm form = new WizardForm(type) { Generator = generator, Project = project };
             form.Show();
             Ui.Pump(700);
             return form;
@@ -140,6 +160,34 @@ namespace GalsaZa.Mono.Tests.Wizard
                 Assert.True(p.ACL && p.AddCustomGetHandler);
                 Assert.False(p.Class2 || p.DeltaV || p.MicrosoftExtensions);
                 Assert.Equal(AuthenticationType.Digest, p.AuthenticationType);
+                form.Close();
+            });
+        }
+
+        [Fact]
+        public void ExistingProjectWalksEveryStepToFinish()
+        {
+            Ui.Run(() =>
+            {
+                Project project = Studio.OpenWebApp(new VisualStudioHost("15.0"));
+                RecordingExistingProjectGenerator generator = new RecordingExistingProjectGenerator(project);
+                WizardForm form = Open(WizardType.WebDAVServer, generator, project);
+
+                Assert.IsType<StepAspNetControl>(Current(form));
+                Assert.IsType<EngineAndGSuite>(Next(form));
+                Xstep step = Next(form);
+                Assert.IsType<Step1Control>(step);
+                Ui.Get<RadioButton>(step, "rbLeaveBlank").Checked = true;
+                Assert.IsType<Step2Control>(Next(form));
+                Assert.IsType<Step3Control>(Next(form));
+                Assert.IsType<AuthModeStepForExistingProject>(Next(form));
+                Assert.True(form.Visible); // its captions painted
+                Assert.IsType<Step5Control>(Next(form));
+                Assert.IsType<StartAction>(Next(form));
+
+                Assert.IsType<TweetControl>(Next(form));
+                Assert.IsType<StepFinal>(generator.View);
+                Assert.Equal(wizardResult.wizardResultSuccess, form.Result);
                 form.Close();
             });
         }
