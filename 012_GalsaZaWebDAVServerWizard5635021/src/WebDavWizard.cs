@@ -33,11 +33,11 @@ namespace GalsaZa.WebDAV.Server.Wizard5_6_3502_12
              
                 if (CustomParams.Length > 0)
                 {
-                    // "Listener" and "CalDav.Listener" select Web, "NetCore" selects NetCore, and
-                    // any other value selects WebSite. The two CalDav values also limit the form
+                    // "Listener" and "CalDav.Listener" select Listener, "NetCore" selects NetCore, and
+                    // any other value selects IIS. The two CalDav values also limit the form
                     // to CalDAV/CardDAV.
                     environment = CustomParams[0].Equals("Listener") || CustomParams[0].Equals("CalDav.Listener") ? 
-                        HostingEnvironment.IIS : (CustomParams[0].Equals("NetCore") ? HostingEnvironment.NetCore : HostingEnvironment.IIS);
+                        HostingEnvironment.Listener : (CustomParams[0].Equals("NetCore") ? HostingEnvironment.NetCore : HostingEnvironment.IIS);
                     calDavOnly  = CustomParams[0].Equals("CalDav") || CustomParams[0].Equals("CalDav.Listener");
                     // Only "VB" as the second parameter switches the language.
                     if (CustomParams.Length > 1 && CustomParams[1].Equals("VB"))

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using EnvDTE;
 using GalsaZa.WebDav.Server.SampleGenerator;
 using GalsaZa.WebDAV.Server.Wizard;
@@ -189,6 +191,35 @@ namespace GalsaZa.Mono.Tests.Wizard
                 Assert.IsType<StepFinal>(generator.View);
                 Assert.Equal(wizardResult.wizardResultSuccess, form.Result);
                 form.Close();
+            });
+        }
+
+        [Fact]
+        public void ListenerTemplateGivesAListenerProject()
+        {
+            Ui.Run(() =>
+            {
+                string location = Path.Combine(Studio.NewFolder(), "MyDav");
+                // what WebDavWizard.Execute hands on for the "Listener" template once a licence is in hand
+                NewProjectGenerator generator = new NewProjectGenerator(new VisualStudioHost("15.0").Dte, "MyDav", location, "MySolution", "4.6.1",
+                    "licence-text", HostingEnvironment.Listener, LanguageType.CSharp, false);
+                // the listener step's load fails on WMI under Mono, and the form shows that in a message box
+                Timer driver = Ui.Drive(() =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is WizardForm));
+                    box?.Close();
+                    return box != null;
+                });
+                WizardForm form = Open(WizardType.WebDAVServer, generator);
+                driver.Stop();
+                Assert.IsType<StepListenerControl>(Current(form));
+                form.Close();
+
+                generator.Params.Storage = StorageType.Ntfs;
+                generator.Params.RepositoryPath = Path.Combine(location, "Storage");
+                Assert.True(Studio.Generate(generator));
+                XNamespace x = "http://schemas.microsoft.com/developer/msbuild/2003";
+                Assert.Equal("Exe", XDocument.Load(Path.Combine(location, "MyDav.csproj")).Descendants(x + "OutputType").Single().Value);
             });
         }
 
