@@ -370,7 +370,7 @@ namespace GalsaZa.WebDav.Server.Vsix7_1_4792
                     Projects projects = dte.Solution.Projects;
                     if (projects == null || projects.Count == 0)
                         return null;
-                    return projects.Item(0);
+                    return projects.Item(1);
                 }
             }
             return activeSolutionProjects.GetValue(0) as Project;
