@@ -20,6 +20,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.RegistrationWizard
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
             lblText = new LinkLabel { Text = text, Location = new System.Drawing.Point(12, 12), MaximumSize = new System.Drawing.Size(420, 0), AutoSize = true };
+            lblText.Links.Clear();
             foreach (Match m in Regex.Matches(text, @"https?://[^\s""'<>]+"))
                 lblText.Links.Add(m.Index, m.Length, m.Value);
             lblText.LinkClicked += (s, e) => Process.Start((string)e.Link.LinkData);
