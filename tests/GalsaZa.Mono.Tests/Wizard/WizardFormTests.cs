@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using EnvDTE;
 using GalsaZa.WebDav.Server.SampleGenerator;
 using GalsaZa.WebDAV.Server.Wizard;
 using GalsaZa.WebDAV.Server.Wizard.Forms;
 using GalsaZa.WebDAV.Server.Wizard.Generator;
+using GalsaZa.Mono.Tests.VisualStudio;
+using VisualStudio.StandIn;
 using Xunit;
 
 namespace GalsaZa.Mono.Tests.Wizard
@@ -33,9 +37,27 @@ namespace GalsaZa.Mono.Tests.Wizard
             }
         }
 
-        static WizardForm Open(WizardType type, RecordingGenerator generator)
+        /// <summary>
+        /// What Connect.Exec hands the form for an existing project: it records the view it gets at Finish.
+        /// </summary>
+        class RecordingExistingProjectGenerator : AddToExistingProjectGenerator
         {
-            WizardForm form = new WizardForm(type) { Generator = generator };
+            public object View;
+
+            public RecordingExistingProjectGenerator(Project project) : base(project, "licence-text", false)
+            {
+            }
+
+            public override bool Generate(object view)
+            {
+                View = view;
+                return true;
+            }
+        }
+
+        static WizardForm Open(WizardType type, GeneratorBase generator, Project project = null)
+        {
+            WizardForm form = new WizardForm(type) { Generator = generator, Project = project };
             form.Show();
             Ui.Pump(700);
             return form;
@@ -141,6 +163,63 @@ namespace GalsaZa.Mono.Tests.Wizard
                 Assert.False(p.Class2 || p.DeltaV || p.MicrosoftExtensions);
                 Assert.Equal(AuthenticationType.Digest, p.AuthenticationType);
                 form.Close();
+            });
+        }
+
+        [Fact]
+        public void ExistingProjectWalksEveryStepToFinish()
+        {
+            Ui.Run(() =>
+            {
+                Project project = Studio.OpenWebApp(new VisualStudioHost("15.0"));
+                RecordingExistingProjectGenerator generator = new RecordingExistingProjectGenerator(project);
+                WizardForm form = Open(WizardType.WebDAVServer, generator, project);
+
+                Assert.IsType<StepAspNetControl>(Current(form));
+                Assert.IsType<EngineAndGSuite>(Next(form));
+                Xstep step = Next(form);
+                Assert.IsType<Step1Control>(step);
+                Ui.Get<RadioButton>(step, "rbLeaveBlank").Checked = true;
+                Assert.IsType<Step2Control>(Next(form));
+                Assert.IsType<Step3Control>(Next(form));
+                Assert.IsType<AuthModeStepForExistingProject>(Next(form));
+                Assert.True(form.Visible); // its captions painted
+                Assert.IsType<Step5Control>(Next(form));
+                Assert.IsType<StartAction>(Next(form));
+
+                Assert.IsType<TweetControl>(Next(form));
+                Assert.IsType<StepFinal>(generator.View);
+                Assert.Equal(wizardResult.wizardResultSuccess, form.Result);
+                form.Close();
+            });
+        }
+
+        [Fact]
+        public void ListenerTemplateGivesAListenerProject()
+        {
+            Ui.Run(() =>
+            {
+                string location = Path.Combine(Studio.NewFolder(), "MyDav");
+                // what WebDavWizard.Execute hands on for the "Listener" template once a licence is in hand
+                NewProjectGenerator generator = new NewProjectGenerator(new VisualStudioHost("15.0").Dte, "MyDav", location, "MySolution", "4.6.1",
+                    "licence-text", HostingEnvironment.Listener, LanguageType.CSharp, false);
+                // the listener step's load fails on WMI under Mono, and the form shows that in a message box
+                Timer driver = Ui.Drive(() =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is WizardForm));
+                    box?.Close();
+                    return box != null;
+                });
+                WizardForm form = Open(WizardType.WebDAVServer, generator);
+                driver.Stop();
+                Assert.IsType<StepListenerControl>(Current(form));
+                form.Close();
+
+                generator.Params.Storage = StorageType.Ntfs;
+                generator.Params.RepositoryPath = Path.Combine(location, "Storage");
+                Assert.True(Studio.Generate(generator));
+                XNamespace x = "http://schemas.microsoft.com/developer/msbuild/2003";
+                Assert.Equal("Exe", XDocument.Load(Path.Combine(location, "MyDav.csproj")).Descendants(x + "OutputType").Single().Value);
             });
         }
 
