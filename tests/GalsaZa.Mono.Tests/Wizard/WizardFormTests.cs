@@ -203,7 +203,7 @@ namespace GalsaZa.Mono.Tests.Wizard
                 // what WebDavWizard.Execute hands on for the "Listener" template once a licence is in hand
                 NewProjectGenerator generator = new NewProjectGenerator(new VisualStudioHost("15.0").Dte, "MyDav", location, "MySolution", "4.6.1",
                     "licence-text", HostingEnvironment.Listener, LanguageType.CSharp, false);
-                // the listener step's load fails on WMI under Mono, and the form shows that in a message box
+                // the listener step's load fails under Mono (its WPF twin does not load), and the form shows that in a message box
                 Timer driver = Ui.Drive(() =>
                 {
                     Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !(f is WizardForm));
