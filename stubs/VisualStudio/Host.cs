@@ -1,9 +1,9 @@
 // Part of the Visual Studio stand-in (Visual Studio can't be had here): the host itself. Its DTE
 // (EnvDTE.DTE, EnvDTE80.DTE2 and the OLE service provider) gives the version, the open solution,
-// the selected projects, the named commands and the menus; the service provider answers the shell
-// services the callers ask for (IVsSolution, the component model with the NuGet installer, the
-// activity log, the shell's registry root). Add-ins and packages are loaded and their commands run
-// as Visual Studio does it.
+// the selected projects, the named commands, the menus and Solution Explorer; the service
+// provider answers the shell services the callers ask for (IVsSolution, the component model with
+// the NuGet installer, the activity log, the shell's registry root). Add-ins and packages are
+// loaded and their commands run as Visual Studio does it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,12 +38,14 @@ namespace VisualStudio.StandIn
         readonly Dictionary<Guid, object> services = new Dictionary<Guid, object>();
         readonly Dictionary<string, IDTCommandTarget> commandTargets = new Dictionary<string, IDTCommandTarget>();
         object[] selected = new object[0];
+        readonly SolutionExplorerModel explorer;
 
         public VisualStudioHost(string version)
         {
             Version = version;
             Dte = Proxy.Of<DTE>(this, typeof(DTE2), typeof(IOleServiceProvider));
             Solution = new SolutionModel(this);
+            explorer = new SolutionExplorerModel(this);
             foreach (string bar in new[] { "Project", "Web Project Folder" })
                 bars.Add(bar, new CommandBarModel(bar));
             services[typeof(SDTE).GUID] = Dte;
@@ -80,6 +82,8 @@ namespace VisualStudio.StandIn
         public EnvDTE.Solution get_Solution() { return Solution.Proxy; }
         public object ActiveSolutionProjects { get { return selected; } }
         public Commands Commands { get { return Proxy.Of<Commands>(this, typeof(Commands2)); } }
+        public EnvDTE.Windows Windows { get { return Proxy.Of<EnvDTE.Windows>(explorer); } }
+        public bool SuppressUI { get; set; }
         public object CommandBars { get { return Proxy.Of<CommandBars>(this); } }
 
         /// <summary>Selects projects in Solution Explorer.</summary>

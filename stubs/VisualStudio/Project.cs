@@ -46,6 +46,11 @@ namespace VisualStudio.StandIn
         public Properties Properties { get { return StandIn.Proxy.Of<Properties>(new PropertyList(this)); } }
         public ProjectItems ProjectItems { get { return StandIn.Proxy.Of<ProjectItems>(new ItemList(this)); } }
         string Folder { get { return Path.GetDirectoryName(FullName); } }
+        /// <summary>The files the project lists (references aside), as their Include values.</summary>
+        internal System.Collections.Generic.IEnumerable<string> Includes
+        {
+            get { return doc.SelectNodes("/x:Project/x:ItemGroup/*[@Include][not(self::x:Reference)]", ns).Cast<XmlElement>().Select(e => e.GetAttribute("Include")); }
+        }
 
         public void SaveAs(string fileName)
         {

@@ -37,24 +37,6 @@ namespace GalsaZa.Mono.Tests.Wizard
             }
         }
 
-        /// <summary>
-        /// What Connect.Exec hands the form for an existing project: it records the view it gets at Finish.
-        /// </summary>
-        class RecordingExistingProjectGenerator : AddToExistingProjectGenerator
-        {
-            public object View;
-
-            public RecordingExistingProjectGenerator(Project project) : base(project, "licence-text", false)
-            {
-            }
-
-            public override bool Generate(object view)
-            {
-                View = view;
-                return true;
-            }
-        }
-
         static WizardForm Open(WizardType type, GeneratorBase generator, Project project = null)
         {
             WizardForm form = new WizardForm(type) { Generator = generator, Project = project };
@@ -172,7 +154,8 @@ namespace GalsaZa.Mono.Tests.Wizard
             Ui.Run(() =>
             {
                 Project project = Studio.OpenWebApp(new VisualStudioHost("15.0"));
-                RecordingExistingProjectGenerator generator = new RecordingExistingProjectGenerator(project);
+                // what Connect.Exec hands the form once a licence is in hand
+                AddToExistingProjectGenerator generator = new AddToExistingProjectGenerator(project, "licence-text", false);
                 WizardForm form = Open(WizardType.WebDAVServer, generator, project);
 
                 Assert.IsType<StepAspNetControl>(Current(form));
@@ -181,15 +164,17 @@ namespace GalsaZa.Mono.Tests.Wizard
                 Assert.IsType<Step1Control>(step);
                 Ui.Get<RadioButton>(step, "rbLeaveBlank").Checked = true;
                 Assert.IsType<Step2Control>(Next(form));
-                Assert.IsType<Step3Control>(Next(form));
+                step = Next(form);
+                Assert.IsType<Step3Control>(step);
+                Ui.Get<CheckBox>(step, "ckBoxCustomGetHandler").Checked = false; // its npm step needs cmd.exe
                 Assert.IsType<AuthModeStepForExistingProject>(Next(form));
                 Assert.True(form.Visible); // its captions painted
                 Assert.IsType<Step5Control>(Next(form));
                 Assert.IsType<StartAction>(Next(form));
 
                 Assert.IsType<TweetControl>(Next(form));
-                Assert.IsType<StepFinal>(generator.View);
                 Assert.Equal(wizardResult.wizardResultSuccess, form.Result);
+                Assert.Contains(@"WebDAVServerImpl\DavSettings.cs", File.ReadAllText(project.FullName));
                 form.Close();
             });
         }
