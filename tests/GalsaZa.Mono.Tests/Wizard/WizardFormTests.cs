@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Resources;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using EnvDTE;
@@ -55,6 +56,15 @@ namespace GalsaZa.Mono.Tests.Wizard
             Ui.Get<Button>(form, "btnNext").PerformClick();
             Ui.Pump(100);
             return Current(form);
+        }
+
+        [Fact]
+        public void WizardTextsReadWithTheFrameworksOwnResourceReader()
+        {
+            // a host without this runner's binding redirects, such as the README's csharp start, has only this reader
+            using (Stream stream = typeof(RS).Assembly.GetManifestResourceStream("GalsaZa.WebDAV.Server.Wizard.RS.resources"))
+            using (ResourceReader reader = new ResourceReader(stream))
+                Assert.Contains(reader.Cast<System.Collections.DictionaryEntry>(), e => (string)e.Key == "SpecifyFolder");
         }
 
         [Fact]
