@@ -22,6 +22,16 @@ namespace GalsaZa.WebDAV.Server.Extensibility
         /// </summary>
         private readonly IOwinResponse response;
 
+        /// <summary>
+        /// Response text encoding, sent as the charset parameter of Content-Type.
+        /// </summary>
+        private Encoding encoding;
+
+        /// <summary>
+        /// Content type as set by the engine.
+        /// </summary>
+        private string contentType;
+
         public OwinDavResponse(IOwinResponse response)
         {
             this.response = response;
@@ -38,12 +48,36 @@ namespace GalsaZa.WebDAV.Server.Extensibility
         }
         public override Encoding ContentEncoding
         {
-            // Uses the encoding's header name as the Content-Encoding value.
-            set { response.Headers.Set("Content-Encoding", value.HeaderName); }
+            // Sends the encoding as the charset parameter of Content-Type.
+            set
+            {
+                encoding = value;
+                if (contentType != null)
+                {
+                    ApplyContentType();
+                }
+            }
         }
         public override string ContentType
         {
-            set { response.ContentType = value; }
+            set
+            {
+                contentType = value;
+                ApplyContentType();
+            }
+        }
+
+        private void ApplyContentType()
+        {
+            if (encoding == null || contentType == null
+                || contentType.IndexOf("charset", System.StringComparison.OrdinalIgnoreCase) >= 0)
+            {
+                response.ContentType = contentType;
+            }
+            else
+            {
+                response.ContentType = contentType + "; charset=" + encoding.WebName;
+            }
         }
         public override long ContentLength
         {
@@ -78,9 +112,8 @@ namespace GalsaZa.WebDAV.Server.Extensibility
         {
             get
             {
-                // Reports true only when the response carries a Connection header equal to
-                // keep-alive, ignoring case.
-                return string.Equals(response.Headers.Get("Connection"), "keep-alive", System.StringComparison.InvariantCultureIgnoreCase);
+                // Reports true until the host signals that the request was cancelled.
+                return !response.Context.Request.CallCancelled.IsCancellationRequested;
             }
         }
 
