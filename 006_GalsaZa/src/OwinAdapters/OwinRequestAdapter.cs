@@ -123,9 +123,9 @@ namespace OwinAdapters
         /// </summary>
         public override long ContentLength
         {
-            // Throws when Content-Length is absent, as for a chunked body, because the header
-            // value is then null; a non-numeric value also throws.
-            get { return long.Parse( _request.Headers.Get("Content-Length")); }
+            // Returns -1 when Content-Length is absent, as for a chunked body, meaning the length
+            // is unknown; a non-numeric value throws.
+            get { string contentLength = _request.Headers.Get("Content-Length"); return contentLength == null ? -1 : long.Parse(contentLength); }
         }
 
         /// <summary>
