@@ -13,6 +13,7 @@ namespace OwinAdapters
     {
         #region InContructor
         private bool _contentLengthSetted = false;
+        private Encoding _contentEncoding;
         private readonly IOwinResponse _response;
         #endregion InContructor
 
@@ -62,9 +63,10 @@ namespace OwinAdapters
         {
             set 
             {
-                // Writes the encoding's HeaderName, such as "utf-8", into the Content-Encoding
-                // header rather than setting a charset on Content-Type.
-                _response.Headers.Set("Content-Encoding", value.HeaderName);
+                // Keeps the encoding and writes its HeaderName, such as "utf-8", as a charset on Content-Type.
+                _contentEncoding = value;
+                if (!string.IsNullOrEmpty(_response.ContentType))
+                    _response.ContentType = WithCharset(_response.ContentType);
             }
         }
         /// <summary>
@@ -74,8 +76,16 @@ namespace OwinAdapters
         { 
             set 
             {
-                _response.ContentType = value;
+                _response.ContentType = WithCharset(value);
             } 
+        }
+
+        private string WithCharset(string contentType)
+        {
+            if (_contentEncoding == null || string.IsNullOrEmpty(contentType)
+                || contentType.IndexOf("charset", StringComparison.OrdinalIgnoreCase) >= 0)
+                return contentType;
+            return contentType + "; charset=" + _contentEncoding.HeaderName;
         }
 
         /// <summary>
@@ -131,10 +141,8 @@ namespace OwinAdapters
         {
             get 
             {
-                // True only when the response's own Connection header is "keep-alive", compared
-                // ignoring case; it reads the outgoing header, not the socket state, so it is
-                // false when the header is not set.
-                return ("keep-alive").Equals(_response.Headers.Get("Connection"), StringComparison.InvariantCultureIgnoreCase);
+                // True while the request's call cancellation token has not been signalled.
+                return !_response.Context.Request.CallCancelled.IsCancellationRequested;
             }
         }
         #endregion Properties

@@ -52,6 +52,7 @@ namespace GalsaZa.Tests.Adapters
             var answer = await SendAsync("PROPFIND", "/docs/", AdapterHost.PropfindBody, "Depth", "1", "Content-Type", "text/xml");
             var responseHeaders = (IDictionary<string, string[]>)answer["owin.ResponseHeaders"];
             AdapterHost.CheckPropfindAnswer((int)answer["owin.ResponseStatusCode"], responseHeaders["Content-Type"][0].Split(';')[0], Body(answer));
+            Assert.False(responseHeaders.ContainsKey("Content-Encoding"));
 
             var refusal = await SendAsync("GET", "/c.txt", "");
             AdapterHost.CheckRefusal((int)refusal["owin.ResponseStatusCode"], Body(refusal));
