@@ -62,9 +62,9 @@ namespace Adapters
         /// <inheritdoc/>
         public override bool IsClientConnected
         {
-            // This reports the Connection header on the response, not the state of the socket. It
-            // is true only when that header is "keep-alive", compared without regard to case.
-            get { return (((string)response.Headers["Connection"] ?? string.Empty).Equals("keep-alive", StringComparison.OrdinalIgnoreCase)); }
+            // This reports whether the request has not been aborted by the client, as signalled by
+            // the host through the request's abort token.
+            get { return !response.HttpContext.RequestAborted.IsCancellationRequested; }
         }
         /// <inheritdoc/>
         public override Stream OutputStream
