@@ -62,7 +62,7 @@ namespace SetGalsaZaWebDAVServerLicense
             {
                 // Resolves against this exe's folder rather than the current directory; any wizard
                 // version requested maps to the one unversioned dll there.
-                string path = Path.GetDirectoryName(new Uri(Assembly.GetCallingAssembly().CodeBase).LocalPath);
+                string path = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
                 path = Path.Combine(path, "GalsaZa.WebDAV.Server.Wizard.dll");
                 return Assembly.LoadFrom(path);
             }
