@@ -557,8 +557,8 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
             string trimmedSlash = path.TrimEnd('/');
 
             int LastSlashIndex = trimmedSlash.LastIndexOf("/");
-            // Throws when the trimmed path has no slash; callers only reach here when a slash
-            // exists past the first character.
+            // When the trimmed path has no slash, for example "~/", the path is returned as is.
+            if (LastSlashIndex < 0) return path;
             trimmedSlash = trimmedSlash.Substring(0, LastSlashIndex);
 
             // Keeps the input's trailing slash style, for example "~/a/b/" gives "~/a/" and
