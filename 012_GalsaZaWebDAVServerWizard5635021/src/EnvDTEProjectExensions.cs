@@ -40,6 +40,11 @@ namespace GalsaZa.WebDAV.Server.Wizard5_6_3502_12
                 result = aggregatableProject.GetAggregateProjectTypeGuids(out projectTypeGuids);
             }
 
+            if (result != 0 || string.IsNullOrEmpty(projectTypeGuids))
+            {
+                return new List<Guid>();
+            }
+
             // GetAggregateProjectTypeGuids returns a semicolon-separated list. Every entry must
             // parse as a Guid, or the Guid constructor throws.
             string[] webProjectTypeGuids = projectTypeGuids.Split(';');
