@@ -157,9 +157,10 @@ namespace GalsaZa.WebDAV.Server.Wizard5_6_3502_12.Generator
 
 			if (dte != null)
 			{
+				EnvDTE.Project proj = null;
 				try
 				{
-					dte.Solution.AddFromFile(project);
+					proj = dte.Solution.AddFromFile(project);
 				}
 				catch (COMException)
 				{
@@ -172,11 +173,10 @@ namespace GalsaZa.WebDAV.Server.Wizard5_6_3502_12.Generator
 					AddNewProject(solFile, project, Params.ProjectName);
 				}
 
-				if (Params.Hosting == HostingEnvironment.IIS)
+				if (Params.Hosting == HostingEnvironment.IIS && proj != null)
 				{
-					// Item(1) is the first project in the solution, not necessarily the one just
-					// added.
-					EnvDTE.Project proj = dte.Solution.Projects.Item(1);
+					// proj is the project just added. It stays null when the project entry was
+					// written into the .sln text instead.
 					proj.Properties.Item("WebApplication.DebugStartAction").Value = 1;
 
 					//Open the Web.config file
