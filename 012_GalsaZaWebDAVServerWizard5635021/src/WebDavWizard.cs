@@ -70,7 +70,7 @@ namespace GalsaZa.WebDAV.Server.Wizard5_6_3502_12
                     return;
                 }
 
-                frm.ProjectFile = System.IO.Path.Combine(location, projectName + ".csproj");
+                frm.ProjectFile = System.IO.Path.Combine(location, projectName + (language == LanguageType.VisualBasic ? ".vbproj" : ".csproj"));
                 frm.Generator = new NewProjectGenerator((Application as DTE), projectName, location, directoryName, frameworkVersion, license, environment, language, calDavOnly);
                 Connect.SetCorrectDotNetVersionBinFolder(frm.Generator.Params);
                 frm.ShowDialog();
