@@ -53,14 +53,16 @@ namespace HttpListenerAdapters
         }
 
         /// <summary>
-        /// Returns the listener's stream unwrapped. A write after the client disconnects throws
-        /// here instead of being absorbed by ListenerWriteStream.
+        /// Returns the listener's stream wrapped in ListenerWriteStream, so a write after the
+        /// client disconnects is absorbed.
         /// </summary>
         public override Stream OutputStream
         {
             get
             {
-                return response.OutputStream;
+                if (inputStreamAdaptor == null)
+                    inputStreamAdaptor = new ListenerWriteStream(response.OutputStream);
+                return inputStreamAdaptor;
             }
         }
 
