@@ -25,9 +25,9 @@ namespace GalsaZa.CodeUpdate {
             // Start is the first character after the first boundary. For "a[bc]d" with "[" and
             // "]", Start is 1 + 1 = 2.
             int Start = trimmedString.IndexOf(firstString) + firstString.Length;
-            // End is the first occurrence of lastString anywhere in the text, not only after
-            // Start. In "a[bc]d" that is 4, so Substring(2, 2) returns "bc".
-            int End = trimmedString.IndexOf(lastString);
+            // End is the first occurrence of lastString at or after Start. In "a[bc]d" that is 4,
+            // so Substring(2, 2) returns "bc".
+            int End = trimmedString.IndexOf(lastString, Start);
             string FinalString = trimmedString.Substring(Start, End - Start);
 
             return FinalString; 
@@ -186,7 +186,7 @@ namespace GalsaZa.CodeUpdate {
             // For " a, ,b " the result is ["a", "b"]: blank entries are dropped and each entry is
             // trimmed.
             return data
-                .Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries)
+                .Split(splitby != null && splitby.Length > 0 ? splitby : new[] { "," }, StringSplitOptions.RemoveEmptyEntries)
                 .Where(x => !string.IsNullOrWhiteSpace(x))
                 .Select(x => x.Trim()).ToArray();
         }
