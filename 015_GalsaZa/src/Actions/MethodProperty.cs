@@ -31,7 +31,7 @@ namespace Actions
 
 		public void SetMethod(MethodType method)
 		{
-			Raw.RawValue = method.Name;
+			Raw.RawValue = method?.Name ?? string.Empty;
 		}
 	}
 }
