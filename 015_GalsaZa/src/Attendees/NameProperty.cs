@@ -116,15 +116,31 @@ namespace Attendees {
         /// Returns N component or null if there is no component with such index.
         /// </summary>
         private string GetComponent(int index) {
-            // Splitting also on backslash means an escaped semicolon, like "a\;b", shifts later
-            // parts to wrong indexes.
-            string[] array1 = GetRawProperty().RawValue.Split(new[] {
-                ';', '\\'
-            });
+            // Only unescaped semicolons separate parts, so "a\;b" stays one part.
+            string[] array1 = SplitUnescaped(GetRawProperty().RawValue);
             // A part past the end gives null, e.g. index 4 of "Doe;John" is null.
             if (array1.Length <= index)
                 return null;
 			return unescaper.UnescapeValue(array1[index]);
+		}
+		/// <summary>
+		/// Splits on semicolons that are not preceded by an escaping backslash.
+		/// </summary>
+		private static string[] SplitUnescaped(string value) {
+			System.Collections.Generic.List<string> parts = new System.Collections.Generic.List<string>();
+			int start = 0;
+			for (int i = 0; i < value.Length; i++) {
+				if (value[i] == '\\') {
+					i++;
+					continue;
+				}
+				if (value[i] == ';') {
+					parts.Add(value.Substring(start, i - start));
+					start = i + 1;
+				}
+			}
+			parts.Add(value.Substring(start));
+			return parts.ToArray();
 		}
     }
 }
