@@ -42,6 +42,7 @@ namespace CalendarModel
             }
             else
             {
+                Raw.RawValue = string.Empty;
                 DateListProperty dates = new DateListProperty(Raw, Component);
                 // AddItems adds to whatever the raw value already holds rather than replacing it.
                 dates.AddItems(value);
