@@ -32,9 +32,9 @@ namespace CalendarModel
             set
             {
                 string[] text = this.GetComponents();
-                // Always three slots: code, description and extra data. Unset slots stay null and
+                // At least three slots: code, description and extra data. Unset slots stay null and
                 // are then dropped as trailing empties.
-                string[] array = new string[3];
+                string[] array = new string[Math.Max(3, text.Length)];
                 Array.Copy(text, array, text.Length);
                 array[0] = value;
                 this.SetComponents(array);
@@ -55,7 +55,7 @@ namespace CalendarModel
             set
             {
                 string[] text = this.GetComponents();
-                string[] array = new string[3];
+                string[] array = new string[Math.Max(3, text.Length)];
                 Array.Copy(text, array, text.Length);
                 array[1] = value;
                 this.SetComponents(array);
@@ -76,7 +76,7 @@ namespace CalendarModel
             set
             {
                 string[] text = this.GetComponents();
-                string[] array = new string[3];
+                string[] array = new string[Math.Max(3, text.Length)];
                 Array.Copy(text, array, text.Length);
                 array[2] = value;
                 this.SetComponents(array);
