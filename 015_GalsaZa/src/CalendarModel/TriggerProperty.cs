@@ -144,7 +144,7 @@ namespace CalendarModel
             };
             // The Z is appended as a literal without any conversion, so the DateTime must already
             // be in UTC.
-            base.Raw.RawValue = value.Value.ToString("yyyyMMddTHHmmssZ");
+            base.Raw.RawValue = value.Value.ToString("yyyyMMddTHHmmssZ", CultureInfo.InvariantCulture);
         }
     }
 }
