@@ -343,6 +343,9 @@ namespace CalendarModel
         /// </summary>
         protected void ClearOtherPreferred()
         {
+            // A property that is not in any component has no other properties to clear.
+            if (this.Container == null) return;
+
             // Collects the raw properties of every container list that holds this property, which
             // is usually just the list for this property's name.
             IEnumerable<IRawProperty> otherProperties = this.Container.Properties
@@ -354,10 +357,18 @@ namespace CalendarModel
             {
                 // Reference comparison keeps this property's own PREF in place.
                 if (p == this.RawProperty) continue;
-                // This removes a parameter named PREF, whereas the setter above stores PREF as a
-                // value of the nameless or TYPE parameter, so the two forms are handled
-                // differently.
+                // This removes a parameter named PREF, and also PREF stored as a value of the
+                // nameless parameter (as the setter above writes it) or of TYPE (as
+                // ParameterTypePropertyBase writes it); a parameter left without values goes.
                 p.Parameters.Remove("PREF");
+                foreach (string name in new[] { "", "TYPE" })
+                {
+                    IList<string> values = p.Parameters[name];
+                    if (!values.Any(v => "PREF".Equals(v, StringComparison.InvariantCultureIgnoreCase))) continue;
+                    List<string> rest = values.Where(v => !"PREF".Equals(v, StringComparison.InvariantCultureIgnoreCase)).ToList();
+                    if (rest.Count == 0) p.Parameters.Remove(name);
+                    else p.Parameters[name] = rest;
+                }
             }
         }
 
