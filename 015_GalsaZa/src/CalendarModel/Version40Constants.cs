@@ -38,6 +38,7 @@ namespace CalendarModel {
 
             // Each part becomes a one-element array; for example, familyNames "Doe" gives { "Doe"
             // }. A null part becomes { null }, not an empty array.
+            WriteName(CreateProperty<IName3>());
             GetName().SetName(new string[] { familyNames }, new string[] { givenNames }, new string[] { additionalNames },
                 new string[] { prefixes }, new string[] { suffixes });
         }
