@@ -26,8 +26,8 @@ namespace CalendarValues
 
         public void ValidateComponentCount(IComponent component, string propertyName)
         {
-            // Throws when the property is absent, because the default pair's Value is null.
-            IRawProperty rawProperty = component.Properties.FirstOrDefault(x => x.Key == propertyName).Value.FirstOrDefault();
+            // The default pair's Value is null when the property is absent.
+            IRawProperty rawProperty = component.Properties.FirstOrDefault(x => x.Key == propertyName).Value?.FirstOrDefault();
 
             if (rawProperty != null)
             {
