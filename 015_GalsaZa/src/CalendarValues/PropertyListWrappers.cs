@@ -195,7 +195,7 @@ namespace CalendarValues
         }
 
         internal TextPropertyList(Func<IRawProperty, T> fromPropertyFunc, IComponent davComponent)
-            : this(null, fromPropertyFunc, davComponent)
+            : base(fromPropertyFunc, davComponent)
         {
         }
 
