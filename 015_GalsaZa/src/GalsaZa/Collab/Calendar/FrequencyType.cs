@@ -29,7 +29,7 @@ namespace GalsaZa.Collab.Calendar
         /// <summary>
         /// Repeats every second.
         /// </summary>
-        [Values("TENTATIVE", 1)]
+        [Values("SECONDLY", 1)]
         public static FrequencyType Secondly
         {
             get { return new FrequencyType("SECONDLY", 1); }
