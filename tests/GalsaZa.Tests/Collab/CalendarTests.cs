@@ -65,5 +65,11 @@ namespace GalsaZa.Tests.Collab
             Assert.Contains("SUMMARY:Review\r\n", text);
             Assert.Contains("END:VEVENT\r\n", text);
         }
+
+        [Fact]
+        public void PeriodWithADurationInDaysIsRead()
+        {
+            Assert.Equal(System.TimeSpan.FromDays(1), TimePeriod.Parse("19970101T180000Z/P1D").Duration);
+        }
     }
 }

@@ -76,9 +76,9 @@ namespace GalsaZa.Collab.Calendar
             if (parts.Length > 1)
             {
                 string secondPart = parts[1];
-                // A second part beginning with "PT", in any case, is read as a duration. Anything
+                // A second part beginning with "P", in any case, is read as a duration. Anything
                 // else is read as an end date.
-                if (secondPart.StartsWith("PT", StringComparison.InvariantCultureIgnoreCase))
+                if (secondPart.StartsWith("P", StringComparison.InvariantCultureIgnoreCase))
                 {
                     TimeSpan parsedDuration;
                     // A bad duration leaves duration null and does not fall back to trying a date.
