@@ -8,7 +8,7 @@ namespace GalsaZa.Tests.Collab
     {
         private const string Card =
             "BEGIN:VCARD\r\nVERSION:4.0\r\nFN:Ann Lee\r\nN:Lee;Ann;;;\r\n" +
-            "TEL;TYPE=work:+1-555-0300\r\nEMAIL:ann@example.com\r\nEND:VCARD\r\n";
+            "TEL;TYPE=work:+1-555-0300\r\nEMAIL:ann@example.com\r\nTITLE:R&D <b>lead</b>\r\nEND:VCARD\r\n";
 
         [Theory]
         [InlineData(typeof(xFormatter))]
@@ -27,6 +27,7 @@ namespace GalsaZa.Tests.Collab
             Assert.Equal("+1-555-0300", back.Properties["TEL"][0].TextValue);
             Assert.Equal("work", back.Properties["TEL"][0].Parameters["TYPE"].Single(), ignoreCase: true);
             Assert.Equal("ann@example.com", back.Properties["EMAIL"][0].TextValue);
+            Assert.Equal("R&D <b>lead</b>", back.Properties["TITLE"][0].TextValue);
         }
 
         [Fact]

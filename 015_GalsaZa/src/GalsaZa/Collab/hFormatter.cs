@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.IO;
+using System.Net;
 using System.Text;
 using System.Xml.Linq;
 using HtmlAgilityPack;
@@ -197,7 +198,7 @@ namespace GalsaZa.Collab
                         // Each value of each parameter becomes its own span.type, so
                         // TYPE=work,voice yields two spans. Only the values are written as visible
                         // text. Deserialize reads all such spans back as TYPE values.
-                        typeNode.InnerHtml = (item as EscapedProperty).EscapeParameter(parameter.Name, paramValue);
+                        typeNode.InnerHtml = WebUtility.HtmlEncode((item as EscapedProperty).EscapeParameter(parameter.Name, paramValue));
 
                         itemNode.AppendChild(HtmlNode.CreateNode("\r\n\t" + tab));
                         itemNode.AppendChild(typeNode);
@@ -212,10 +213,10 @@ namespace GalsaZa.Collab
             if (name == "GEO")
             {
                 var valueNode = GetHNode("span", GeoParts[0]);
-                valueNode.InnerHtml = (item as EscapedProperty).EscapeValue(item.TextValue.Split(',').First());
+                valueNode.InnerHtml = WebUtility.HtmlEncode((item as EscapedProperty).EscapeValue(item.TextValue.Split(',').First()));
 
                 var commaNode = GetHNode("span", GeoParts[1]);
-                commaNode.InnerHtml = (item as EscapedProperty).EscapeValue(item.TextValue.Split(',')[1]);
+                commaNode.InnerHtml = WebUtility.HtmlEncode((item as EscapedProperty).EscapeValue(item.TextValue.Split(',')[1]));
 
                 itemNode.AppendChild(HtmlNode.CreateNode("\r\n\t" + tab));
                 itemNode.AppendChild(valueNode);
@@ -227,7 +228,7 @@ namespace GalsaZa.Collab
                 // For ORG, the first structured component is written with class OrgParts[0]. Every
                 // later component becomes a separate OrgParts[1] span, in order.
                 var valueNode = GetHNode("span", OrgParts[0]);
-                valueNode.InnerHtml = (item as EscapedProperty).EscapeValue(item.StructuredValue[0]);
+                valueNode.InnerHtml = WebUtility.HtmlEncode((item as EscapedProperty).EscapeValue(item.StructuredValue[0]));
 
                 itemNode.AppendChild(HtmlNode.CreateNode("\r\n\t" + tab));
                 itemNode.AppendChild(valueNode);
@@ -235,7 +236,7 @@ namespace GalsaZa.Collab
                 for (int i = 1; i < item.StructuredValue.Count(); i++)
                 {
                     var orgUnitNode = GetHNode("span", OrgParts[1]);
-                    orgUnitNode.InnerHtml = (item as EscapedProperty).EscapeValue(item.StructuredValue[i]);
+                    orgUnitNode.InnerHtml = WebUtility.HtmlEncode((item as EscapedProperty).EscapeValue(item.StructuredValue[i]));
 
                     itemNode.AppendChild(HtmlNode.CreateNode("\r\n\t" + tab));
                     itemNode.AppendChild(orgUnitNode);
@@ -248,7 +249,7 @@ namespace GalsaZa.Collab
             else
             {
                 var valueNode = GetHNode("span", "value");
-                valueNode.InnerHtml = (item as EscapedProperty).EscapeValue(item.TextValue);
+                valueNode.InnerHtml = WebUtility.HtmlEncode((item as EscapedProperty).EscapeValue(item.TextValue));
 
                 itemNode.AppendChild(HtmlNode.CreateNode("\r\n\t" + tab));
                 itemNode.AppendChild(valueNode);
@@ -269,7 +270,7 @@ namespace GalsaZa.Collab
                 {
                     var part = name == "N" ? NameParts[i] : AddressParts[i];
                     var nameNode = GetHNode("span", part);
-                    nameNode.InnerHtml = (item as EscapedProperty).EscapeValue(value);
+                    nameNode.InnerHtml = WebUtility.HtmlEncode((item as EscapedProperty).EscapeValue(value));
 
                     itemNode.AppendChild(HtmlNode.CreateNode("\r\n\t\t"));
                     itemNode.AppendChild(nameNode);
@@ -556,7 +557,7 @@ namespace GalsaZa.Collab
                     var childNodeKeyName = childNode.Attributes["class"].Value;
                     // A title, src, href or alt attribute on the child takes precedence over its
                     // text.
-                    var value = childNodeAttributes.Any() ? childNodeAttributes.First() : childNode.InnerText;
+                    var value = childNodeAttributes.Any() ? childNodeAttributes.First() : WebUtility.HtmlDecode(childNode.InnerText);
 
                     if (isOrg)
                     {
@@ -604,7 +605,7 @@ namespace GalsaZa.Collab
                     }
                 }
                 else
-                    rawValue = UnescapePropertyValue(gVersion, hProperty.InnerText);
+                    rawValue = UnescapePropertyValue(gVersion, WebUtility.HtmlDecode(hProperty.InnerText));
 
                 rawProperty.RawValue = rawValue;
             }
@@ -637,7 +638,7 @@ namespace GalsaZa.Collab
 
                 foreach (var child in typeNode)
                 {
-                    types.Add(UnescapeParameterValue(gVersion, newParameter.Name, child.InnerText));
+                    types.Add(UnescapeParameterValue(gVersion, newParameter.Name, WebUtility.HtmlDecode(child.InnerText)));
                 }
 
                 newParameter.Values = types;
@@ -667,7 +668,7 @@ namespace GalsaZa.Collab
 
             if (!resultValue.Any())
             {
-                resultValue.AddRange(childNode.ChildNodes.Where(a => a.ParentNode == childNode && a.Attributes["class"] != null && IsAttributeContains(a, "class", "value")).Select(a => a.InnerText).ToList());
+                resultValue.AddRange(childNode.ChildNodes.Where(a => a.ParentNode == childNode && a.Attributes["class"] != null && IsAttributeContains(a, "class", "value")).Select(a => WebUtility.HtmlDecode(a.InnerText)).ToList());
             }
 
             return resultValue;
