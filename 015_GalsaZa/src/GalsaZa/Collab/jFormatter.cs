@@ -308,9 +308,9 @@ namespace GalsaZa.Collab
             {
                 var structMemberValue = valueJArrayObject[i].ToString();
 
-                // A member whose text contains a comma is treated as a JSON array and its elements
-                // are joined with commas, e.g. ["a","b"] gives "a,b".
-                if (structMemberValue.Split(',').Count() > 1)
+                // A member given as a JSON array has its elements joined with commas, e.g.
+                // ["a","b"] gives "a,b".
+                if (valueJArrayObject[i].Type == JTokenType.Array)
                 {
                     var valueArray = JsonConvert.DeserializeObject<List<string>>(structMemberValue);
 
