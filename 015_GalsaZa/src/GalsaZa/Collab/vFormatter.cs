@@ -18,7 +18,7 @@ namespace GalsaZa.Collab
     {
         private static readonly string BeginKeyword = "BEGIN";
         private static readonly string EndKeyword = "END";
-        private static string currentVersion = string.Empty;
+        private string currentVersion = string.Empty;
 
         private static readonly string InvalidFormatMessage = "Can not deserialize object, invalid format. This class can deserialize only vCard and iCalendar objects from a given string.";
 
@@ -80,7 +80,7 @@ namespace GalsaZa.Collab
                 // Serialization runs before validation, so an invalid component still writes its
                 // text and only then throws, and no string is returned.
                 Serialize(mem, davComponent);
-                // Validation reads the static version field, which the Serialize call above sets
+                // Validation reads the version field, which the Serialize call above sets
                 // from the component's VERSION property.
                 ValidateSerialization(davComponent);
                 // The stream is rewound to the start so the reader sees everything that was just
@@ -141,7 +141,7 @@ namespace GalsaZa.Collab
 
             // The version is taken only from a top-level VCALENDAR or VCARD component. Nested
             // components inherit whatever version the last top-level component stored in the
-            // static field.
+            // instance field.
             if (davComponent.Properties.Count > 0 && (davComponent.Delimiter == "VCALENDAR" || davComponent.Delimiter == "VCARD"))
             {
                 // When there are several VERSION values, only the first one is used.
@@ -337,8 +337,8 @@ namespace GalsaZa.Collab
                 componentType.Equals(VCalendarComponent.ComponentName, StringComparison.InvariantCultureIgnoreCase))
             {
                 // The version is detected anew for each top-level card or calendar, and nested
-                // components reuse it. It is stored in a static field, so concurrent calls share
-                // this state.
+                // components reuse it. It is stored in an instance field, so concurrent calls on
+                // the same formatter share this state.
                 currentVersion = LineCodec.GetVersion(contentLines);
             }
 
