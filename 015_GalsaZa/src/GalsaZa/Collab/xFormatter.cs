@@ -361,10 +361,12 @@ namespace GalsaZa.Collab
 
                                                     propTypeName = reader.Name;             // <type> or <home> etc.
                                                     param.Name = propTypeName;
+                                                    bool emptyParameter = reader.IsEmptyElement;    // <type/> has no values and no end tag
+                                                    reader.Read();      // step inside <type> to its value elements
 
                                                     // Every child element under a parameter adds one
                                                     // value, in document order.
-                                                    while (reader.Name != propTypeName || reader.NodeType != XmlNodeType.EndElement)        // <home> or <type>, there still may be several values here.
+                                                    while (!emptyParameter && (reader.Name != propTypeName || reader.NodeType != XmlNodeType.EndElement))        // <home> or <type>, there still may be several values here.
                                                         // assume we need entire list
                                                         if (reader.NodeType == XmlNodeType.Element)
                                                         {
@@ -372,6 +374,8 @@ namespace GalsaZa.Collab
                                                             // reader.Name - value now, not <type>
                                                             // list will be expanded with parameter name
                                                         }
+                                                        else
+                                                            reader.Read();
 
                                                     // add all values to parameter
                                                     param.Values = list;
@@ -380,7 +384,7 @@ namespace GalsaZa.Collab
                                                     paramList.Add(param);
 
                                                     // read to the next element
-                                                    reader.Read();      // <home/> or <home>work</home>, or may be </parameters>
+                                                    if (!emptyParameter) reader.Read();      // <home/> or <home>work</home>, or may be </parameters>
                                                 }
                                                 // we are at </parameters> now.
 
@@ -437,7 +441,8 @@ namespace GalsaZa.Collab
                     }
 
                     // and read the next node
-                    reader.Read();
+                    if (!reader.Read())
+                        doWork = false;
                 }
 
                 return davComponent;
