@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace GalsaZa.WebDAV.Server.CalDav
 {
@@ -12,7 +13,7 @@ namespace GalsaZa.WebDAV.Server.CalDav
 
         internal static string FromatUtcDateTime(DateTime dateTime)
         {
-            return dateTime.ToString(CalendarUtcDateTimeFormat);
+            return dateTime.ToString(CalendarUtcDateTimeFormat, CultureInfo.InvariantCulture);
         }
     }
 }
