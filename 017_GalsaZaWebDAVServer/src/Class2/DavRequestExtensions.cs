@@ -63,8 +63,13 @@ namespace GalsaZa.WebDAV.Server.Class2
 
                     tokens.Add(token);
                     // Jumps past the matching ")"; if there is none, IndexOf gives -1, index
-                    // becomes 0 and the scan restarts from the start of the header.
+                    // becomes 0 and the scan stops.
                     index = ifHeader.IndexOf(')', end + 1) + 1;
+
+                    if (index == 0)
+                    {
+                        break;
+                    }
                 }
             }
 
