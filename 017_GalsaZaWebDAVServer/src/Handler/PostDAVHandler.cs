@@ -37,8 +37,8 @@ namespace GalsaZa.WebDAV.Server.Handler
         {
             base.ProcessRequest(rt, rs, item);
 
-            // A multipart form upload is handled first; when it succeeds, processing continues to
-            // the office check below rather than returning.
+            // A multipart form upload is handled first; when it succeeds, the multistatus response
+            // already written is kept and processing returns.
             if (IsMultipart(request)) // HTML Multipart POST Form
             {
                 rs.ContentType = "text/html";
@@ -50,6 +50,8 @@ namespace GalsaZa.WebDAV.Server.Handler
                     SetStatus(response.Code, response.Description);
                     return;
                 }
+
+                return;
             }
 
             // After a multipart upload, an office request would read a body that the form parser
@@ -132,8 +134,7 @@ namespace GalsaZa.WebDAV.Server.Handler
             }
             else
             {
-                // A POST that is neither an upload nor an office call, or an upload that
-                // succeeded, ends with a plain 200.
+                // A POST that is neither an upload nor an office call ends with a plain 200.
                 SetStatus(200, "OK");
             }
         }
