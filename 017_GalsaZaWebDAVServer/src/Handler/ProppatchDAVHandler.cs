@@ -174,7 +174,7 @@ namespace GalsaZa.WebDAV.Server.Handler
                     response = ChangeProperties(item, out updatedLiveProps);
 
                     // Automatically check in if resource was automatically checked-out and is unlocked.
-                    if (!checkedOut && l != null && l.ActiveLocks.Length == 0)
+                    if (!checkedOut && (l == null || l.ActiveLocks.Length == 0))
                     {
                         WebDAVResponse checkInResponse = verItem.CheckIn(out versionURL);
                         if (!checkInResponse.IsSuccess)
