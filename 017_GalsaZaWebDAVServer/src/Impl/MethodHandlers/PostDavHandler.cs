@@ -59,12 +59,13 @@ namespace GalsaZa.WebDAV.Server.Impl.MethodHandlers
                 return;
             }
 
-            // The multipart upload runs first, and processing then continues into the calendar,
-            // office and default branches below. Those branches still run after an upload.
+            // The multipart upload runs first, and processing ends there. The calendar,
+            // office and default branches below do not run after an upload.
             if (isMultipart(context.Request))
             {
                 context.Response.ContentType = "application/html";
                 await processMultipartRequestAsync(context, item);
+                return;
             }
 
             // The calendar check comes before the office check, so a calendar item never reaches
