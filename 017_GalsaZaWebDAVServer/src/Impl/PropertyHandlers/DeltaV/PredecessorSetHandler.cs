@@ -27,6 +27,7 @@ namespace GalsaZa.WebDAV.Server.Impl.PropertyHandlers.DeltaV
                 // For a checked-out item, the walk starts from the version it was checked out
                 // from.
                 version = await verItem.VersionHistory.GetCurrentVersionAsync();
+                predecessors.Add(version);
             }
 
             // Walks the predecessor chain back to the root. For a chain v1<-v2<-v3 starting at v3,
