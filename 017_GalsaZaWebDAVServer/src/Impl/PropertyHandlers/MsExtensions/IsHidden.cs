@@ -18,8 +18,8 @@ namespace GalsaZa.WebDAV.Server.Impl.PropertyHandlers.MsExtensions
         /// </summary>
         public override bool AppliesTo(IHierarchyItem item)
         {
-            // Reported only for collections; other IMsItem items get no ishidden property.
-            return item is IMsItem && item is IItemCollection;
+            // Reported for all IMsItem items, both files and collections.
+            return item is IMsItem;
         }
 
         /// <summary>
