@@ -41,13 +41,14 @@ namespace GalsaZa.WebDAV.Server.Impl.RPCHandlers
 			if (verItem != null)
 			{
 				IHistory verHistory = verItem.VersionHistory;
-				// The history is read before the item is put under version control, so for a newly
-				// versioned item it stays null and the next condition checks it out.
+				// The history is read before the item is put under version control, so a newly
+				// versioned item counts as versioned here and the next condition checks it out.
+				bool versioned = verHistory != null || engine.AutoPutUnderVersionControl;
 				if (verHistory == null && engine.AutoPutUnderVersionControl)
 					await verItem.PutUnderVersionControlAsync(true);				
 
-                // An item that already had history and is already checked out is left as is.
-                if (verHistory == null || !verItem.IsCheckedOut)
+                // An item that is not under version control or is already checked out is left as is.
+                if (versioned && !verItem.IsCheckedOut)
 				{
 					await verItem.CheckOutAsync(false);
 				}
