@@ -26,7 +26,7 @@ namespace GalsaZa.WebDAV.Server.Impl.ReportHandlers
             // A versionable item only counts when it already has a history; a history item counts
             // on its own.
             return (item is IVersionableItem && ((IVersionableItem)item).VersionHistory != null) || 
-                    (item is IHistory);
+                    (item is IHistory) || (item is IVersion);
         }
 
         /// <summary>
