@@ -1,4 +1,9 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
+using GalsaZa.WebDAV.Server;
 using Xunit;
 
 namespace GalsaZa.Tests.Engine
@@ -68,10 +73,30 @@ namespace GalsaZa.Tests.Engine
 
             var ctx = await Dav.Send(root, "POST", "/docs/", body, "Content-Type", "multipart/form-data; boundary=XyZ");
 
+            Assert.Equal(207, ctx.Response.StatusCode);
             var up = (MemFile)((MemFolder)root.Children[0]).Children.Find(c => c.Name == "up.txt");
             Assert.Equal("uploaded\r\ndata", up.Text);
             Assert.Equal("text/x-up", up.ContentType);
             Assert.Equal(3, ((MemFolder)root.Children[0]).Children.Count);
+
+            // a network stream may hand the body over a few bytes at a time
+            root = Dav.Tree();
+            var request = new TrickleRequest { Method = "POST", Url = "/docs/", Type = "multipart/form-data; boundary=XyZ", Body = Encoding.UTF8.GetBytes(body) };
+            await Dav.Send(new DavEngineAsync(), new TestContext(root, request));
+            Assert.Equal("uploaded\r\ndata", ((MemFile)((MemFolder)root.Children[0]).Children.Find(c => c.Name == "up.txt")).Text);
+        }
+
+        private class TrickleRequest : TestRequest
+        {
+            private Stream input;
+            public override Stream InputStream => input ??= new TrickleStream(Body);
+        }
+
+        private class TrickleStream : MemoryStream
+        {
+            public TrickleStream(byte[] body) : base(body) { }
+            public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, 3));
+            public override Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken token) => Task.FromResult(Read(buffer, offset, count));
         }
     }
 }

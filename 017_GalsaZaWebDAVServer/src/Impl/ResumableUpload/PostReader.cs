@@ -199,14 +199,19 @@ namespace GalsaZa.WebDAV.Server.Impl.ResumableUpload
             // enough.
             int toRead = System.Math.Max(0, count + separator.Length - readCachedDataLength);
 
-            int read = await inputStream.ReadAsync(readCachedData, readCachedDataLength, toRead);
-            // ReadLineAsync uses this flag to tell the end of input apart from an empty line.
-            if (read == 0)
+            int read;
+            do
             {
-                inputStreamEnded = true;
-            }
+                read = await inputStream.ReadAsync(readCachedData, readCachedDataLength, toRead);
+                // ReadLineAsync uses this flag to tell the end of input apart from an empty line.
+                if (read == 0)
+                {
+                    inputStreamEnded = true;
+                }
 
-            readCachedDataLength += read;
+                readCachedDataLength += read;
+                toRead -= read;
+            } while (read > 0 && toRead > 0);
             int index = IndexOf(readCachedData, separator, 0, readCachedDataLength);
 
             // Hand out only the bytes before the separator. The separator stays cached unless
@@ -235,13 +240,18 @@ namespace GalsaZa.WebDAV.Server.Impl.ResumableUpload
 
             int toRead = System.Math.Max(0, count + separator.Length - readCachedDataLength);
 
-            int read = inputStream.Read(readCachedData, readCachedDataLength, toRead);
-            if (read == 0)
+            int read;
+            do
             {
-                inputStreamEnded = true;
-            }
+                read = inputStream.Read(readCachedData, readCachedDataLength, toRead);
+                if (read == 0)
+                {
+                    inputStreamEnded = true;
+                }
 
-            readCachedDataLength += read;
+                readCachedDataLength += read;
+                toRead -= read;
+            } while (read > 0 && toRead > 0);
             int index = IndexOf(readCachedData, separator, 0, readCachedDataLength);
 
             int toReturn = (index >= 0) ? System.Math.Min(count, index) : System.Math.Min(count, readCachedDataLength);
