@@ -78,6 +78,10 @@ namespace GalsaZa.WebDAV.Server.Impl.Util
                     {
                         addUpdatedProperties(setProps, delProps, multistatus, updatedProperties);
                     }
+                    else
+                    {
+                        updatedProperties.UnionWith(setProps.Select(p => p.QualifiedName).Union(delProps));
+                    }
                 }
             }
             catch (MultistatusException mex)
