@@ -51,14 +51,15 @@ namespace GalsaZa.WebDAV.Server.Impl.RPCHandlers
             // The url_list parameter comes as "[url1;url2;...]". Trimming the brackets and
             // splitting on ';' gives one entry per URL. Because the trim stops at the first
             // character that isn't a bracket, quote characters inside the list are left in each
-            // entry.
+            // entry and trimmed from it below.
             string[] urlList = Param("url%5flist").Trim('[', ']').Split(';');
 
             List<IFile> docs = new List<IFile>();
             List<IFolder> folders = new List<IFolder>();
 
-            foreach (string u in urlList)
+            foreach (string entry in urlList)
             {
+                string u = entry.Trim('"');
                 // If an entry doesn't parse as an absolute URI, the path stays empty and the
                 // lookup runs on "" rather than the request being aborted.
                 string path = "";
