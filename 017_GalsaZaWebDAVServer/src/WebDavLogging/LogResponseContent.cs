@@ -92,13 +92,13 @@ namespace WebDavLogging
                 {
                     string strVal = Headers[headerName];
 
-                    if (headerName.Equals(LocalizedText.LHAauthorization, StringComparison.OrdinalIgnoreCase) &&
-                        strVal.StartsWith(LocalizedText.LHAnagotiate, StringComparison.OrdinalIgnoreCase))      //do not log Auth header content
+                    if (headerName.Equals(LocalizedText.LHAauthorization, StringComparison.OrdinalIgnoreCase))      //do not log Auth header content
                     {
-                        // Keeps the first 6 characters of the header value and replaces every
+                        // Keeps up to the first 6 characters of the header value and replaces every
                         // remaining character with one '*', so the logged length matches the real
                         // length; a 20-character value logs 6 characters plus 14 asterisks.
-                        requestHeaders.AppendFormat(LocalizedText.RequestHeaderHidden, headerName, strVal.Substring(0, 6), new string('*', strVal.Length - 6));
+                        int shown = Math.Min(6, strVal.Length);
+                        requestHeaders.AppendFormat(LocalizedText.RequestHeaderHidden, headerName, strVal.Substring(0, shown), new string('*', strVal.Length - shown));
                     }
                     else
                     {
