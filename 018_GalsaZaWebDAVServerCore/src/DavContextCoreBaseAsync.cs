@@ -249,7 +249,7 @@ namespace Adapters
         {
             get
             {
-                return "keep-alive".Equals((string)this.response.Headers["Connection"], StringComparison.OrdinalIgnoreCase);
+                return !this.response.HttpContext.RequestAborted.IsCancellationRequested;
             }
         }
 
