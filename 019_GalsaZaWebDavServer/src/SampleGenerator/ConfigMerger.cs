@@ -171,9 +171,20 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
             foreach (XmlElement sourceEl in sourceNodes)
             {
                 var newEl = (XmlElement)destParent.OwnerDocument.ImportNode(sourceEl, true);
+                XmlElement existingEl = findExisting(parentEl, sourceEl, keys);
+                if (existingEl != null && insertInto == PlaceToInsert.Front)
+                {
+                    // A rule that must come first is moved to the head rather than replaced in place.
+                    parentEl.RemoveChild(existingEl);
+                    existingEl = null;
+                }
                 // With Front, each node is put at the head in turn, so several Front imports end
                 // up in reverse of their template order.
-                if (insertInto == PlaceToInsert.Front && parentEl.FirstChild != null)
+                if (existingEl != null)
+                {
+                    parentEl.ReplaceChild(newEl, existingEl);
+                }
+                else if (insertInto == PlaceToInsert.Front && parentEl.FirstChild != null)
                 {
                     parentEl.InsertBefore(newEl, parentEl.FirstChild);
                 }
@@ -181,12 +192,29 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                 {
                     parentEl.AppendChild(newEl);
                 }
-                // The keys only shape the logged path; children are always added and never
-                // compared against existing ones, so merging twice duplicates entries.
+                // A child whose name and key attributes match an existing one replaces it;
+                // other children are added.
                 logMessage("Appended " + getPath(newEl, keys));
 
                 importAllComments(sourceEl, newEl);
             }
+        }
+
+        /// <summary>
+        /// Finds a child of <paramref name="parentEl"/> with the same name and key attribute values as <paramref name="sourceEl"/>.
+        /// </summary>
+        private XmlElement findExisting(XmlElement parentEl, XmlElement sourceEl, string[] keys)
+        {
+            if (keys == null || !keys.Any(k => sourceEl.HasAttribute(k)))
+                return null;
+            foreach (XmlNode child in parentEl.ChildNodes)
+            {
+                var childEl = child as XmlElement;
+                if (childEl != null && childEl.LocalName == sourceEl.LocalName
+                    && keys.All(k => childEl.GetAttribute(k) == sourceEl.GetAttribute(k)))
+                    return childEl;
+            }
+            return null;
         }
 
         /// <summary>
@@ -322,10 +350,8 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                 // The destination XML has an extension element, merge them
                 else
                 {
-                    // Only the first child element of the template's system.net is merged; any
-                    // further children are dropped.
-                    XmlElement newChildItem = sourceExtension.SelectSingleNode("*") as XmlElement;
-                    if (newChildItem != null)
+                    // Each child element of the template's system.net is merged.
+                    foreach (XmlElement newChildItem in sourceExtension.SelectNodes("*"))
                     {
                         XmlElement newItem = (XmlElement)destDoc.ImportNode(newChildItem, true);
                         destExtension.AppendChild(newItem);

@@ -49,6 +49,26 @@ namespace GalsaZa.Mono.Tests.VisualStudio
         }
 
         [Fact]
+        public void HandlerAlreadyInWebConfigIsReplaced()
+        {
+            Ui.Run(() =>
+            {
+                VisualStudioHost vs = new VisualStudioHost("15.0");
+                Project project = Studio.OpenWebApp(vs);
+                string webConfig = Path.Combine(Path.GetDirectoryName(project.FullName), "Web.config");
+                File.WriteAllText(webConfig, File.ReadAllText(webConfig).Replace("</configuration>",
+                    "<system.webServer><handlers><add name=\"Old\" path=\"*\" verb=\"*\" type=\"Old.DavHandler, Old\" /></handlers></system.webServer></configuration>"));
+
+                Assert.True(Studio.Generate(Generator(project)));
+
+                // IIS refuses two handlers for the same verb and path
+                string config = File.ReadAllText(webConfig);
+                Assert.Contains("WebApp.WebDAVServerImpl.DavHandler\"", config);
+                Assert.DoesNotContain("Old.DavHandler", config);
+            });
+        }
+
+        [Fact]
         public void FailureRollsTheProjectBack()
         {
             Ui.Run(() =>
