@@ -94,24 +94,36 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                                   FILEGROWTH = 5 )", dbName, dataDir.Replace("'", "''"));
                 cmd.ExecuteNonQuery();
 
-                conn.ChangeDatabase(dbName);
-
-                string sql = File.ReadAllText(Path.Combine(paramsObject.OutputDir, "db.sql"));
-                // Splits on every "GO", case-sensitive and not only on separator lines, so the
-                // text "GO" inside an identifier or string also cuts a statement.
-                foreach (string statement in Regex.Split(sql, "GO", RegexOptions.Singleline))
+                try
                 {
-                    // The script's own USE and CREATE DATABASE statements are skipped because the
-                    // connection already points at the generated database.
-                    if (statement.Trim().StartsWith("USE") ||
-                        statement.Trim().StartsWith("CREATE DATABASE"))
-                    {
-                        continue;
-                    }
+                    conn.ChangeDatabase(dbName);
 
-                    logMessage("Executing " + (statement.Length > 100 ? statement.Substring(0, 100) + "..." : statement));
-                    cmd.CommandText = statement;
+                    string sql = File.ReadAllText(Path.Combine(paramsObject.OutputDir, "db.sql"));
+                    // Splits only on lines that hold "GO" alone (case-sensitive), so the text "GO"
+                    // inside an identifier or string does not cut a statement.
+                    foreach (string statement in Regex.Split(sql, @"^\s*GO\s*$", RegexOptions.Multiline))
+                    {
+                        // The script's own USE and CREATE DATABASE statements are skipped because the
+                        // connection already points at the generated database.
+                        if (statement.Trim().StartsWith("USE") ||
+                            statement.Trim().StartsWith("CREATE DATABASE"))
+                        {
+                            continue;
+                        }
+
+                        logMessage("Executing " + (statement.Length > 100 ? statement.Substring(0, 100) + "..." : statement));
+                        cmd.CommandText = statement;
+                        cmd.ExecuteNonQuery();
+                    }
+                }
+                catch
+                {
+                    // A failed script leaves no database behind to hold the file for the next attempt.
+                    conn.ChangeDatabase("master");
+                    cmd.CommandText = "DECLARE @drop nvarchar(300) = N'DROP DATABASE ' + QUOTENAME(@dbname); EXEC(@drop);";
+                    cmd.Parameters.AddWithValue("@dbname", dbName);
                     cmd.ExecuteNonQuery();
+                    throw;
                 }
 
                 logMessage("Detaching db ...");
