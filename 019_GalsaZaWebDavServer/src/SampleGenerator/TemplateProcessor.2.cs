@@ -23,6 +23,11 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
         /// </summary>
         List<string> directoriesBefore = new List<string>();
 
+        /// <summary>
+        /// Content of config files that existed before merging; RollBack writes it back.
+        /// </summary>
+        Dictionary<string, string> originalConfigs = new Dictionary<string, string>();
+
         private Action<string> _onMessage;
         public Dictionary<string, string> FilesGenerated = new Dictionary<string, string>();
 
@@ -62,7 +67,7 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
 
             // Files of this folder keep their subfolder under the project root; the checks above
             // move other .aspx pages and web.config to the root itself.
-            if (dirName == CONST_AjaxFileBrowser)
+            if (dirName == CONST_AjaxFileBrowser && processingParams.ProjectRootFolder != null)
             {
                 filePath = Path.Combine(processingParams.ProjectRootFolder, "AjaxFileBrowser\\" + Path.GetFileName(filePath));
             }
@@ -164,6 +169,9 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                         {
                             // An existing config file is merged with the new content instead of
                             // overwritten, so existing settings are kept.
+                            // Only content from before this run is restored by RollBack.
+                            if (!FilesGenerated.ContainsValue(outputPath))
+                                originalConfigs[outputPath] = File.ReadAllText(outputPath);
                             content = new ConfigMerger().MergeConfig(File.ReadAllText(outputPath), content, logMessage);
                             mergeWebConfig = true;
                         }
@@ -463,9 +471,15 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                 try
                 {
                     logMessage(file.Value);
-                    File.Delete(file.Value);
+                    if (originalConfigs.ContainsKey(file.Value))
+                        File.WriteAllText(file.Value, originalConfigs[file.Value]);
+                    else
+                        File.Delete(file.Value);
                 }
                 catch (UnauthorizedAccessException)
+                {
+                }
+                catch (IOException)
                 {
                 }
                 var directory = Path.GetDirectoryName(file.Value);
