@@ -251,10 +251,9 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                             int end = FindLastNullConditionalOperatorIndex(currLine, start, index);
                             var replaceString = ReplaceNullConditionalOperator(currLine.Substring(index, end - index));
                             currLine = currLine.Remove(index, end - index).Insert(index, replaceString);
-                            // The next search starts from the original "?." position plus the
-                            // replacement length. This assumes the replacement begins near start,
-                            // which holds because index is at or before start.
-                            searchPos = start + replaceString.Length;
+                            // The next search starts right after the replacement, which begins at
+                            // index, at or before the "?." position.
+                            searchPos = index + replaceString.Length;
                         }
                         buf += currLine + Environment.NewLine;
                     }
@@ -722,7 +721,7 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                 var nextChar = fileContent[pos];
                 // Only "Async" followed by whitespace or an allowed character is removed, so
                 // identifiers like "AsyncResult" stay as they are. In .aspx content only ')'
-                // counts, which limits renaming to call sites such as "LoadAsync()".
+                // counts, which limits renaming to references such as "(LoadAsync)".
                 if (!char.IsWhiteSpace(nextChar) && Array.IndexOf(allowedCharAfterAsync, nextChar) == -1)
                 {
                     continue;
@@ -1134,6 +1133,10 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
                         fileInfo.Delete();
                 }
                 catch (UnauthorizedAccessException)
+                {
+                    // Try to delete next file.
+                }
+                catch (IOException)
                 {
                     // Try to delete next file.
                 }
