@@ -1,6 +1,7 @@
 using System.Xml;
 using System.Text;
 using System.Collections.Generic;
+using System.Linq;
 using System;
 
 namespace GalsaZa.WebDav.Server.SampleGenerator8_1_5257
@@ -141,17 +142,42 @@ namespace GalsaZa.WebDav.Server.SampleGenerator8_1_5257
             foreach (XmlElement el in nodeList)
             {
                 var newEl = (XmlElement)destParent.OwnerDocument.ImportNode(el, true);
+                // A node whose name and key attributes match an existing one replaces it; a rule
+                // that must come first is moved to the head instead.
+                var existing = findExisting(dest, el, keys);
+                if (existing != null && insertInto == PlaceToInsert.Front)
+                {
+                    dest.RemoveChild(existing);
+                    existing = null;
+                }
                 // Front insertion puts each node before the current first child, so several front
                 // nodes end up in reverse source order.
-                if (insertInto == PlaceToInsert.Front && dest.FirstChild != null)
+                if (existing != null)
+                    dest.ReplaceChild(newEl, existing);
+                else if (insertInto == PlaceToInsert.Front && dest.FirstChild != null)
                     dest.InsertBefore(newEl, dest.FirstChild);
                 else
                     dest.AppendChild(newEl);
                 logMessage("Appended " + getPath(newEl, keys));
-                // Source nodes are imported as new nodes and never matched by keys, so running the
-                // merge twice on the same destination adds duplicates.
                 importAllComments(el, newEl);
             }
+        }
+
+        /// <summary>
+        /// Finds a child of <paramref name="dest"/> with the same name and key attribute values as <paramref name="el"/>.
+        /// </summary>
+        private XmlElement findExisting(XmlElement dest, XmlElement el, string[] keys)
+        {
+            if (keys == null || !keys.Any(k => el.HasAttribute(k)))
+                return null;
+            foreach (XmlNode child in dest.ChildNodes)
+            {
+                var childEl = child as XmlElement;
+                if (childEl != null && childEl.LocalName == el.LocalName
+                    && keys.All(k => childEl.GetAttribute(k) == el.GetAttribute(k)))
+                    return childEl;
+            }
+            return null;
         }
 
         /// <summary>
@@ -277,11 +303,16 @@ namespace GalsaZa.WebDav.Server.SampleGenerator8_1_5257
                 }
                 else
                 {
-                    // Only the first child of the source system.net is appended; if that child is
-                    // not an element, the import call receives null.
-                    var firstChild = systemNet.FirstChild as XmlElement;
-                    var node = (XmlElement)docDest.ImportNode(firstChild, true);
-                    destSystemNet.AppendChild(node);
+                    // Each element child of the source system.net is appended; whitespace and
+                    // other non-element children are skipped.
+                    foreach (XmlNode child in systemNet.ChildNodes)
+                    {
+                        var firstChild = child as XmlElement;
+                        if (firstChild == null)
+                            continue;
+                        var node = (XmlElement)docDest.ImportNode(firstChild, true);
+                        destSystemNet.AppendChild(node);
+                    }
                 }
             }
 
