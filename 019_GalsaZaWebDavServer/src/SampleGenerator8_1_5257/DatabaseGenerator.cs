@@ -84,23 +84,35 @@ namespace GalsaZa.WebDav.Server.SampleGenerator8_1_5257
 
                 cmd.ExecuteNonQuery();
 
-                connection.ChangeDatabase(uniqueDbName);
-
-                string dbSql = File.ReadAllText(Path.Combine(paramsObject.OutputDir, "db.sql"));
-
-                // Splits on every "GO" text, including inside words or strings, and is case
-                // sensitive.
-                foreach (string s in Regex.Split(dbSql, "GO", RegexOptions.Singleline))
+                try
                 {
-                    // USE and CREATE DATABASE batches are skipped because the script must run
-                    // inside the database just created.
-                    if (s.Trim().StartsWith("USE") || s.Trim().StartsWith("CREATE DATABASE"))
-                        continue;
+                    connection.ChangeDatabase(uniqueDbName);
 
-                    logMessage("Executing " + (s.Length > 100 ? s.Substring(0, 100) + "..." : s));
+                    string dbSql = File.ReadAllText(Path.Combine(paramsObject.OutputDir, "db.sql"));
 
-                    cmd.CommandText = s;
+                    // Splits only on lines that hold "GO" alone (case sensitive), so "GO" inside
+                    // words or strings does not cut a statement.
+                    foreach (string s in Regex.Split(dbSql, @"^\s*GO\s*$", RegexOptions.Multiline))
+                    {
+                        // USE and CREATE DATABASE batches are skipped because the script must run
+                        // inside the database just created.
+                        if (s.Trim().StartsWith("USE") || s.Trim().StartsWith("CREATE DATABASE"))
+                            continue;
+
+                        logMessage("Executing " + (s.Length > 100 ? s.Substring(0, 100) + "..." : s));
+
+                        cmd.CommandText = s;
+                        cmd.ExecuteNonQuery();
+                    }
+                }
+                catch
+                {
+                    connection.ChangeDatabase("master");
+                    // A failed script leaves no database behind to hold the file for the next attempt.
+                    cmd.CommandText = "DECLARE @drop nvarchar(300) = N'DROP DATABASE ' + QUOTENAME(@dbname); EXEC(@drop);";
+                    cmd.Parameters.AddWithValue("@dbname", uniqueDbName);
                     cmd.ExecuteNonQuery();
+                    throw;
                 }
 
                 logMessage("Detaching db ...");
