@@ -19,11 +19,16 @@ namespace GalsaZa.WebDav.Server.SampleGenerator8_1_5257
         {
             content = string.Empty;
             location = string.Empty;
-            if (File.Exists(requestFileName))
+            string path = requestFileName;
+            if (!File.Exists(path) && requestFileName != null && !string.IsNullOrEmpty(this.TemplateFile))
             {
-                // The path is read as given, relative to the current directory, not to the
-                // template folder.
-                content = File.ReadAllText(requestFileName);
+                path = Path.Combine(Path.GetDirectoryName(this.TemplateFile), requestFileName);
+            }
+            if (File.Exists(path))
+            {
+                // The path is read as given, relative to the current directory, and otherwise
+                // relative to the template folder.
+                content = File.ReadAllText(path);
                 return true;
             }
             return false;
