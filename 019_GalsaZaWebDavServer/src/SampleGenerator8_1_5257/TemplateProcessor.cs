@@ -266,7 +266,7 @@ namespace GalsaZa.WebDav.Server.SampleGenerator8_1_5257
                                 var endIndex = FindLastNullConditionalOperatorIndex(lineFixed, startSearch, startIndex);
                                 var fixedExpression = ReplaceNullConditionalOperator(lineFixed.Substring(startIndex, endIndex - startIndex));
                                 lineFixed = lineFixed.Remove(startIndex, endIndex - startIndex).Insert(startIndex, fixedExpression);
-                                startSearch += fixedExpression.Length;
+                                startSearch = startIndex + fixedExpression.Length;
                             }
 
                             // Every line, the last one included, gets Environment.NewLine
@@ -1152,11 +1152,13 @@ namespace GalsaZa.WebDav.Server.SampleGenerator8_1_5257
                 try
                 {
                     logMessage(item.Value);
-                    // A file that cannot be deleted because of permissions is skipped. Other
-                    // exceptions stop the rollback.
+                    // A file that cannot be deleted because of permissions or a lock is skipped.
                     File.Delete(item.Value);
                 }
                 catch (UnauthorizedAccessException)
+                {
+                }
+                catch (IOException)
                 {
                 }
                 string relativeDir = Path.GetDirectoryName(item.Value);
