@@ -135,8 +135,9 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
         {
             if (ckBoxAllowAnonymousAccess.IsChecked.Value)
             {
-                // Stored exactly as typed. A browsed account already carries its "DOMAIN\" prefix.
-                pParams.AnonymousUserLogin = tbAccountName.Text;
+                // A chosen account is stored exactly as typed (a browsed one already carries its
+                // "DOMAIN\" prefix); otherwise the generated new account name is stored.
+                pParams.AnonymousUserLogin = rbUseFollowingAccount.IsChecked.Value ? tbAccountName.Text : generatedAccountName;
                 pParams.AnonymousUserPassword = tbPassword.Text;
             }
             else
@@ -259,6 +260,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
         /// </summary>
         private static readonly Dictionary<string, List<string>> domainsUsers = new Dictionary<string, List<string>>();
         int localMachineInd;
+        string generatedAccountName;
 
         const string rbCreateNewWindowsAccountText = "Create new Windows account for anonymous access: <USERNAME>";
         private void GenerateUserList(string selected)
@@ -290,11 +292,14 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
             int i = 1;
             // Appends 1, 2, … until the name is not among the entry's users. If WebDAV_anonymous
             // and WebDAV_anonymous1 exist, the suggestion is WebDAV_anonymous2.
-            while (domainsUsers[selected].Contains(tmp))
+            List<string> users;
+            domainsUsers.TryGetValue(selected, out users);
+            while (users != null && users.Contains(tmp))
             {
                 tmp = defaultUserName + (i++).ToString();
             }
-            rbCreateNewWindowsAccount.Content = rbCreateNewWindowsAccountText.Replace("<USERNAME>", selected + "\\" + tmp);
+            generatedAccountName = selected + "\\" + tmp;
+            rbCreateNewWindowsAccount.Content = rbCreateNewWindowsAccountText.Replace("<USERNAME>", generatedAccountName);
         }
 
         private void cmbDomains_SelectedIndexChanged(object sender, EventArgs e)
