@@ -89,11 +89,20 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
                     cbDigest.IsEnabled = enabled;
                     cbMsofba.IsEnabled = enabled;
                 }
+                else if (!pParams.IsNetCore)
+                {
+                    bool enabled = rbFormsCookies.IsChecked.Value;
+                    bool aclFormsMode = pParams.ACL && String.Equals(pParams.WebConfigAuthMode, "Forms", StringComparison.InvariantCultureIgnoreCase);
+                    cbBasic.IsEnabled = enabled;
+                    cbDigest.IsEnabled = enabled && (!aclFormsMode || pParams.CalDav || pParams.CardDav);
+                    cbMsofba.IsEnabled = enabled && !aclFormsMode && wizardType != WizardType.CalDAVCardDAVServer;
+                }
 
                 if (pParams.IsNetCore)
                 {
-                    cbMsofba.IsEnabled = cbMsofba.IsEnabled = true; // IIS Express supports it
-                    cbMsofba.IsChecked = true;
+                    bool msofbaAllowed = wizardType != WizardType.CalDAVCardDAVServer;
+                    cbMsofba.IsEnabled = msofbaAllowed; // IIS Express supports it
+                    cbMsofba.IsChecked = msofbaAllowed;
                     cbBasic.IsEnabled = cbDigest.IsEnabled =  false;
                     cbBasic.IsChecked = cbDigest.IsChecked = false;
                 }
@@ -116,10 +125,10 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
         /// </summary>
         private void EnableOrDisableCheckButtons()
         {
-            // Basic and Digest follow only the Forms/Cookies selection here, and ignore the
-            // membership-provider and ACL checks made in Entering.
-            cbBasic.IsEnabled = rbFormsCookies.IsChecked.Value;
-            cbDigest.IsEnabled = rbFormsCookies.IsChecked.Value;
+            // Basic and Digest are disabled when Forms/Cookies is not selected, and keep any
+            // restriction already applied to them.
+            cbBasic.IsEnabled = rbFormsCookies.IsChecked.Value && cbBasic.IsEnabled;
+            cbDigest.IsEnabled = rbFormsCookies.IsChecked.Value && cbDigest.IsEnabled;
         }
 
         /// <summary>
