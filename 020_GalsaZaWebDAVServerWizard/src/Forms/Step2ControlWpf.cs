@@ -80,8 +80,9 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
 
             // Only enabled boxes are restored from the saved parameters. Disabled ones remain
             // forced unchecked whatever was chosen before.
-            if (ckBoxAcl.IsEnabled)
-                ckBoxAcl.IsChecked = pParams.ACL;
+            ckBoxAcl.IsChecked = ckBoxAcl.IsEnabled && pParams.ACL;
+            if (!ckBoxCS.IsEnabled)
+                ckBoxCS.IsChecked = false;
             if (ckBoxDeltav.IsEnabled)
                 ckBoxDeltav.IsChecked = pParams.DeltaV;
             ckBoxDasl.IsChecked = pParams.DASL;
