@@ -66,6 +66,10 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
             // remains.
             this.rbReactJs.Visible =
             this.rbVueJs.Visible = !pParams.GSuite;
+            if (pParams.GSuite)
+            {
+                this.rbJQuery.Checked = true;
+            }
         }
 
         protected override void Dispose(bool disposing)
