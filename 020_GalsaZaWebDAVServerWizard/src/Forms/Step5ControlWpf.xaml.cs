@@ -53,8 +53,13 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
 		public override void Entering()
 		{
 			// With GSuite set, only jQuery stays visible. A Vue.js or React choice made earlier
-			// can still be submitted.
+			// is replaced by jQuery.
 			rbReactJs.Visibility = rbVueJs.Visibility = !pParams.GSuite ? Visibility.Visible : Visibility.Collapsed;
+			if (pParams.GSuite && (rbReactJs.IsChecked.Value || rbVueJs.IsChecked.Value))
+			{
+				rbReactJs.IsChecked = rbVueJs.IsChecked = false;
+				rbJQuery.IsChecked = true;
+			}
 		}
 
 
