@@ -84,6 +84,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
         /// </summary>
         private void FillParamsAndLayoutControls()
         {
+            this._browseUrl = null;
             this.pParams.BrowseUrl = this.GetBrowseUrl();
             // The label always ends in exactly one slash. A null browse URL shows as "/".
             this.lbBrowseUrl.Text = this.pParams.BrowseUrl?.TrimEnd('/') + "/";
