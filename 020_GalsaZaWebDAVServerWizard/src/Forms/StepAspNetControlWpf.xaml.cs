@@ -81,6 +81,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
 						// Both the project property and the displayed URLs are updated before the
 						// layout is refreshed.
 						project.Properties.Item("WebApplication.DevelopmentServerVPath").Value = "/";
+						_browseUrl = null;
 						FillParamsAndLayoutControls();
 					}
 				}
@@ -117,7 +118,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
 		{
 			browseUrl = !string.IsNullOrEmpty(browseUrl) ? browseUrl : GetBrowseUrl();
 			// find index of third ocurrense of '/'.
-			int index = browseUrl.IndexOf('/', 8);
+			int index = browseUrl?.Length >= 8 ? browseUrl.IndexOf('/', 8) : -1;
 			// If there is no '/' after the host, the whole URL is taken as the root.
 			if (index == -1)
 				return browseUrl;
@@ -173,7 +174,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
 		{
 			string url = GetBrowseUrl();
 
-			int index = url.IndexOf('/', 8);
+			int index = url?.Length >= 8 ? url.IndexOf('/', 8) : -1;
 			if (index == -1)
 				return false;
 
