@@ -289,7 +289,10 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
             try
             {
                 if (ViewIsLast)
+                {
                     this.Close();
+                    return;
+                }
 
                 // A step whose settings are rejected keeps the wizard on that step.
                 if (!CurrentView.SetSettings())
