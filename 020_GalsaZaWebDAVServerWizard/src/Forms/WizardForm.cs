@@ -386,7 +386,10 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
             {
                 // "Finish" button is an actual Close button.
                 if (ViewIsLast)
+                {
                     Close();
+                    return;
+                }
 
                 //Handle move to next step event.
                 if (!CurrentView.SetSettings()) return;
