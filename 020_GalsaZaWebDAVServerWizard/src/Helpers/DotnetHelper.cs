@@ -38,7 +38,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Helpers
                         // The prefix plus one space is 25 characters, so the version starts at
                         // index 25. For example, "Microsoft.AspNetCore.App 6.0.25 [path]" yields
                         // "6.0".
-                        string version = ev.Data.Substring(25, 3);
+                        string version = string.Join(".", ev.Data.Substring(25).Split(' ')[0].Split('.').Take(2));
                         if (!versions.Contains(version))
                         {
                             // Several patch versions collapse to one entry. Inserting at the front
