@@ -43,7 +43,7 @@ namespace GalsaZa.Mono.Tests.VisualStudio
                 string saved = File.ReadAllText(project.FullName);
                 Assert.Contains(@"<Compile Include=""WebDAVServerImpl\DavSettings.cs"" />", saved);
                 Assert.Contains(@"<Content Include=""App_Data\WebDav\Logs\WebDAVlog.txt"" />", saved);
-                Assert.Contains("<PreBuildEvent>npm install webdav.client", saved);
+                Assert.DoesNotContain("<PreBuildEvent>npm install webdav.client", saved);
                 Assert.False(File.Exists(Path.Combine(folder, "WebDAVServerImpl", "Web.config")));
             });
         }

@@ -428,9 +428,14 @@ namespace GalsaZa.WebDAV.Server.Wizard.Generator
                             .Where(f => f.IndexOf("js\\node_modules\\webdav.client\\Help") == -1 && f.IndexOf("js\\node_modules\\webdav.client\\Tests") == -1))
                             project.ProjectItems.AddFromFile(item);
                     }
-                    // This overwrites any existing pre-build event, and it does so for every C#
-                    // and VB project, whether or not a custom GET handler was generated.
-                    project.Properties.Item("PreBuildEvent").Value = "npm install webdav.client --prefix \"$(ProjectDir)wwwroot\\js\"";
+                    // The npm install is added to the pre-build event only when a custom GET
+                    // handler was generated, and any existing pre-build event is kept.
+                    if (Params.AddCustomGetHandler && !Params.CalDav && !Params.CardDav)
+                    {
+                        string npmPreBuild = "npm install webdav.client --prefix \"$(ProjectDir)wwwroot\\js\"";
+                        string existingPreBuild = Convert.ToString(project.Properties.Item("PreBuildEvent").Value);
+                        project.Properties.Item("PreBuildEvent").Value = String.IsNullOrEmpty(existingPreBuild) ? npmPreBuild : existingPreBuild + Environment.NewLine + npmPreBuild;
+                    }
                 }
 
 
@@ -993,9 +998,8 @@ namespace GalsaZa.WebDAV.Server.Wizard.Generator
         {
             foreach (var file in fileList)
             {
-                // Throws if a file does not exist. Every path listed must be present at this
-                // point.
-                if ((File.GetAttributes(file) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+                // Files that do not exist are skipped, so they are never made writable.
+                if (File.Exists(file) && (File.GetAttributes(file) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
                     wasReadOnly.Add(file);
             }
         }
