@@ -180,11 +180,12 @@ namespace GalsaZa.WebDAV.Server.Wizard.Generator
 
             if (dte != null)
             {
+                EnvDTE.Project proj = null;
                 try
                 {
                     // If adding to the open solution throws, the solution is saved to disk and its
                     // file is edited directly.
-                    dte.Solution.AddFromFile(projectFile, false);
+                    proj = dte.Solution.AddFromFile(projectFile, false);
                 }
                 catch (COMException)
                 {
@@ -193,12 +194,10 @@ namespace GalsaZa.WebDAV.Server.Wizard.Generator
                     AddNewProject(solutFile, projectFile, Params.ProjectName);
                 }
 
-                if (Params.Hosting == HostingEnvironment.IIS)
+                // proj is the project just added. It stays null when the project entry was
+                // written into the .sln text instead.
+                if (Params.Hosting == HostingEnvironment.IIS && proj != null)
                 {
-                    // Assumes the new project is the first in the solution, which holds when the
-                    // solution was just created.
-                    var proj = dte.Solution.Projects.Item(1);
-                    
                     proj.Properties.Item("WebApplication.DebugStartAction").Value = 1;
 
                     var pi = proj.ProjectItems.Item("Web.config");
