@@ -16,6 +16,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms {
 		private static readonly Dictionary<string, List<string>> domainsUsers = new Dictionary<string, List<string>>();
 		private string rbCreateNewWindowsAccountText = "Create new Windows account for anonymous access: <USERNAME>";
 		private int localMachineInd;
+		private string generatedAccountName;
 
 		public AclOptionsControl( ProcessingParams processingParams, Uri helpUrl )
 			: base( helpUrl ) {
@@ -122,7 +123,7 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms {
 
 		public override bool SetSettings() {
 			if ( ckBoxAllowAnonymousAccess.Checked ) {
-				pParams.AnonymousUserLogin = tbAccountName.Text;
+				pParams.AnonymousUserLogin = rbUseFollowingAccount.Checked ? tbAccountName.Text : generatedAccountName;
 				pParams.AnonymousUserPassword = tbPassword.Text;
 			} else {
 				// Null login and password mean anonymous access is off.
@@ -251,15 +252,18 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms {
 		private void GenerateUniqueUserName( string selected ) {
 			string userName = defaultUserName;
 			int i = 1;
-			// Requires an entry for selected in domainsUsers. The first candidate has no suffix,
+			// Without an entry for selected in domainsUsers no name is excluded. The first candidate has no suffix,
 			// then 1, 2 and so on. If WebDAV_anonymous and WebDAV_anonymous1 exist, the result is
 			// WebDAV_anonymous2.
-			while ( domainsUsers[selected].Contains( userName ) ) {
+			List<string> users;
+			domainsUsers.TryGetValue( selected, out users );
+			while ( users != null && users.Contains( userName ) ) {
 				userName = defaultUserName + i++;
 			}
+			generatedAccountName = selected + "\\" + userName;
 			// The template field is used instead of the current Text, so repeated calls replace
 			// the name cleanly.
-			rbCreateNewWindowsAccount.Text = rbCreateNewWindowsAccountText.Replace( "<USERNAME>", selected + "\\" + userName );
+			rbCreateNewWindowsAccount.Text = rbCreateNewWindowsAccountText.Replace( "<USERNAME>", generatedAccountName );
 		}
 
 		#endregion
