@@ -260,7 +260,10 @@ namespace GalsaZa.WebDAV.Server.Wizard4_5_2599.Forms
             try
             {
                 if (this.ViewIsLast)
+                {
                     this.Close();
+                    return;
+                }
 
                 // When SetSettings returns false, the wizard stays on the current step.
                 if (!this.CurrentView.SetSettings())
