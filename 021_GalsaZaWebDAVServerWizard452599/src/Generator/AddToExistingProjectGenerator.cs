@@ -933,10 +933,10 @@ namespace GalsaZa.WebDAV.Server.Wizard4_5_2599.Generator
         /// <param name="fileList"></param>
         private void FormReadOnlyList(string[] fileList, List<string> wasReadOnly)
         {
-            // Each listed path must exist, because File.GetAttributes throws on a missing file.
+            // Paths that do not exist are skipped, because File.GetAttributes throws on a missing file.
             // Duplicate paths are added twice.
             foreach (var file in fileList)
-                if ((File.GetAttributes(file) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+                if (File.Exists(file) && (File.GetAttributes(file) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
                     wasReadOnly.Add(file);
         }
 
