@@ -91,9 +91,10 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
                 ckBoxAcl.Enabled = false;
             }
 
-            // Only enabled boxes are restored from the saved parameters.
-            if (ckBoxAcl.Enabled)
-                ckBoxAcl.Checked = pParams.ACL;
+            // Only enabled boxes are restored from the saved parameters; disabled ones are cleared.
+            ckBoxAcl.Checked = ckBoxAcl.Enabled && pParams.ACL;
+            if (!ckBoxCS.Enabled)
+                ckBoxCS.Checked = false;
             if (ckBoxDeltav.Enabled)
                 ckBoxDeltav.Checked = pParams.DeltaV;
             ckBoxDasl.Checked = pParams.DASL;
