@@ -108,7 +108,14 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
             {
                 pParams.StartProgram = startProgram;
                 pParams.StartArguments = "\"" + Path.Combine(pParams.OutputDir, "OpenWebDAVFolder.wsf") + "\" " + startArguments;
-                pParams.FixedDevelopmentServerPort = panelPort.Visible ? int.Parse(tbPort.Text) : -1;
+                // Non-numeric port text is rejected; -1 means no fixed port.
+                int port = -1;
+                if (panelPort.Visible && !int.TryParse(tbPort.Text, out port))
+                {
+                    MessageBox.Show("Please enter a valid port number.");
+                    return false;
+                }
+                pParams.FixedDevelopmentServerPort = port;
             }
 
             return true;
