@@ -140,9 +140,10 @@ namespace GalsaZa.WebDAV.Server.Wizard.Forms
 
         private void EnableOrDisableCheckButtons()
         {
-            // Gates on the Forms/Cookies selection alone; MS-OFBA is not touched here.
-            cbBasic.Enabled = rbFormsCookies.Checked;
-            cbDigest.Enabled = rbFormsCookies.Checked ;
+            // Gates on the Forms/Cookies selection and keeps any restriction already applied;
+            // MS-OFBA is not touched here.
+            cbBasic.Enabled = rbFormsCookies.Checked && cbBasic.Enabled;
+            cbDigest.Enabled = rbFormsCookies.Checked && cbDigest.Enabled;
         }
 
         /// <summary>
