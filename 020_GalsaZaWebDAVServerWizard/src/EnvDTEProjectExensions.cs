@@ -47,8 +47,8 @@ namespace GalsaZa.WebDAV.Server.Wizard
                     return new List<Guid> { EnvDTEProjectType.WebApplication };
             }
             // The value is a ';'-separated list such as "{A};{B}", which gives two GUIDs. If the
-            // lookup failed, result stays empty and the parse below throws FormatException.
-            string[] guidsArray = result.Split(new char[] { ';' });
+            // lookup failed, result stays empty and so does the list.
+            string[] guidsArray = result.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             List<Guid> guidsList = new List<Guid>(guidsArray.Length);
             foreach (string guidString in guidsArray)
                 guidsList.Add(new Guid(guidString));
