@@ -23,8 +23,8 @@ namespace GalsaZa.WebDAV.Server.Impl.Util
             // entry. An item that was already checked out is never checked in here.
             bool checkedOut = verItem.IsCheckedOut;
 
-            // Null when the item does not implement ILock. Then CheckOutUnlockedCheckIn never
-            // checks in, and LockedCheckOut throws unless the item is already checked out.
+            // Null when the item does not implement ILock. Then CheckOutUnlockedCheckIn treats it
+            // as unlocked, and LockedCheckOut throws unless the item is already checked out.
             ILock itemLock = verItem as ILock;
 
             AutoVersion autoVersionMode = await verItem.GetAutoVersionAsync();
@@ -52,7 +52,7 @@ namespace GalsaZa.WebDAV.Server.Impl.Util
                     }
                     await doTaskAsync();
                     // Checked in only if the item is not locked.
-                    if (!checkedOut && itemLock != null && !(await itemLock.GetActiveLocksAsync()).Any() && canCheckin())
+                    if (!checkedOut && (itemLock == null || !(await itemLock.GetActiveLocksAsync()).Any()) && canCheckin())
                     {
                         string location = await verItem.CheckInAsync();
                     }
