@@ -172,7 +172,7 @@ namespace GalsaZa.WebDAV.Server.Handler {
                         {
                             if (resumableUpload == null || resumableUpload.CheckInOnFileComplete)
                             {
-                                if (lockObj != null && lockObj.ActiveLocks.Length == 0)
+                                if (lockObj == null || lockObj.ActiveLocks.Length == 0)
                                 {
                                     WebDAVResponse checkInResponse = verItem.CheckIn(out newVersionUrl);
                                     if (!checkInResponse.IsSuccess) return checkInResponse; 
