@@ -28,14 +28,15 @@ namespace GalsaZa.WebDAV.Server.RPC
 			if (version != null)
 			{
 			    DeltaV.IHistory vHistory = version.VersionHistory;
-                // vHistory is read before PutUnderVersionControl, so it stays null afterwards and
-                // the checkout below still runs.
+                // vHistory is read before PutUnderVersionControl, so a newly versioned item counts
+                // as versioned here and the checkout below still runs.
+                bool versioned = vHistory != null || engine.AutoPutUnderVersionControl;
                 if (vHistory == null && engine.AutoPutUnderVersionControl)
 				{
 				    version.PutUnderVersionControl(true);
 				}
 
-			    if (vHistory == null || !version.CheckedOut)
+			    if (versioned && !version.CheckedOut)
 				{
 				    // Turning off auto check-in keeps the document checked out until an explicit
 				    // check-in.
