@@ -25,6 +25,9 @@ namespace Microsoft.Net.Http.Server
 
         public Response Response { get; }
 
+        /// <summary>HttpListener reports no client disconnect, so this token is never signalled.</summary>
+        public System.Threading.CancellationToken DisconnectToken => System.Threading.CancellationToken.None;
+
         /// <summary>Ends the response and sends it to the client.</summary>
         public void Dispose()
         {

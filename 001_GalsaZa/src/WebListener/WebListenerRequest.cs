@@ -121,10 +121,12 @@ namespace WebListener
     internal class WebListenerResponse : ResponseAsync
     {
         private Response response;
+        private System.Threading.CancellationToken disconnectToken;
 
-        internal WebListenerResponse(Response response)
+        internal WebListenerResponse(Response response, System.Threading.CancellationToken disconnectToken)
         {
             this.response = response;
+            this.disconnectToken = disconnectToken;
         }
         public override Encoding ContentEncoding { set { } }
 
@@ -145,7 +147,7 @@ namespace WebListener
             }
         }
 
-        public override bool IsClientConnected => "keep-alive".Equals((string)this.response.Headers["Connection"], StringComparison.OrdinalIgnoreCase);
+        public override bool IsClientConnected => !this.disconnectToken.IsCancellationRequested;
 
         public override Stream OutputStream => this.response.Body;
 

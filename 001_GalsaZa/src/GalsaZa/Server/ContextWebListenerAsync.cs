@@ -19,7 +19,7 @@ namespace GalsaZa.Server
         /// <remarks>For ability to work on http.sys see https://msdn.microsoft.com/en-us/library/windows/desktop/cc307237.aspx UrlPrefix Strings section.</remarks>
         public ContextWebListenerAsync(RequestContext context, UrlPrefixCollection prefixes) :
             base(new global::WebListener.WebListenerRequest(context.Request, prefixes),
-                new global::WebListener.WebListenerResponse(context.Response))
+                new global::WebListener.WebListenerResponse(context.Response, context.DisconnectToken))
         {
         }
     }    
