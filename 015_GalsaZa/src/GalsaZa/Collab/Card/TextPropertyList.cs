@@ -25,7 +25,7 @@ namespace GalsaZa.Collab.Card
         /// Starts with no existing raw items.
         /// </summary>
         internal TextPropertyList(Func<IRawProperty, T> createPropertyMethod, IComponent component)
-            : this(null, createPropertyMethod, component)
+            : base(createPropertyMethod, component)
         {
         }
 
