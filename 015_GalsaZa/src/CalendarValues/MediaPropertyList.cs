@@ -9,7 +9,7 @@ using GalsaZa.Collab.Card;
     internal class MediaPropertyList<T> : CardPropertyList<T>, IMediaPropertyList<T> where T : class, IMediaMultiProperty {
         internal MediaPropertyList(IList<IRawProperty> list, Func<IRawProperty, T> f, IComponent comp) : base(list, f, comp) {
         }
-        internal MediaPropertyList(Func<IRawProperty, T> f, IComponent comp) : this((IList<IRawProperty>)null, f, comp) {
+        internal MediaPropertyList(Func<IRawProperty, T> f, IComponent comp) : base(f, comp) {
         }
         /// <summary>Adds a property to the collection.</summary>
         public void Add(string base64Encoded, string mimeType, bool prefered) {
