@@ -91,11 +91,11 @@ namespace CalendarModel
             }
             else
             {
-				// An empty list gives an empty value tagged DATE-TIME; a non-empty list is
-				// appended to whatever dates are already stored.
+				// An empty list gives an empty value tagged DATE-TIME; a non-empty list
+				// replaces the dates already stored.
+				Raw.RawValue = string.Empty;
 				if(value.Count == 0)
                 {
-					Raw.RawValue = string.Empty;
 					Raw.Parameters["VALUE"] = new string[] { "DATE-TIME" };
 				}
                 DateListProperty dateValueList = new DateListProperty(Raw, Component);
