@@ -41,6 +41,7 @@ namespace CalendarModel
 				}
 				else
 				{
+				    this.Raw.RawValue = string.Empty;
 				    var freeBusyCollection = new TimePeriodListProperty(this.Raw, this.Component);
                     freeBusyCollection.AddItems(value);
 				}
