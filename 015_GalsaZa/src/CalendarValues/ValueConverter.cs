@@ -44,7 +44,7 @@ namespace CalendarValues
             if (!value.HasValue || !value.HasValue)
                 return string.Empty;
 
-            return value.Value.ToString(format);
+            return value.Value.ToString(format, CultureInfo.InvariantCulture);
         }
 
         public static string FormatDuration(TimeSpan? value)
