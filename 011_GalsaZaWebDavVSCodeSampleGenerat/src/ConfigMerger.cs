@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Xml;
 
@@ -164,9 +165,21 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
             foreach (XmlElement el in nodes)
             {
                 XmlElement newel = (XmlElement)destParent.OwnerDocument.ImportNode(el, true);
+                // A child whose name and key attributes match an existing one replaces it; a rule
+                // that must come first is moved to the head instead.
+                XmlElement existing = findExisting(dest, el, keys);
+                if (existing != null && insertInto == PlaceToInsert.Front)
+                {
+                    dest.RemoveChild(existing);
+                    existing = null;
+                }
                 // With Front, each node goes before the current first child, so the source order
                 // of the batch is reversed.
-                if (insertInto == PlaceToInsert.Front && dest.FirstChild != null)
+                if (existing != null)
+                {
+                    dest.ReplaceChild(newel, existing);
+                }
+                else if (insertInto == PlaceToInsert.Front && dest.FirstChild != null)
                 {
                     dest.InsertBefore(newel, dest.FirstChild);
                 }
@@ -179,6 +192,23 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                 // We'd like to export comments as well.
                 importAllComments(el, newel);
             }
+        }
+
+        /// <summary>
+        /// Finds a child of <paramref name="dest"/> with the same name and key attribute values as <paramref name="el"/>.
+        /// </summary>
+        private XmlElement findExisting(XmlElement dest, XmlElement el, string[] keys)
+        {
+            if (keys == null || !keys.Any(k => el.HasAttribute(k)))
+                return null;
+            foreach (XmlNode child in dest.ChildNodes)
+            {
+                var childEl = child as XmlElement;
+                if (childEl != null && childEl.LocalName == el.LocalName
+                    && keys.All(k => childEl.GetAttribute(k) == el.GetAttribute(k)))
+                    return childEl;
+            }
+            return null;
         }
 
         /// <summary>
@@ -283,10 +313,8 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                 }
                 else // Merging element itself
                 {
-                    // Only the first child of the site's system.net is merged into an existing
-                    // one; the others are not copied.
-                    XmlElement srcFirstChild = srcNetEl.SelectSingleNode("*") as XmlElement;
-                    if (srcFirstChild != null)
+                    // Each child element of the site's system.net is merged into an existing one.
+                    foreach (XmlElement srcFirstChild in srcNetEl.SelectNodes("*"))
                     {
                         XmlElement impNetEl = (XmlElement)genDoc.ImportNode(srcFirstChild, true);
                         destNetEl.AppendChild(impNetEl);
