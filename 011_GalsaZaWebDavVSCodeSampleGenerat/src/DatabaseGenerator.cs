@@ -79,21 +79,33 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                                   FILEGROWTH = 5 )", dbName, dbPath.Replace("'", "''"));
                 comm.ExecuteNonQuery();
 
-                conn.ChangeDatabase(dbName);
-
-                // Splitting batches by GO
-                string seps = "GO";
-                // Splits on "GO" anywhere, case-sensitive, including inside identifiers or text;
-                // the script must avoid that sequence except as batch separators.
-                foreach (string seg in Regex.Split(File.ReadAllText(Path.Combine(paramsObject.OutputDir, "db.sql")), seps, RegexOptions.Singleline))
+                try
                 {
-                    // We build tables in existing database, so we don't need to create the new one.
-                    if (!seg.Trim().StartsWith("USE") && !seg.Trim().StartsWith("CREATE DATABASE"))
+                    conn.ChangeDatabase(dbName);
+
+                    // Splitting batches by GO
+                    string seps = @"^\s*GO\s*$";
+                    // Splits only on lines that hold "GO" alone (case-sensitive), so the text "GO"
+                    // inside an identifier or string does not cut a statement.
+                    foreach (string seg in Regex.Split(File.ReadAllText(Path.Combine(paramsObject.OutputDir, "db.sql")), seps, RegexOptions.Multiline))
                     {
-                        logMessage("Executing " + (seg.Length > 100 ? seg.Substring(0, 100) + "..." : seg));
-                        comm.CommandText = seg;
-                        comm.ExecuteNonQuery();
+                        // We build tables in existing database, so we don't need to create the new one.
+                        if (!seg.Trim().StartsWith("USE") && !seg.Trim().StartsWith("CREATE DATABASE"))
+                        {
+                            logMessage("Executing " + (seg.Length > 100 ? seg.Substring(0, 100) + "..." : seg));
+                            comm.CommandText = seg;
+                            comm.ExecuteNonQuery();
+                        }
                     }
+                }
+                catch
+                {
+                    // A failed script leaves no database behind to hold the file for the next attempt.
+                    conn.ChangeDatabase("master");
+                    comm.CommandText = "DECLARE @drop nvarchar(300) = N'DROP DATABASE ' + QUOTENAME(@dbname); EXEC(@drop);";
+                    comm.Parameters.AddWithValue("@dbname", dbName);
+                    comm.ExecuteNonQuery();
+                    throw;
                 }
 
                 logMessage("Detaching db ...");
