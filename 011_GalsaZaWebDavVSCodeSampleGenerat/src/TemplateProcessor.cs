@@ -271,10 +271,10 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                                 string convertedNCO = ReplaceNullConditionalOperator(lineOutput.Substring(start, end - start));
                                 lineOutput = lineOutput.Remove(start, end - start).Insert(start, convertedNCO);
                                 // The converted text can be longer or shorter than the original,
-                                // so the next search starts relative to the rewritten line. The
-                                // "?." sequences inside the converted text have already become
+                                // so the next search starts right after it in the rewritten line.
+                                // The "?." sequences inside the converted text have already become
                                 // ".", so they are not found again.
-                                startSearchPos += convertedNCO.Length;
+                                startSearchPos = start + convertedNCO.Length;
                             }
                             convertedOutput += lineOutput + Environment.NewLine;
                         }
@@ -1152,6 +1152,9 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                     }
                 }
                 catch (UnauthorizedAccessException)
+                {
+                }
+                catch (IOException)
                 {
                 }
 
