@@ -19,8 +19,10 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
             content = string.Empty;
             location = string.Empty;
 
-            // Include names are checked as given, relative to the current directory only, and not
+            // Include names are checked as given, relative to the current directory, and then
             // against the template folder.
+            if (!File.Exists(requestFileName) && !string.IsNullOrEmpty(TemplateFile))
+                requestFileName = Path.Combine(Path.GetDirectoryName(TemplateFile), requestFileName);
             if (File.Exists(requestFileName))
             {
                 content = File.ReadAllText(requestFileName);
