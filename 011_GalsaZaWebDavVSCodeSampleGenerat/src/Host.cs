@@ -117,8 +117,10 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
             // Both out values are empty on failure, and location stays empty even on success.
             content = String.Empty;
             location = String.Empty;
-            // The requested name is checked as given, relative to the current directory, with no
-            // fallback to the template folder.
+            // The requested name is checked as given, relative to the current directory, and then
+            // against the template folder.
+            if (!File.Exists(requestFileName) && !String.IsNullOrEmpty(TemplateFile))
+                requestFileName = Path.Combine(Path.GetDirectoryName(TemplateFile), requestFileName);
             if (File.Exists(requestFileName))
             {
                 content = File.ReadAllText(requestFileName);
