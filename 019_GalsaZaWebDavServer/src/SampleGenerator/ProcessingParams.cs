@@ -914,8 +914,8 @@ namespace GalsaZa.WebDav.Server.SampleGenerator
             bool hasTrailingChar = path.EndsWith("/");
             string parentPath = path.TrimEnd('/');
             int parentSeparatorPosition = parentPath.LastIndexOf("/");
-            // Expects at least one slash left after trimming; callers only reach here when one
-            // exists past index 0.
+            // When no slash is left after trimming, for example "~/", the path is returned as is.
+            if (parentSeparatorPosition < 0) return path;
             parentPath = parentPath.Substring(0, parentSeparatorPosition);
 
             return hasTrailingChar ? parentPath : parentPath.TrimEnd('/');
