@@ -13,7 +13,7 @@ namespace HttpListenerAdapters
     internal class HttpListenerResponseAdapter : ResponseAsync
     {
         readonly System.Net.HttpListenerResponse response;
-        ListenerWriteStream inputStreamAdaptor;
+        ListenerWriteStream outputStreamAdaptor;
 
         public HttpListenerResponseAdapter(System.Net.HttpListenerResponse response)
         {
@@ -60,9 +60,9 @@ namespace HttpListenerAdapters
         {
             get
             {
-                if (inputStreamAdaptor == null)
-                    inputStreamAdaptor = new ListenerWriteStream(response.OutputStream);
-                return inputStreamAdaptor;
+                if (outputStreamAdaptor == null)
+                    outputStreamAdaptor = new ListenerWriteStream(response.OutputStream);
+                return outputStreamAdaptor;
             }
         }
 
@@ -100,7 +100,7 @@ namespace HttpListenerAdapters
         {
             get
             {
-                return inputStreamAdaptor == null || inputStreamAdaptor.IsConnected;
+                return outputStreamAdaptor == null || outputStreamAdaptor.IsConnected;
             }
         }
     }
