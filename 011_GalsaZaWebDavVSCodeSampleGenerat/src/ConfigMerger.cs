@@ -314,9 +314,9 @@ namespace GalsaZa.WebDav.VSCode.SampleGenerator
                 else // Merging element itself
                 {
                     // Each child element of the site's system.net is merged into an existing one.
-                    foreach (XmlElement srcFirstChild in srcNetEl.SelectNodes("*"))
+                    foreach (XmlElement srcChild in srcNetEl.SelectNodes("*"))
                     {
-                        XmlElement impNetEl = (XmlElement)genDoc.ImportNode(srcFirstChild, true);
+                        XmlElement impNetEl = (XmlElement)genDoc.ImportNode(srcChild, true);
                         destNetEl.AppendChild(impNetEl);
                     }
                 }

@@ -307,10 +307,10 @@ namespace GalsaZa.WebDav.Server.SampleGenerator8_1_5257
                     // other non-element children are skipped.
                     foreach (XmlNode child in systemNet.ChildNodes)
                     {
-                        var firstChild = child as XmlElement;
-                        if (firstChild == null)
+                        var childEl = child as XmlElement;
+                        if (childEl == null)
                             continue;
-                        var node = (XmlElement)docDest.ImportNode(firstChild, true);
+                        var node = (XmlElement)docDest.ImportNode(childEl, true);
                         destSystemNet.AppendChild(node);
                     }
                 }
