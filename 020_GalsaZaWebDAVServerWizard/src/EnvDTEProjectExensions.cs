@@ -65,31 +65,29 @@ namespace GalsaZa.WebDAV.Server.Wizard
 
         private static object GetService(object serviceProviderObject, Guid guid)
         {
-            object objA3_;
-            object objService_ = null;
+            object serviceObject = null;
             Microsoft.VisualStudio.OLE.Interop.IServiceProvider serviceProvider = null;
-            IntPtr ptrService_;
-            int nHresult_ = 0;
+            IntPtr serviceIntPtr;
+            int hr = 0;
 
             Guid service = guid;
             Guid riid = service;
             serviceProvider = (Microsoft.VisualStudio.OLE.Interop.IServiceProvider)serviceProviderObject;
             // QueryService hands back an added reference. GetObjectForIUnknown takes its own, so
             // the pointer is released only after it has been wrapped.
-            nHresult_ = serviceProvider.QueryService(ref service, ref riid, out ptrService_);
-            if (nHresult_ != 0)
+            hr = serviceProvider.QueryService(ref service, ref riid, out serviceIntPtr);
+            if (hr != 0)
             {
                 // Throws only for failure HRESULTs. A non-zero success code falls through and null
                 // is returned.
-                System.Runtime.InteropServices.Marshal.ThrowExceptionForHR(nHresult_);
+                System.Runtime.InteropServices.Marshal.ThrowExceptionForHR(hr);
             }
-            else if (!ptrService_.Equals(IntPtr.Zero))
+            else if (!serviceIntPtr.Equals(IntPtr.Zero))
             {
-                objService_ = System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(ptrService_);
-                System.Runtime.InteropServices.Marshal.Release(ptrService_);
+                serviceObject = System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(serviceIntPtr);
+                System.Runtime.InteropServices.Marshal.Release(serviceIntPtr);
             }
-            objA3_ = objService_;
-            return objA3_;
+            return serviceObject;
         }
 
         /// <summary>
