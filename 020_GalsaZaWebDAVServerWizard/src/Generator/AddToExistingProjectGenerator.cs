@@ -427,11 +427,9 @@ namespace GalsaZa.WebDAV.Server.Wizard.Generator
                         foreach (var item in FileEnumerator.EnumerateDirectory(Params.WWWRootDir, null, false)
                             .Where(f => f.IndexOf("js\\node_modules\\webdav.client\\Help") == -1 && f.IndexOf("js\\node_modules\\webdav.client\\Tests") == -1))
                             project.ProjectItems.AddFromFile(item);
-                    }
-                    // The npm install is added to the pre-build event only when a custom GET
-                    // handler was generated, and any existing pre-build event is kept.
-                    if (Params.AddCustomGetHandler && !Params.CalDav && !Params.CardDav)
-                    {
+
+                        // The npm install is added to the pre-build event only when a custom GET
+                        // handler was generated, and any existing pre-build event is kept.
                         string npmPreBuild = "npm install webdav.client --prefix \"$(ProjectDir)wwwroot\\js\"";
                         string existingPreBuild = Convert.ToString(project.Properties.Item("PreBuildEvent").Value);
                         project.Properties.Item("PreBuildEvent").Value = String.IsNullOrEmpty(existingPreBuild) ? npmPreBuild : existingPreBuild + Environment.NewLine + npmPreBuild;
