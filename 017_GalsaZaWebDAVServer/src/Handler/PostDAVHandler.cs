@@ -48,7 +48,6 @@ namespace GalsaZa.WebDAV.Server.Handler
                 if (!response.IsSuccess)
                 {
                     SetStatus(response.Code, response.Description);
-                    return;
                 }
 
                 return;
