@@ -305,11 +305,8 @@ namespace GalsaZa.WebDav.Server.SampleGenerator8_1_5257
                 {
                     // Each element child of the source system.net is appended; whitespace and
                     // other non-element children are skipped.
-                    foreach (XmlNode child in systemNet.ChildNodes)
+                    foreach (XmlElement childEl in systemNet.SelectNodes("*"))
                     {
-                        var childEl = child as XmlElement;
-                        if (childEl == null)
-                            continue;
                         var node = (XmlElement)docDest.ImportNode(childEl, true);
                         destSystemNet.AppendChild(node);
                     }
