@@ -53,8 +53,9 @@ namespace CalendarModel
             IRawProperty raw = ToRawProperty(value);
             Raw.RawValue = raw.RawValue;
 
-            // Parameters from the new value overwrite those with the same name. Others, including
-            // a previous VALUE=DATE when switching to a date-time, are kept.
+            // Parameters from the new value overwrite those with the same name. A previous VALUE
+            // is removed, so a date-time does not keep VALUE=DATE; others are kept.
+            Raw.Parameters.Remove("VALUE");
             foreach (Parameter parameter in raw.Parameters)
             {
                 Raw.Parameters[parameter.Name] = parameter.Values;

@@ -44,7 +44,7 @@ namespace CalendarValues
 
         private void CheckUtc(IEnumerable<TimePeriod> periods)
         {
-            if (periods.Any(p => (p.Start != null && p.Start.DateVal.Kind != DateTimeKind.Utc) || (p.End != null && p.End.DateVal.Kind != DateTimeKind.Utc)))
+            if (periods.Any(p => p != null && ((p.Start != null && p.Start.DateVal.Kind != DateTimeKind.Utc) || (p.End != null && p.End.DateVal.Kind != DateTimeKind.Utc))))
             {
                 throw new ArgumentException("All DateTime values must be in UTC format");
             }

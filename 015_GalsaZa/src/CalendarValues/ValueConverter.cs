@@ -36,7 +36,7 @@ namespace CalendarValues
 
         public static string FormatDateTime(DateTime? value)
         {
-            return ValueConverter.FormatDateTime(value, "");
+            return ValueConverter.FormatDateTime(value, Constants.UtcFormat);
         }
 
         public static string FormatDateTime(DateTime? value, string format)
@@ -167,7 +167,7 @@ namespace CalendarValues
         {
             if (value.Days == 0 || (value.Days%7) != 0)
                 return false;
-            if ((value.Hours > 0 || value.Minutes > 0) || value.Seconds > 0)
+            if ((value.Hours != 0 || value.Minutes != 0) || value.Seconds != 0)
                 return false;
 
             return true;

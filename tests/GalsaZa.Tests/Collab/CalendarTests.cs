@@ -66,6 +66,49 @@ namespace GalsaZa.Tests.Collab
             Assert.Contains("END:VEVENT\r\n", text);
         }
 
+        private static IComponent Single(string component, string lines)
+        {
+            string text = "BEGIN:VCALENDAR\r\nVERSION:2.0\r\nPRODID:-//GalsaZa//Tests//EN\r\nBEGIN:" + component + "\r\nUID:2@example.com\r\n" +
+                lines + "END:" + component + "\r\nEND:VCALENDAR\r\n";
+            return Formatters.Create<vFormatter>().Deserialize(text).Single().Components[component].Single();
+        }
+
+        private static T Typed<T>(IComponent component, string name) =>
+            (T)component.GetType().GetProperty(name).GetValue(component);
+
+        [Fact]
+        public void NegativeDurationOfWeeksAndHoursKeepsItsHours()
+        {
+            IComponent evt = Single("VEVENT", "DTSTART:20240105T090000Z\r\nDURATION:PT1H\r\n");
+            IDuration duration = Typed<IDuration>(evt, "Duration");
+
+            duration.Value = -(System.TimeSpan.FromDays(7) + System.TimeSpan.FromHours(2));
+
+            Assert.Equal("-P7DT2H", evt.Properties["DURATION"][0].RawValue);
+        }
+
+        [Fact]
+        public void DateTimeReplacesADateOnlyDue()
+        {
+            IComponent todo = Single("VTODO", "DUE;VALUE=DATE:20240105\r\n");
+            Date.TryParseDate("20240106T170000Z", out Date dateTime);
+
+            Typed<ICalDate>(todo, "Due").Value = dateTime;
+
+            Assert.Equal(DateComponents.DateAndTime, Typed<ICalDate>(todo, "Due").Value.Components);
+        }
+
+        [Fact]
+        public void FreeBusyPeriodsWithAnEmptyEntryAreSaved()
+        {
+            IComponent report = Single("VFREEBUSY", "FREEBUSY:20240105T090000Z/PT1H\r\n");
+            IProperty busy = Typed<System.Collections.Generic.IEnumerable<IFreeBusyTime>>(report, "FreeBusyTimes").Single();
+
+            busy.GetType().GetProperty("Periods").SetValue(busy, new[] { null, TimePeriod.Parse("20240106T090000Z/PT2H") }.ToList());
+
+            Assert.Equal("20240106T090000Z/PT2H", report.Properties["FREEBUSY"][0].RawValue);
+        }
+
         [Fact]
         public void PeriodWithADurationInDaysIsRead()
         {
