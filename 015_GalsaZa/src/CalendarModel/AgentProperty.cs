@@ -68,13 +68,13 @@ namespace CalendarModel
         {
             get
             {
-                // Language reads and writes the raw value itself, the same storage as Value.
-                return this.GetRawProperty().RawValue;
+                // Language is the LANGUAGE parameter; the raw value keeps the card or text.
+                return this.Language;
 
             }
             set
             {
-                this.GetRawProperty().RawValue = value;
+                this.Language = value;
 
             }
         }

@@ -83,14 +83,14 @@ namespace CalendarModel
         {
             get
             {
-                // Language shares the raw value with Value and the card, so setting it overwrites
-                // the agent.
-                return this.GetRawProperty().RawValue;
+                // Language is the LANGUAGE parameter, so setting it leaves the agent's card or
+                // text in the raw value.
+                return this.Language;
 
             }
             set
             {
-                this.GetRawProperty().RawValue = value;
+                this.Language = value;
 
             }
         }

@@ -37,8 +37,6 @@ namespace CalendarValues
                             p[j] = p[j] + p[j + 1] + "\n";
                             current = p[j + 1];
                             p.RemoveAt(j + 1);
-                            // Advances the outer index past the merged lines.
-                            i++;
                         } while (!current.StartsWith("END:"));
                     }
                 }

@@ -58,6 +58,20 @@ namespace GalsaZa.Tests.Collab
             Assert.Contains("PHOTO;ENCODING=b;TYPE=JPEG:/9j/4AAQSkZJRg==\r\n", text);
         }
 
+        private const string Agent = "AGENT:\r\nBEGIN:VCARD\r\nVERSION:{0}\r\nFN:{1}\r\nEND:VCARD\r\n";
+
+        [Fact]
+        public void TwoEmbeddedAgentsAreBothRead()
+        {
+            string text = "BEGIN:VCARD\r\nVERSION:2.1\r\nFN:Ann Boss\r\n" + string.Format(Agent, "2.1", "Bob") + string.Format(Agent, "2.1", "Cy") + "END:VCARD\r\n";
+
+            IComponent card = Formatters.Create<vFormatter>().Deserialize(text).Single();
+
+            Assert.Equal(new[] { "Ann Boss" }, card.Properties["FN"].Select(p => p.TextValue));
+            Assert.Equal(2, card.Properties["AGENT"].Count);
+            Assert.Contains("FN:Cy", card.Properties["AGENT"][1].RawValue);
+        }
+
         private const string Card40 =
             "BEGIN:VCARD\r\nVERSION:4.0\r\nFN:Max Mustermann\r\nN:Mustermann;Max;;Dr.;\r\n" +
             "TEL;VALUE=uri;TYPE=\"cell,voice\";PREF=1:tel:+49-170-000\r\nEMAIL;TYPE=work:max@example.org\r\n" +
