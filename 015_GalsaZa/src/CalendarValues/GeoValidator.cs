@@ -15,8 +15,9 @@ namespace CalendarValues
             // also throws if its list is empty.
             IRawProperty rawProp = component.Properties.FirstOrDefault(x => x.Key == propertyName).Value.First();
 
-            // Escaped commas are unescaped before splitting, so "1.5\,2.5" gives two parts.
-            string[] geo_parts = rawProp.RawValue.Replace(@"\,", ",").Split(',').Select(x => x.Trim()).ToArray();
+            // Escaped commas are unescaped before splitting, so "1.5\,2.5" gives two parts; the
+            // semicolon of vCard 3.0 separates them too.
+            string[] geo_parts = rawProp.RawValue.Replace(@"\,", ",").Split(',', ';').Select(x => x.Trim()).ToArray();
 
             // The recommended number of latitude and longitude decimal places is 6, which provides an accuracy significantly better than 10 centimeters.
             if (geo_parts.Length < 2)

@@ -30,6 +30,29 @@ namespace GalsaZa.Tests.Collab
             Assert.Equal("R&D <b>lead</b>", back.Properties["TITLE"][0].TextValue);
         }
 
+        [Theory]
+        [InlineData(typeof(xFormatter))]
+        [InlineData(typeof(jFormatter))]
+        public void CardListGoesOutAndBackIn(System.Type formatterType)
+        {
+            IComponent[] cards = Formatters.Create<vFormatter>().Deserialize(Card + Card.Replace("Ann Lee", "Bo Yi")).ToArray();
+            Formatter formatter = Formatters.Create(formatterType);
+
+            Assert.Equal(new[] { "Ann Lee", "Bo Yi" }, formatter.Deserialize(formatter.Serialize(cards)).Select(c => c.Properties["FN"][0].TextValue));
+            Assert.Empty(formatter.Deserialize(formatter.Serialize(new IComponent[0])));
+        }
+
+        [Fact]
+        public void Card30GeoIsWrittenAsHCard()
+        {
+            IComponent card = Formatters.Create<vFormatter>().Deserialize("BEGIN:VCARD\r\nVERSION:3.0\r\nFN:Ann Lee\r\nGEO:37.386013;-122.082932\r\nEND:VCARD\r\n").Single();
+            hFormatter formatter = Formatters.Create<hFormatter>();
+
+            IComponent back = formatter.Deserialize(formatter.Serialize(card)).Single();
+
+            Assert.Equal("37.386013,-122.082932", back.Properties["GEO"][0].RawValue);
+        }
+
         [Fact]
         public void XCardIsWrittenAsVCard()
         {

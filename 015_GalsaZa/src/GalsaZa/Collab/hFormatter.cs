@@ -207,16 +207,16 @@ namespace GalsaZa.Collab
             }
 
 
-            // GEO text is split on the comma. The first part goes to GeoParts[0] and the second to
-            // GeoParts[1]. For "37.38,-122.08" this gives two spans holding 37.38 and -122.08. The
-            // value must contain at least one comma for index 1 to exist.
+            // GEO text is split on the comma, or on the semicolon of vCard 3.0. The first part goes
+            // to GeoParts[0] and the second to GeoParts[1]. For "37.38,-122.08" this gives two
+            // spans holding 37.38 and -122.08.
             if (name == "GEO")
             {
                 var valueNode = GetHNode("span", GeoParts[0]);
-                valueNode.InnerHtml = WebUtility.HtmlEncode((item as EscapedProperty).EscapeValue(item.TextValue.Split(',').First()));
+                valueNode.InnerHtml = WebUtility.HtmlEncode((item as EscapedProperty).EscapeValue(item.TextValue.Split(',', ';').First()));
 
                 var commaNode = GetHNode("span", GeoParts[1]);
-                commaNode.InnerHtml = WebUtility.HtmlEncode((item as EscapedProperty).EscapeValue(item.TextValue.Split(',')[1]));
+                commaNode.InnerHtml = WebUtility.HtmlEncode((item as EscapedProperty).EscapeValue(item.TextValue.Split(',', ';')[1]));
 
                 itemNode.AppendChild(HtmlNode.CreateNode("\r\n\t" + tab));
                 itemNode.AppendChild(valueNode);

@@ -23,15 +23,27 @@ namespace GalsaZa.Collab
         #region Serialize
 
         /// <summary>
-        /// Writes each component as its own JSON array, one after another with no separator, so two
-        /// or more components do not form a single JSON document.
+        /// Writes a single component as its own JSON array, and any other number of components as
+        /// one JSON array that holds each component's own JSON array.
         /// </summary>
         public override void Serialize(Stream serializationStream, IEnumerable<IComponent> davComponentsList)
         {
+            if (davComponentsList.Count() == 1)
+            {
+                SerializeComponent(serializationStream, davComponentsList.First());
+                return;
+            }
+            var sw = new StreamWriter(serializationStream);
+            string separator = "[";
             foreach (var comp in davComponentsList)
             {
+                sw.Write(separator);
+                sw.Flush();
                 SerializeComponent(serializationStream, comp);
+                separator = ",";
             }
+            sw.Write(separator == "[" ? "[]" : "]");
+            sw.Flush();
         }
 
         /// <summary>
@@ -202,6 +214,9 @@ namespace GalsaZa.Collab
             }
 
             var jComponent = JsonConvert.DeserializeObject<List<object>>(jContent);
+            // An array of components, as the list serializer writes, gives each of them in order.
+            if (jComponent.All(c => c is JArray))
+                return jComponent.SelectMany(c => this.Deserialize(c.ToString())).ToList();
             // The first element is the component type, e.g. "vcard".
             type = jComponent.First().ToString();
             // The second element must be the version property array, so element 1 is cast to

@@ -122,10 +122,10 @@ namespace GalsaZa.Collab
         {
             XmlWriter writer = this.CreateWriter(serializationStream);
 
-            // Only the first component's version sets the namespace for all components, and an
-            // empty list throws.
-            IRawProperty prop = davComponentsList.First().Properties["VERSION"].FirstOrDefault();
-            string defaultNamespace = string.Format("urn:ietf:params:xml:ns:vcard-{0}", prop.TextValue);
+            // Only the first component's version sets the namespace for all components; an empty
+            // list gives an empty 4.0 document.
+            IRawProperty prop = davComponentsList.FirstOrDefault()?.Properties["VERSION"].FirstOrDefault();
+            string defaultNamespace = string.Format("urn:ietf:params:xml:ns:vcard-{0}", davComponentsList.Any() ? prop.TextValue : "4.0");
 
             writer.WriteStartDocument();
             writer.WriteStartElement("vcards", defaultNamespace);
@@ -183,7 +183,7 @@ namespace GalsaZa.Collab
                 throw new ArgumentNullException("serializationStream");
 
             List<IComponent> result = new List<IComponent>();
-            result.Add(this.ReadComponent(serializationStream));
+            result.AddRange(this.ReadComponent(serializationStream));
 
             return result;
         }
@@ -279,7 +279,7 @@ namespace GalsaZa.Collab
             }
         }
 
-        private IComponent ReadComponent(Stream stream)
+        private IEnumerable<IComponent> ReadComponent(Stream stream)
         {
             XmlReaderSettings settings = new XmlReaderSettings();
             settings.IgnoreWhitespace = true;
@@ -321,9 +321,10 @@ namespace GalsaZa.Collab
                             // </vcard> - end of the card
                             if (reader.NodeType == XmlNodeType.EndElement)
                             {
-                                // Only the first card is returned, so any further vcard elements
-                                // in the document are ignored.
-                                return davComponent;
+                                // Each card is returned at its end tag, and reading goes on to
+                                // the next vcard element.
+                                yield return davComponent;
+                                break;
                             }
                             else
                             {
@@ -444,8 +445,6 @@ namespace GalsaZa.Collab
                     if (!reader.Read())
                         doWork = false;
                 }
-
-                return davComponent;
             }
         }
 
