@@ -274,10 +274,9 @@ namespace GalsaZa.Collab.Calendar
             ZoneRuleSimple lastStandardDateBeforeDaylight = orderedRules.LastOrDefault(r => r.Start <= daylight);
 
             // First, check if daylight rule will have any effect (with respect to until date).
-            ZoneRuleSimple lastStandardDate = orderedRules.LastOrDefault(r => r.Start > daylight);
-            // Throws NullReferenceException if no standard rule starts on or before the daylight
-            // date.
-            RecurrenceRuleSimple recurrence = lastStandardDateBeforeDaylight.RecurrenceRule;
+            ZoneRuleSimple lastStandardDate = orderedRules.FirstOrDefault(r => r.Start > daylight);
+            // With no standard rule on or before the daylight date, the next rule's start is used.
+            RecurrenceRuleSimple recurrence = lastStandardDateBeforeDaylight?.RecurrenceRule;
 
             if (recurrence != null && recurrence.Until != null && recurrence.Until > daylight)
             {
@@ -294,7 +293,7 @@ namespace GalsaZa.Collab.Calendar
                 }
                 return dateTime;
             }
-            else
+            else if (lastStandardDateBeforeDaylight != null)
             {
                 // This takes the first listed date after the daylight date, and the list is used
                 // in the order it is stored.
@@ -303,7 +302,7 @@ namespace GalsaZa.Collab.Calendar
                     return until;
             }
 
-            // Use the latest rule that starts after the daylight date.
+            // Use the first rule that starts after the daylight date.
             return lastStandardDate.Start;
         }
 
