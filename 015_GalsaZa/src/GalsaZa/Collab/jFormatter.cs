@@ -34,7 +34,8 @@ namespace GalsaZa.Collab
                 return;
             }
             var sw = new StreamWriter(serializationStream);
-            string separator = "[";
+            sw.Write("[");
+            string separator = string.Empty;
             foreach (var comp in davComponentsList)
             {
                 sw.Write(separator);
@@ -42,7 +43,7 @@ namespace GalsaZa.Collab
                 SerializeComponent(serializationStream, comp);
                 separator = ",";
             }
-            sw.Write(separator == "[" ? "[]" : "]");
+            sw.Write("]");
             sw.Flush();
         }
 
